@@ -1,0 +1,28 @@
+using Telviro.Ej.EjPrinter.Protocol.Utils;
+
+// ReSharper disable CheckNamespace
+namespace Telviro.Ej.EjPrinter.Protocol.ProtocolMsg.Verify.Printout
+// ReSharper restore CheckNamespace
+{
+	//-------------------------------------------------------------------------
+	//  class: CProMsgVerifyEnd_Req
+	//
+	//-------------------------------------------------------------------------
+	public class CProMsgVerifyEnd_Req : CProMsgBaseVerify_Req
+	{
+		//-----------------------------------------------------------------
+		//  method: CTor
+		//-----------------------------------------------------------------
+        public CProMsgVerifyEnd_Req() : base(CDefs_Protocol.def_sVerifyEnd)
+		{
+		}
+
+        //-----------------------------------------------------------------
+        //  method: ComposeFrame_Content
+        //-----------------------------------------------------------------
+        protected override void ComposeFrame_Content()
+        {
+            //----- nothing ----//
+        }
+	}
+}

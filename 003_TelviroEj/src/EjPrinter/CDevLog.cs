@@ -1,0 +1,52 @@
+using System;
+using Telviro.Common.Base.Utils;
+
+namespace Telviro.Ej.EjPrinter
+{
+    /// <summary>
+    /// Developer log that writes a start banner with a millisecond timestamp when it is created.
+    /// </summary>
+    public class CDevLog : CDevelopTrace
+    {
+        const string def_sEnd = "========================================\n";
+        const string def_sSep = "----------------------------------------\n";
+        const string def_sDate = "yyyy-MM-dd HH:mm:ss:fff";
+        public CDevLog(string i_sLogName, bool i_bAppendLog, int i_nBufferSize, int i_nMaxTraceLevel, CResourceManagerEx i_oResorceManager)
+            : base(i_sLogName, i_bAppendLog, i_nBufferSize, i_nMaxTraceLevel)
+        {
+            m_oResorceManager = i_oResorceManager;
+            // The banner separates runs when the log is appended to.
+            this.Write(def_sEnd);
+            this.Write("LAUNCHED AT : ");
+            this.WriteLine(DateTime.Now.ToString(def_sDate));
+            this.Write(def_sSep);
+        }
+
+        public void Log(int i_nTraceLevel, string i_sMessage, params object[] i_oParams)
+        {
+            string sMessageID = GetMessageId(i_sMessage);
+        }
+        public void Log(int i_nTraceLevel, string i_sMessage)
+        {
+            string sMessageID = GetMessageId(i_sMessage);
+        }
+
+        /// <summary>
+        /// Looks up the message as a resource key. It falls back to the raw text when there is no
+        /// resource manager or the lookup gives null or empty.
+        /// </summary>
+        private string GetMessageId(string i_sMessage)
+        {
+            String sFormatedMessage = i_sMessage;
+            if (m_oResorceManager != null)
+            {
+                sFormatedMessage = m_oResorceManager.GetResourceString(i_sMessage);
+                if (String.IsNullOrEmpty(sFormatedMessage))
+                    return i_sMessage;
+            }
+            return sFormatedMessage;
+        }
+
+        private readonly CResourceManagerEx m_oResorceManager;
+    }
+}
