@@ -7,7 +7,6 @@ namespace Telviro.Common.CommonControls.Controls {
 
   using Telviro.Common.Base.CoreUtils;
   using Telviro.Interfaces.Common.Components.Messages;
-  using Telviro.Interfaces.Common.Components.Resources;
 
   // internal
   class CComboBoxEx_PopUp_Dict : CComboBoxEx_PopUp_Base {

@@ -10,9 +10,6 @@ using Telviro.Common.CommonControls.Config;
 
 namespace Telviro.Common.CommonControls.Controls
 {
-	public delegate void DDataGridButtonTextFieldClicked(object i_oSender, 
-		CDataGridButtonTextFieldClickEventArgs i_oArgs);
-
 	/// <summary>
 	/// Styl kolumny grida, wyposa?ony w przycisk i pole tekstowe.
 	/// </summary>

@@ -15,8 +15,6 @@ using Telviro.Interfaces.Common.CommonControls.Base;
 
 
 using Telviro.Common.CommonControls.Base;
-using Telviro.Common.CommonControls.Controls.ControlCommon;
-using Telviro.Common.CommonControls.Controls.DataGridControlCommon;
 using Telviro.Common.CommonControls.Controls.AtrribConfigurableControl;
 
 namespace Telviro.Common.CommonControls.Controls

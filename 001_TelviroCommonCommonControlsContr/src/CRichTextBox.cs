@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Windows.Forms;
 using Telviro.Common.Base.BasicTypes;
 using Telviro.Common.Base.CoreUtils;
-using Telviro.Common.Base.Messages;
 using Telviro.Common.Base.Utils;
 using Telviro.Common.CommonControls.Base;
 using Telviro.Common.CommonControls.Controls.AtrribConfigurableControl;

@@ -1,7 +1,6 @@
 #region Using directives
 
 using System;
-using Telviro.Common.Base.ControlsBase;
 using System.Windows.Forms;
 using System.Collections;
 using Telviro.Common.Base.CoreUtils;

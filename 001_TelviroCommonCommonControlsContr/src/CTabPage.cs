@@ -6,7 +6,6 @@ using System.Xml;
 using Telviro.Common.Base.CoreUtils;
 using Telviro.Common.CommonControls.Base;
 using Telviro.Common.CommonControls.Config;
-using Telviro.Common.Utils.CollectionsEx;
 using Telviro.Common.Base.Utils;
 
 namespace Telviro.Common.CommonControls.Controls

@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using System.ComponentModel.Design;
 using System.Resources;
 
-using Telviro.Common.Base.ControlsBase;
 using Telviro.Common.Base.CoreUtils;
 
 #endregion

@@ -12,11 +12,9 @@ using Telviro.Common.Base.CoreUtils;
 using Telviro.Common.CommonControls.Base;
 using Telviro.Common.CommonControls.Config;
 using Telviro.Common.CommonControls.Controls.AtrribConfigurableControl;
-using Telviro.Common.CommonControls.Controls.FormAttribValidator;
 
 using Telviro.Interfaces.Common.Components.Messages;
 using Telviro.Interfaces.Common.CommonControls.Base;
-using Telviro.Interfaces.Common.CommonControls.FormAttribValidator;
 
 namespace Telviro.Common.CommonControls.Controls {
 	public class CTextField : CUserControlBase, ITextField {

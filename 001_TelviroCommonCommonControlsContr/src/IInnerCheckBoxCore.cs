@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using System.Drawing;
 
-using Telviro.Common.Basic.Types;
 using Telviro.Common.CommonControls.Base;
 
 

@@ -1,6 +1,5 @@
 #region Using directives
 
-using Telviro.Common.Base.ControlsBase;
 using Telviro.Common.Base.CoreUtils;
 using System.Collections;
 #endregion

@@ -1,0 +1,9 @@
+namespace Telviro.Common.CommonControls.Base
+{
+    /// <summary>
+    /// Base of the objects that show validation errors to the user.
+    /// </summary>
+    public abstract class CErrorProviderBase
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Telviro.Common.CommonControls.Base
+{
+    /// <summary>
+    /// Configurable control that holds other configurable controls.
+    /// </summary>
+    public interface IConfigurableControlContainer
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Telviro.Common.CommonControls.Base
+{
+    /// <summary>
+    /// Control that validates its value.
+    /// </summary>
+    public interface IValidableControl
+    {
+    }
+}
