@@ -1342,7 +1342,8 @@ namespace Telviro.Common.CommonControls.Controls
 		/// </summary>
 		protected string GetText()
 		{
-			CUfxAssert.IsNotNull( m_ctrInnerControl );
+			// Mono's Control constructor reads Text before the inner editor exists.
+			if( m_ctrInnerControl == null ) return null;
 			var oInnerControl = m_ctrInnerControl as IInnerControlCore;
 			if( oInnerControl != null )
 			{
