@@ -213,22 +213,21 @@ namespace Telviro.Ej.EjPrinter.Protocol
      }
     
     /// <summary>
-    /// Expects an earlier InitConnection. The port is dereferenced without a null check.
+    /// With no port left (closed already), it reports OK. An exception becomes eException.
     /// </summary>
     public CDefs_EjPrinter.EResultCode Close (out CDefs_EjPrinter.EResponseCode o_eResponseCode, out String o_sDescription)
      {
-      // Close sits outside the try, so an exception from it propagates to the caller instead of
-      // becoming eException.
-      if (this.m_oSerialPort.p_bIsOpen)
-       {
-        this.m_oSerialPort.Close ();
-       }
-
       try
        {
+        if (this.p_bIsOpen)
+         {
+          this.m_oSerialPort.Close ();
+         }
+
         // After Dispose the field is cleared, so p_bIsOpen reads false and the next InitConnection
         // allocates a new port.
-        this.m_oSerialPort.Dispose ();
+        if (this.m_oSerialPort != null)
+          this.m_oSerialPort.Dispose ();
         this.m_oSerialPort = null;
        }
       catch (Exception e)

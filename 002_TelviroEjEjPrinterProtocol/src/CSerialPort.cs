@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO.Ports;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using Telviro.Ej.EjPrinter.Defs_EjPrinter;
 using Telviro.Ej.EjPrinter.Protocol.ProtocolMsg;
@@ -10,8 +11,8 @@ using Telviro.Common.Base.CoreUtils;
 namespace Telviro.Ej.EjPrinter.Protocol
 {
     /// <summary>
-    /// One serial link to the printer. Writes a request, collects reply bytes on the port's event
-    /// thread, and logs the traffic. It handles one request at a time.
+    /// One serial link to the printer. Writes a request, collects reply bytes as they arrive, and
+    /// logs the traffic. It handles one request at a time.
     /// </summary>
     public sealed class CSerialPort : IDisposable
     {
@@ -50,7 +51,7 @@ namespace Telviro.Ej.EjPrinter.Protocol
         }
 
         /// <summary>
-        /// Closing the port also disposes the log passed in, so this object owns it.
+        /// The log passed in belongs to the caller and stays open.
         /// </summary>
         private void Dispose(bool i_bDisposing)
         {
@@ -62,11 +63,6 @@ namespace Telviro.Ej.EjPrinter.Protocol
                     {
                         m_oSerialPort.Close();
                         m_oSerialPort.Dispose();
-                    }
-
-                    if (m_oCommTrace != null)
-                    {
-                        m_oCommTrace.Dispose();
                     }
                 }
                 m_bDisposed = true;
@@ -219,28 +215,32 @@ namespace Telviro.Ej.EjPrinter.Protocol
             }
 
             byte[] bBuffer = i_oMsg.p_lstBytes.ToArray();
+            // Set before the write, so reply bytes that arrive at once find their request.
+            m_oCurrentRequest = i_oMsg;
             // Writes the bytes already in the list, so ComposeFrame must be called first or an
             // empty or old frame is sent.
             m_oSerialPort.Write(bBuffer, 0, bBuffer.Length);
-            // Set after the write, so reply bytes that arrive before this line find no request and
-            // are dropped.
-            m_oCurrentRequest = i_oMsg;
             LogCommunication(i_oMsg, EComDirection.eOUT);
         }
 
         /// <summary>
-        /// Blocks, polling every 100 ms, until the event handler marks a reply complete. There is
-        /// no timeout here.
+        /// Blocks, polling every 100 ms, until a reply is complete or the read timeout has passed;
+        /// it returns null when no reply came. Mono never raises DataReceived, so the bytes that
+        /// have arrived are also taken here.
         /// </summary>
         public CProMsgBase_Resp Read()
         {
             try
             {
+                int nWaited = 0;
                 do
                 {
                     Thread.Sleep(100);
+                    nWaited += 100;
+                    if (m_oSerialPort.BytesToRead > 0)
+                        OnDataReceived(m_oSerialPort, null);
                 }
-                while (!m_bIsResponseCompleted);
+                while (!m_bIsResponseCompleted && (m_oSerialPort.ReadTimeout < 0 || nWaited < m_oSerialPort.ReadTimeout));
 
                 CProMsgBase_Resp oMsgResp = m_oCurrentRequest.p_oResponseMsg;
                 LogCommunication(oMsgResp, EComDirection.eIN);
@@ -251,7 +251,7 @@ namespace Telviro.Ej.EjPrinter.Protocol
             catch (Exception e)
             {
                 CExceptionSink.LogException(e);
-                throw new CProtocolException(e, "IDS_CreateResponseException", e.Message);
+                throw new CProtocolException(e, "IDS_Protocol_CreateResponseError", e.Message);
             }
             finally
             {
@@ -259,6 +259,7 @@ namespace Telviro.Ej.EjPrinter.Protocol
                 // the next request.
                 m_bIsResponseCompleted = false;
                 m_oCurrentRequest = null;
+                m_lstResponseBytes = null;
 
                 //discard the buffer in any case
                 if (m_oSerialPort != null && m_oSerialPort.IsOpen)
@@ -296,9 +297,10 @@ namespace Telviro.Ej.EjPrinter.Protocol
         #region events catcher - puts the data to the printer object
 
         /// <summary>
-        /// Runs on the serial port's event thread. It appends the new bytes and tries to parse the
-        /// whole gathered buffer each time.
+        /// Runs on the serial port's event thread or in Read, one at a time. It appends the new
+        /// bytes and tries to parse the whole gathered buffer each time.
         /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         private void OnDataReceived(object i_oSender, SerialDataReceivedEventArgs i_oArgs)
         {
             byte[] btrData = ReadData_Prv();
@@ -348,7 +350,7 @@ namespace Telviro.Ej.EjPrinter.Protocol
         //---------------------------
         private void LogCommunication(CProMsgBase i_oMsg, EComDirection i_eComDirection)
         {
-            if (m_oCommTrace == null)
+            if (m_oCommTrace == null || i_oMsg == null)
             {
                 return;
             }

@@ -1,6 +1,5 @@
 using System;
 using Telviro.Ej.EjPrinter.Protocol.Utils;
-using Telviro.Ej.EjPrinter.Protocol.Exceptions;
 
 namespace Telviro.Ej.EjPrinter.Protocol.ProtocolMsg
  {

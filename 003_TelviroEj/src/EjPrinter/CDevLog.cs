@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using Telviro.Common.Base.Utils;
 
 namespace Telviro.Ej.EjPrinter
@@ -22,13 +23,40 @@ namespace Telviro.Ej.EjPrinter
             this.Write(def_sSep);
         }
 
+        /// <summary>
+        /// Writes one line: the time, the looked-up text with its {n} filled from the values, then
+        /// the values the text does not name. Values a text names but the caller does not pass
+        /// stay empty.
+        /// </summary>
         public void Log(int i_nTraceLevel, string i_sMessage, params object[] i_oParams)
         {
+            if (i_nTraceLevel > p_nTraceLevel)
+                return;
             string sMessageID = GetMessageId(i_sMessage);
+            object[] oParams = i_oParams ?? new object[0];
+            int nNamed = 0;
+            foreach (Match oMatch in Regex.Matches(sMessageID, @"\{(\d{1,4})"))
+                nNamed = Math.Max(nNamed, int.Parse(oMatch.Groups[1].Value) + 1);
+            object[] oArgs = new object[Math.Max(nNamed, oParams.Length)];
+            oParams.CopyTo(oArgs, 0);
+            try
+            {
+                sMessageID = String.Format(sMessageID, oArgs);
+            }
+            catch (FormatException)
+            {
+                nNamed = 0;
+            }
+            for (int i = nNamed; i < oParams.Length; i++)
+                sMessageID += " | " + oParams[i];
+            WriteLine(DateTime.Now.ToString(def_sDate) + " " + sMessageID);
         }
         public void Log(int i_nTraceLevel, string i_sMessage)
         {
+            if (i_nTraceLevel > p_nTraceLevel)
+                return;
             string sMessageID = GetMessageId(i_sMessage);
+            WriteLine(DateTime.Now.ToString(def_sDate) + " " + sMessageID);
         }
 
         /// <summary>

@@ -24,5 +24,15 @@ namespace Telviro.Ej.EjPrinter.Protocol.ProtocolMsg.Verify.Printout
         {
             //----- nothing ----//
         }
+
+        //-----------------------------------------------------------------
+        //  method: CreateResponseInternal
+        //-----------------------------------------------------------------
+        protected override CProMsgBase_Resp CreateResponseInternal(
+            CProtocolBytesList i_lstResponseBytes)
+        {
+            // The end of a verification is answered by a single status byte.
+            return new CProMsgBaseStatus_Resp(p_sMessageCode, i_lstResponseBytes);
+        }
 	}
 }

@@ -47,7 +47,7 @@ namespace Telviro.Ej.EjPrinter
         {
             // The log folder is placed under the process's current working directory, so it moves
             // whenever that directory changes.
-            string sLogPath = Directory.GetCurrentDirectory() + "\\Log";
+            string sLogPath = Path.Combine(Directory.GetCurrentDirectory(), "Log");
             if (!Directory.Exists(sLogPath))
             {
                 // A failure to create the folder is logged and swallowed, so constructing the
@@ -274,12 +274,13 @@ namespace Telviro.Ej.EjPrinter
         public void Dispose()
         {
             // Dispose releases the protocol object and clears the field, so calling it twice does
-            // nothing more and p_bIsOpen then reports false.
+            // nothing more and p_bIsOpen then reports false. The log is closed with it.
             if (m_oProtocolRS != null)
             {
                 m_oProtocolRS.Dispose();
                 m_oProtocolRS = null;
             }
+            m_oPrinterLog.Dispose();
         }
 
         /// <summary>

@@ -138,6 +138,15 @@ namespace Telviro.Ej.EjPrinter.Defs_EjPrinter {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Protocol error in {0}: {1}.
+        /// </summary>
+        internal static string IDS_ProtocolException {
+            get {
+                return ResourceManager.GetString("IDS_ProtocolException", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to There is an active connection (serial port is already open).
         /// </summary>
         internal static string IDS_ProtocolInit_ConnectionExists {
