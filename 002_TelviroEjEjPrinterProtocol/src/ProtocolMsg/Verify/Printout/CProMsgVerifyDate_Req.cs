@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Telviro.Ej.EjPrinter.Protocol.Utils;
 
 namespace Telviro.Ej.EjPrinter.Protocol.ProtocolMsg.Verify.Printout
@@ -46,9 +47,9 @@ namespace Telviro.Ej.EjPrinter.Protocol.ProtocolMsg.Verify.Printout
 
         protected override void ComposeFrame_AddParamValues()
         {
-            // Custom formats still use the current culture's calendar and digits. The "-"
-            // separators are literal, e.g. 5 March 2024 gives "05-03-2024".
-            string sValue = m_tmDate.ToString("dd-MM-yyyy");
+            // Gregorian in any culture. The "-" separators are literal, e.g. 5 March 2024 gives
+            // "05-03-2024".
+            string sValue = m_tmDate.ToString("dd-MM-yyyy", CultureInfo.InvariantCulture);
             AddNextBytes(sValue);
         }
         #endregion

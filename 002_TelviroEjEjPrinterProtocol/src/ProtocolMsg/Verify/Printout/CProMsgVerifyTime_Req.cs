@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Telviro.Ej.EjViewerCommon;
 
 // ReSharper disable CheckNamespace
@@ -38,9 +39,8 @@ namespace Telviro.Ej.EjPrinter.Protocol.ProtocolMsg.Verify.Printout
         //-----------------------------------------------------------------
         protected override void ComposeFrame_AddParamValues()
         {
-            // The "hh" format gives a 12-hour clock with no AM/PM marker, so 14:05 is sent as
-            // "02:05".
-            String sTime = m_tmTime.ToString("hh:mm");
+            // A 24-hour clock with ":" in any culture, so 14:05 is sent as "14:05".
+            String sTime = m_tmTime.ToString("HH:mm", CultureInfo.InvariantCulture);
             AddNextBytes(sTime);
         }
 	}
