@@ -1,0 +1,9 @@
+namespace Telviro.Interfaces.Common.Layers.UserInterfaceLogic.BaseForm
+{
+    /// <summary>
+    /// Common parameters of a window.
+    /// </summary>
+    public interface ICommonFormParamsBase
+    {
+    }
+}

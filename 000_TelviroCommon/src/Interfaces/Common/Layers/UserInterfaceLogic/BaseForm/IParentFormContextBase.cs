@@ -1,0 +1,9 @@
+namespace Telviro.Interfaces.Common.Layers.UserInterfaceLogic.BaseForm
+{
+    /// <summary>
+    /// The context a window is opened in.
+    /// </summary>
+    public interface IParentFormContextBase
+    {
+    }
+}
