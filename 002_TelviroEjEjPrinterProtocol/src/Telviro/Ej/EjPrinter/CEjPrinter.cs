@@ -317,8 +317,18 @@ namespace Telviro.Ej.EjPrinter
         private CDefs_EjPrinter.EResultCode GetPrinterSerialPrv(WaitHandle i_oStopEvent, out string o_sSerial,
             out DateTime? o_tmWriteTime, out CDefs_EjPrinter.EResponseCode o_eResponseCode, out string o_sDescription)
         {
-            IAsyncResult oAsyncResult = m_oProtocolRS.p_delGetPrinterSerial.BeginInvoke(out o_sSerial,
-                out o_tmWriteTime, out o_eResponseCode, out o_sDescription, null, null);
+            // Mono's EndInvoke loses a DateTime? out value, so the command runs in a closure that
+            // writes its out values into these locals.
+            string sSerial = null, sDescription = null;
+            DateTime? tmWriteTime = null;
+            CDefs_EjPrinter.EResponseCode eResponseCode = CDefs_EjPrinter.EResponseCode.eOK;
+            Func<CDefs_EjPrinter.EResultCode> delGetPrinterSerial = () => m_oProtocolRS.p_delGetPrinterSerial(
+                out sSerial, out tmWriteTime, out eResponseCode, out sDescription);
+            IAsyncResult oAsyncResult = delGetPrinterSerial.BeginInvoke(null, null);
+            o_sSerial = null;
+            o_tmWriteTime = null;
+            o_eResponseCode = eResponseCode;
+            o_sDescription = null;
 
             int nResult;
             bool bOk = WaitAnyPrv(i_oStopEvent, oAsyncResult, out nResult);
@@ -328,8 +338,12 @@ namespace Telviro.Ej.EjPrinter
             if (nResult == WaitHandle.WaitTimeout || !oAsyncResult.IsCompleted)
                 return CDefs_EjPrinter.EResultCode.eExecutionTimeout;
 
-            return m_oProtocolRS.p_delGetPrinterSerial.EndInvoke(out o_sSerial,
-                out o_tmWriteTime, out o_eResponseCode, out o_sDescription, oAsyncResult);
+            CDefs_EjPrinter.EResultCode eResult = delGetPrinterSerial.EndInvoke(oAsyncResult);
+            o_sSerial = sSerial;
+            o_tmWriteTime = tmWriteTime;
+            o_eResponseCode = eResponseCode;
+            o_sDescription = sDescription;
+            return eResult;
         }
 
         //-----------------------------------------------------------------
