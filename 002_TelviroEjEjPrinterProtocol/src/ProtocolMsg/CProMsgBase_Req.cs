@@ -133,8 +133,8 @@ namespace Telviro.Ej.EjPrinter.Protocol.ProtocolMsg
         protected void AddNextBytes(string i_sInput)
         {
             // Strings are sent in code page 1250, so characters outside that page do not reach the
-            // printer unchanged.
-            byte[] bts = Encoding.GetEncoding(1250).GetBytes(i_sInput);
+            // printer unchanged. A null string adds nothing.
+            byte[] bts = i_sInput == null ? null : Encoding.GetEncoding(1250).GetBytes(i_sInput);
             AddNextBytes(bts);
         }
 
