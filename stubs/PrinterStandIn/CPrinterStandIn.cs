@@ -1,3 +1,4 @@
+// Printer STAND-IN for the viewer and its tests (stubs/), not a printer and not part of the program.
 using System;
 using System.Collections.Generic;
 using System.IO;
