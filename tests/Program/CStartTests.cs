@@ -214,6 +214,7 @@ namespace Telviro.Tests.Program
         {
             CTestApplication oApp = new CTestApplication { m_bDisposeBeforeMain = true };
             Assert.Equal(-2000, oApp.Run());
+            Assert.Contains("main loop failed with ObjectDisposedException", System.IO.File.ReadAllText("Log/EjViewerTest.log"));
 
             oApp = new CTestApplication { m_bResultThrows = true };
             CloseWhenShown<Form>();
