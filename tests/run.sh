@@ -4,6 +4,7 @@ set -u
 cd "$(dirname "$0")/.."
 export MONO_IOMAP=all
 dotnet build TelviroEj.slnx -v q -nologo || exit 1
+gcc -shared -fPIC -O2 -o stubs/libptyshim.so stubs/ptyshim.c -ldl || exit 1
 Xvfb :91 -nolisten tcp >/dev/null 2>&1 &
 XPID=$!
 for i in $(seq 50); do [ -e /tmp/.X11-unix/X91 ] && break; sleep 0.1; done
