@@ -13,6 +13,7 @@ namespace Telviro.Common.CommonControls.Controls
 	{
 		private bool m_bReadOnly;
 		private string m_sDateTimeFormat;
+		private string m_sReportedText = "";
 
 		public CDateTimePickerCore()
 		{
@@ -68,7 +69,6 @@ namespace Telviro.Common.CommonControls.Controls
 			}
 			set
 			{
-				string sOldText = Text;
 				DateTime tmValue;
 				if (string.IsNullOrEmpty(value))
 				{
@@ -81,9 +81,7 @@ namespace Telviro.Common.CommonControls.Controls
 					Value = tmValue < MinDate ? MinDate : (tmValue > MaxDate ? MaxDate : tmValue);
 					Checked = true;
 				}
-				// Raised by hand because the hidden base Text setter is not called.
-				if (Text != sOldText)
-					OnTextChanged(EventArgs.Empty);
+				ReportTextChange();
 			}
 		}
 
@@ -102,6 +100,26 @@ namespace Telviro.Common.CommonControls.Controls
 				if (!Checked)
 					return null;
 				return Value;
+			}
+		}
+
+		protected override void OnValueChanged(EventArgs i_oArgs)
+		{
+			base.OnValueChanged(i_oArgs);
+			ReportTextChange();
+		}
+
+		/// <summary>
+		/// Raises TextChanged when Text differs from the last text reported; the base picker does
+		/// not raise it for the hidden Text.
+		/// </summary>
+		private void ReportTextChange()
+		{
+			string sText = Text;
+			if (sText != m_sReportedText)
+			{
+				m_sReportedText = sText;
+				OnTextChanged(EventArgs.Empty);
 			}
 		}
 	}
