@@ -10,6 +10,16 @@ namespace Telviro.Common.CommonControls.Controls
 	class CTextBoxCore : TextBox
 	{
 		/// <summary>
+		/// An empty colour means the system text colour, as in .NET; Mono would take the
+		/// Window-coloured fore colour of the owner's panel and draw white text.
+		/// </summary>
+		public override System.Drawing.Color ForeColor
+		{
+			get { return base.ForeColor; }
+			set { base.ForeColor = value.IsEmpty ? System.Drawing.SystemColors.WindowText : value; }
+		}
+
+		/// <summary>
 		/// Lets the owning control pass a key through the normal dialog-key path, such as tab
 		/// navigation.
 		/// </summary>

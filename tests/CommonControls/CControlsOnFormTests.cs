@@ -68,6 +68,26 @@ namespace Telviro.Tests.CommonControls
             return dgrGrid;
         }
 
+        /// <summary>
+        /// The first text box of the given type among the control's children, at any depth.
+        /// </summary>
+        internal static TextBox FindTextBox(Control i_ctrParent, string i_sTypeName)
+        {
+            foreach (Control ctrChild in i_ctrParent.Controls)
+            {
+                TextBox txtBox = ctrChild as TextBox;
+                if (txtBox == null || txtBox.GetType().Name != i_sTypeName)
+                {
+                    txtBox = FindTextBox(ctrChild, i_sTypeName);
+                }
+                if (txtBox != null)
+                {
+                    return txtBox;
+                }
+            }
+            return null;
+        }
+
         [Fact]
         public void TextFieldGridAndButton_OnShownForm_WorkWithoutAssertOrMissingResource()
         {
@@ -96,6 +116,7 @@ namespace Telviro.Tests.CommonControls
                 Application.DoEvents();
 
                 Assert.Equal("hello", txtField.Text);
+                Assert.Equal(SystemColors.WindowText, FindTextBox(txtField, "CTextBoxCore").ForeColor);
                 Assert.Equal(3, dgrGrid.p_nRowsCount);
                 Assert.Null(txtField.Validation());
                 Assert.Null(dgrGrid.Validation());

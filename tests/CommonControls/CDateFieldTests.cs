@@ -30,24 +30,6 @@ namespace Telviro.Tests.CommonControls
             Thread.CurrentThread.CurrentCulture = m_oCulture;
         }
 
-        private static TextBox FindMaskedBox(Control i_ctrParent)
-        {
-            foreach (Control ctrChild in i_ctrParent.Controls)
-            {
-                TextBox txtBox = ctrChild as TextBox;
-                if (txtBox != null && txtBox.GetType().Name == "CMaskedTextBox")
-                {
-                    return txtBox;
-                }
-                txtBox = FindMaskedBox(ctrChild);
-                if (txtBox != null)
-                {
-                    return txtBox;
-                }
-            }
-            return null;
-        }
-
         [Theory]
         [InlineData("12252023", "12/25/2023", true)]
         [InlineData("02292024", "02/29/2024", true)]
@@ -57,7 +39,7 @@ namespace Telviro.Tests.CommonControls
         [InlineData("12/25/17521", "12/25/1752", false)]
         public void TypedDigits_FillTheMask_AndOnlyAWholeValidDateReadsAsADate(string i_sTyped, string i_sShown, bool i_bValid)
         {
-            TextBox txtMasked = FindMaskedBox(m_txtDate);
+            TextBox txtMasked = CControlsOnFormTests.FindTextBox(m_txtDate, "CMaskedTextBox");
             txtMasked.Text = i_sTyped;
 
             Assert.Equal(i_sShown, txtMasked.Text);
@@ -72,7 +54,7 @@ namespace Telviro.Tests.CommonControls
         {
             m_txtDate.Text = "";
 
-            Assert.Equal("__/__/____", FindMaskedBox(m_txtDate).Text);
+            Assert.Equal("__/__/____", CControlsOnFormTests.FindTextBox(m_txtDate, "CMaskedTextBox").Text);
             Assert.Equal("", m_txtDate.Text);
         }
 
@@ -80,7 +62,7 @@ namespace Telviro.Tests.CommonControls
         public void SetText_TakesAParsableDate_AndIgnoresOtherText()
         {
             m_txtDate.Text = "2024-03-07 10:30";
-            Assert.Equal("03/07/2024", FindMaskedBox(m_txtDate).Text);
+            Assert.Equal("03/07/2024", CControlsOnFormTests.FindTextBox(m_txtDate, "CMaskedTextBox").Text);
 
             m_txtDate.Text = "not a date";
             Assert.Equal(new DateTime(2024, 3, 7).ToString(), m_txtDate.Text);
