@@ -121,7 +121,7 @@ namespace Telviro.Common.CommonControls.Example
 
         /// <summary>
         /// Country and city take label, dictionary and required flag from the field metadata;
-        /// a new country clears the city.
+        /// a new country clears the city. The rich text box shows the RTF remarks.
         /// </summary>
         private void SetUpMetadataFields()
         {
@@ -138,12 +138,15 @@ namespace Telviro.Common.CommonControls.Example
             {
                 txtField.Bind(m_oDataSource);
             }
+            m_rtbNotes.p_sTableCode = CExampleDataSource.def_sHeader;
+            m_rtbNotes.p_sFieldCode = "REMARKS";
+            m_rtbNotes.Bind(m_oDataSource);
             m_txtCountry.AddChangeNotification(OnCountry_Changed);
         }
 
         /// <summary>
         /// The grid's typed columns over the ITEMS table, its validation, delete condition,
-        /// button click and selection mode; the rich text box shows the current row's notes.
+        /// button click and selection mode.
         /// </summary>
         private void SetUpGrid()
         {
@@ -177,10 +180,6 @@ namespace Telviro.Common.CommonControls.Example
             m_dgrItems.p_eBindingDataSourceType = CControlsExEnum.EBindingDataSourceType.eTable;
             m_dgrItems.p_sDataMember = CExampleDataSource.def_sItems;
             m_dgrItems.Bind(m_oDataSource);
-
-            m_rtbNotes.p_sTableCode = CExampleDataSource.def_sItems;
-            m_rtbNotes.p_sFieldCode = "NOTES";
-            m_rtbNotes.Bind(m_oDataSource);
         }
 
         private void AddColumn(string i_sColumn, int i_nWidth, CDataGridTableStyleEx.EDataGridColumnType i_eType,
@@ -205,6 +204,16 @@ namespace Telviro.Common.CommonControls.Example
             m_txtName[def_nModeEdit, EAttrib.eRequiredValue] = true;
             m_txtName[def_nModeEdit, EAttrib.eLabel] = m_txtName.p_sLabel + " *";
             m_txtName[def_nModeSelect, EAttrib.eEnabled] = false;
+
+            m_dgrItems.RetrieveDefaultAttribs();
+            m_dgrItems[def_nModeEdit, EAttrib.eReadOnly] = false;
+            m_dgrItems[def_nModeSelect, EAttrib.eReadOnly] = false;
+            foreach (string sColumn in new string[] { "CODE", "NAME", "DATE", "ACTIVE", "DETAILS" })
+            {
+                m_dgrItems[sColumn, def_nModeSelect, EAttrib.eReadOnly] = true;
+            }
+            m_dgrItems["CODE", def_nModeEdit, EAttrib.eLabel] = m_dgrItems["CODE", def_nModeView, EAttrib.eLabel] + " *";
+            m_dgrItems["NAME", def_nModeEdit, EAttrib.eLabel] = m_dgrItems["NAME", def_nModeView, EAttrib.eLabel] + " *";
 
             m_rtbNotes.ReadOnly = true;
             m_rtbNotes.RetrieveDefaultAttribs();
@@ -473,17 +482,17 @@ namespace Telviro.Common.CommonControls.Example
 
             m_tabFields.Name = "m_tabFields";
             m_tabFields.Text = "Fields";
-            m_tabFields.Controls.AddRange(new Control[] { m_txtDate, m_txtDateEx, m_txtDateTime, m_txtCountry, m_txtCity, m_txtName });
+            m_rtbNotes.Name = "m_rtbNotes";
+            m_rtbNotes.Location = new Point(12, 210);
+            m_rtbNotes.Size = new Size(500, 100);
+            m_tabFields.Controls.AddRange(new Control[] { m_txtDate, m_txtDateEx, m_txtDateTime, m_txtCountry, m_txtCity, m_txtName, m_rtbNotes });
 
             m_dgrItems.Name = "m_dgrItems";
             m_dgrItems.Location = new Point(8, 8);
-            m_dgrItems.Size = new Size(760, 250);
-            m_rtbNotes.Name = "m_rtbNotes";
-            m_rtbNotes.Location = new Point(8, 266);
-            m_rtbNotes.Size = new Size(760, 120);
+            m_dgrItems.Size = new Size(760, 370);
             m_tabItems.Name = "m_tabItems";
             m_tabItems.Text = "Items";
-            m_tabItems.Controls.AddRange(new Control[] { m_dgrItems, m_rtbNotes });
+            m_tabItems.Controls.Add(m_dgrItems);
 
             m_tbcPages.Name = "m_tbcPages";
             m_tbcPages.Location = new Point(8, 56);

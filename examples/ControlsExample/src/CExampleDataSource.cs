@@ -6,8 +6,8 @@ namespace Telviro.Common.CommonControls.Example
     using Telviro.Common.CommonControls.Base;
 
     /// <summary>
-    /// The example's data: the HEADER table (one row) for the text fields, the ITEMS table for
-    /// the grid and the rich text box, and the COUNTRIES dictionary table.
+    /// The example's data: the HEADER table (one row) for the text fields and the rich text
+    /// box, the ITEMS table for the grid, and the COUNTRIES dictionary table.
     /// </summary>
     public class CExampleDataSource : IControlDataSource
     {
@@ -33,7 +33,8 @@ namespace Telviro.Common.CommonControls.Example
             dtHeader.Columns.Add("NAME", typeof(string));
             dtHeader.Columns.Add("COUNTRY", typeof(string));
             dtHeader.Columns.Add("CITY", typeof(string));
-            dtHeader.Rows.Add("Main store", "PL", "Warsaw");
+            dtHeader.Columns.Add("REMARKS", typeof(string));
+            dtHeader.Rows.Add("Main store", "PL", "Warsaw", @"{\rtf1\ansi Open on \b Sundays\b0\par}");
 
             DataTable dtItems = m_dsData.Tables.Add(def_sItems);
             dtItems.Columns.Add("CODE", typeof(string));
@@ -42,10 +43,9 @@ namespace Telviro.Common.CommonControls.Example
             dtItems.Columns.Add("ACTIVE", typeof(short));
             dtItems.Columns.Add("DETAILS", typeof(string));
             dtItems.Columns.Add("STATE", typeof(int));
-            dtItems.Columns.Add("NOTES", typeof(string));
-            dtItems.Rows.Add("AB01", "Paper roll", new DateTime(2024, 1, 15), (short)1, "Box of 10", 0, Rtf("Paper roll: ", "keep dry"));
-            dtItems.Rows.Add("CD02", "Ink ribbon", new DateTime(2024, 2, 20), (short)0, "Black", 1, Rtf("Ink ribbon: ", "order in March"));
-            dtItems.Rows.Add("EF03", "Printer head", new DateTime(2024, 3, 25), (short)0, "Spare part", 2, Rtf("Printer head: ", "broken"));
+            dtItems.Rows.Add("AB01", "Paper roll", new DateTime(2024, 1, 15), (short)1, "Box of 10", 0);
+            dtItems.Rows.Add("CD02", "Ink ribbon", new DateTime(2024, 2, 20), (short)0, "Black", 1);
+            dtItems.Rows.Add("EF03", "Printer head", new DateTime(2024, 3, 25), (short)0, "Spare part", 2);
             dtItems.AcceptChanges();
 
             DataTable dtCountries = m_dsData.Tables.Add(def_sCountries);
@@ -71,14 +71,5 @@ namespace Telviro.Common.CommonControls.Example
         }
 
         #endregion IControlDataSource
-
-        #region Metody pomocnicze
-
-        private static string Rtf(string i_sText, string i_sBold)
-        {
-            return @"{\rtf1\ansi " + i_sText + @"\b " + i_sBold + @"\b0\par}";
-        }
-
-        #endregion Metody pomocnicze
     }
 }
