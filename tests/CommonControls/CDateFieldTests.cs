@@ -9,7 +9,8 @@ namespace Telviro.Tests.CommonControls
 {
     /// <summary>
     /// The masked date field (CTextField of type eDateEx): text set or typed into its mask
-    /// ("MM/dd/yyyy" in the invariant culture) and the value it reads back.
+    /// ("MM/dd/yyyy" in the invariant culture) and the value it reads back; and the plain date
+    /// field (eDate).
     /// </summary>
     public class CDateFieldTests : IDisposable
     {
@@ -66,6 +67,22 @@ namespace Telviro.Tests.CommonControls
 
             m_txtDate.Text = "not a date";
             Assert.Equal(new DateTime(2024, 3, 7).ToString(), m_txtDate.Text);
+        }
+
+        [Fact]
+        public void DateField_ShowsTheDateInItsFormat_AndClearsOnTextItCannotParse()
+        {
+            CTextField txtDate = CControlsOnFormTests.NewTextField(m_frmForm, "txtPlain", null, null);
+            txtDate.p_eTextFieldType = ETextFieldType.eDate;
+            TextBox txtShown = CControlsOnFormTests.FindTextBox(txtDate, "CTextBoxCore");
+
+            txtDate.Text = "2024-03-07";
+            Assert.Equal("Thursday, 07 March 2024", txtShown.Text);
+            Assert.Equal("03/07/2024", txtDate.Text);
+
+            txtDate.Text = "not a date";
+            Assert.Equal("", txtShown.Text);
+            Assert.Equal("", txtDate.Text);
         }
     }
 }

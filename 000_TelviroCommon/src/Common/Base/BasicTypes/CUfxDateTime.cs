@@ -4,7 +4,7 @@ namespace Telviro.Common.Base.BasicTypes
 
     /// <summary>
     /// Mutable holder of a date: the value is a public field, so it can be edited in place and
-    /// passed by ref.
+    /// passed by ref. Its text is the date's text, which DateTime.Parse reads back.
     /// </summary>
     public class CUfxDateTime
     {
@@ -13,6 +13,11 @@ namespace Telviro.Common.Base.BasicTypes
         public CUfxDateTime(DateTime i_tmDateTime)
         {
             m_tmDateTime = i_tmDateTime;
+        }
+
+        public override string ToString()
+        {
+            return m_tmDateTime.ToString();
         }
     }
 }
