@@ -7,7 +7,7 @@ using Telviro.Common.CommonControls;
 namespace Telviro.Common.CommonControls.Controls
 {
 	/// <summary>
-	/// Styl kolumny grida rysujący obrazek z ImageList: wartość komórki to indeks obrazka.
+	/// Grid column style that draws an image of its ImageList: the cell value is the image index.
 	/// A cell that is empty or holds no valid index paints only its background. The column is
 	/// never edited.
 	/// </summary>
@@ -51,7 +51,7 @@ namespace Telviro.Common.CommonControls.Controls
 		#region Overrides
 		protected override void Edit(CurrencyManager i_cmSource, int i_nRowNum, Rectangle i_oBounds, bool i_bReadOnly, string i_sInstantText, bool i_bCellIsVisible)
 		{
-			// Obrazki nie są edytowane.
+			// Images are not edited.
 		}
 
 		protected override void Paint(Graphics i_oGraphics,
