@@ -83,8 +83,7 @@ namespace Telviro.Common.CommonControls.Example
                 typeof(CControlsExampleForm).Assembly, ENoMessageAction.eUseDefault);
 
             InitializeComponent();
-            SetUpDateFields();
-            SetUpMetadataFields();
+            SetUpHeaderFields();
             SetUpGrid();
             SetUpModes();
             SetUpMenu();
@@ -109,39 +108,38 @@ namespace Telviro.Common.CommonControls.Example
         #region Ustawienia kontrolek
 
         /// <summary>
-        /// The three date fields: calendar pop-up, masked entry in its own format, picker.
+        /// The header fields, bound to the HEADER table: three date fields (calendar pop-up,
+        /// masked entry in its own format, picker); country and city, which take label,
+        /// dictionary and required flag from the field metadata, a new country clearing the
+        /// city; the name; and the rich text box on the RTF remarks.
         /// </summary>
-        private void SetUpDateFields()
+        private void SetUpHeaderFields()
         {
             m_txtDate.p_eTextFieldType = ETextFieldType.eDate;
             m_txtDateEx.p_eTextFieldType = ETextFieldType.eDateEx;
             m_txtDateEx.OverrideDefaultDateTimeFormat("yyyy-MM-dd", "0000-00-00");
             m_txtDateTime.p_eTextFieldType = ETextFieldType.eDateTime;
-        }
 
-        /// <summary>
-        /// Country and city take label, dictionary and required flag from the field metadata;
-        /// a new country clears the city. The rich text box shows the RTF remarks.
-        /// </summary>
-        private void SetUpMetadataFields()
-        {
-            CExampleFieldConfiguration oFieldConfiguration = new CExampleFieldConfiguration();
-            foreach (CTextField txtField in new CTextField[] { m_txtCountry, m_txtCity, m_txtName })
+            CTextField[] arrFields = new CTextField[] { m_txtDate, m_txtDateEx, m_txtDateTime, m_txtCountry, m_txtCity, m_txtName };
+            foreach (CTextField txtField in arrFields)
             {
                 txtField.p_sTableCode = CExampleDataSource.def_sHeader;
-                txtField.FieldsConfiguration(oFieldConfiguration, CExampleFieldConfiguration.def_sConfigGroup);
                 txtField.RegisterMessgageChannel(m_oMessageChannel);
                 txtField.SetErrorProvider(new CErrorProvider(m_oErrorProvider));
             }
+            CExampleFieldConfiguration oFieldConfiguration = new CExampleFieldConfiguration();
+            m_txtCountry.FieldsConfiguration(oFieldConfiguration, CExampleFieldConfiguration.def_sConfigGroup);
+            m_txtCity.FieldsConfiguration(oFieldConfiguration, CExampleFieldConfiguration.def_sConfigGroup);
             m_txtCountry.SetDictionaryData(null, new CExampleDictionary(m_oDataSource.GetDataTable(CExampleDataSource.def_sCountries)));
-            foreach (CTextField txtField in new CTextField[] { m_txtCountry, m_txtCity, m_txtName })
+            m_txtCountry.AddChangeNotification(OnCountry_Changed);
+            foreach (CTextField txtField in arrFields)
             {
                 txtField.Bind(m_oDataSource);
             }
+
             m_rtbNotes.p_sTableCode = CExampleDataSource.def_sHeader;
             m_rtbNotes.p_sFieldCode = "REMARKS";
             m_rtbNotes.Bind(m_oDataSource);
-            m_txtCountry.AddChangeNotification(OnCountry_Changed);
         }
 
         /// <summary>
@@ -473,9 +471,9 @@ namespace Telviro.Common.CommonControls.Example
             m_btnValidate.Size = new Size(100, 26);
             m_btnValidate.Click += OnValidate_Click;
 
-            InitTextField(m_txtDate, "m_txtDate", "Date (calendar)", null, 12);
-            InitTextField(m_txtDateEx, "m_txtDateEx", "Date (masked)", null, 40);
-            InitTextField(m_txtDateTime, "m_txtDateTime", "Date and time", null, 68);
+            InitTextField(m_txtDate, "m_txtDate", "Valid from", "VALID_FROM", 12);
+            InitTextField(m_txtDateEx, "m_txtDateEx", "Delivery", "DELIVERY", 40);
+            InitTextField(m_txtDateTime, "m_txtDateTime", "Created", "CREATED", 68);
             InitTextField(m_txtCountry, "m_txtCountry", "Country", "COUNTRY", 108);
             InitTextField(m_txtCity, "m_txtCity", "City", "CITY", 136);
             InitTextField(m_txtName, "m_txtName", "Name", "NAME", 176);

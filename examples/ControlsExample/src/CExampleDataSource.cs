@@ -34,7 +34,11 @@ namespace Telviro.Common.CommonControls.Example
             dtHeader.Columns.Add("COUNTRY", typeof(string));
             dtHeader.Columns.Add("CITY", typeof(string));
             dtHeader.Columns.Add("REMARKS", typeof(string));
-            dtHeader.Rows.Add("Main store", "PL", "Warsaw", @"{\rtf1\ansi Open on \b Sundays\b0\par}");
+            dtHeader.Columns.Add("VALID_FROM", typeof(DateTime));
+            dtHeader.Columns.Add("DELIVERY", typeof(DateTime));
+            dtHeader.Columns.Add("CREATED", typeof(DateTime));
+            dtHeader.Rows.Add("Main store", "PL", "Warsaw", @"{\rtf1\ansi Open on \b Sundays\b0\par}",
+                new DateTime(2024, 1, 1), new DateTime(2024, 1, 31), new DateTime(2023, 12, 1, 9, 30, 0));
 
             DataTable dtItems = m_dsData.Tables.Add(def_sItems);
             dtItems.Columns.Add("CODE", typeof(string));
