@@ -1826,7 +1826,9 @@ namespace Telviro.Common.CommonControls.Controls {
 
 			m_oAttribs.AddDefaultColumnAttribs(i_sColumn, m_oStyle.GetDefaultColumnAttribs(i_sColumn));
 
-			m_dgrGrid.ResizeColumns();
+			// The style is added again so the grid binds the new column (Mono's grid shows no column
+			// the table gets after binding).
+			ApplyColumnStyles();
 			RestoreSelectedRows_InsertColumn(i_dtDataSource);
 		}
 

@@ -644,22 +644,24 @@ public DExternalReadOnlyCondition p_delExternalReadOnlyCondition
 
       object oValue = rwRow[MappingName];
 
+      // Each branch ends the cell's edit with Abort, not Commit: the value is already written, and
+      // Mono's Commit writes back the state the cell had when it became current.
       if (oValue == DBNull.Value)
       {
          SetColumnValueAtRow(oCM, oCM.Position, true);
-         Commit(oCM, oCM.Position);
+         Abort(oCM.Position);
       }
       else
       if ((short)oValue == 0)
       {
          SetColumnValueAtRow(oCM, oCM.Position, true);
-         Commit(oCM, oCM.Position);
+         Abort(oCM.Position);
       }
       else
       if ((short)oValue == 1)
       {
          SetColumnValueAtRow(oCM, oCM.Position, false);
-         Commit(oCM, oCM.Position);
+         Abort(oCM.Position);
       }
    }
 
@@ -705,8 +707,19 @@ public DExternalReadOnlyCondition p_delExternalReadOnlyCondition
          i_cmSource.Position = i_nRowNum;
       }
 
-      base.SetColumnValueAtRow(i_cmSource, i_nRowNum, i_oValue);
+      // The value is written as it is: Mono's bool column would write only TrueValue or FalseValue,
+      // as a bool, and null for anything else (ChangeState passes a bool).
+      ((DataRowView)i_cmSource.List[i_nRowNum])[MappingName] = i_oValue;
 
+	}
+
+	/// <summary>
+	/// The stored value as it is, which the check box compares with TrueValue and FalseValue
+	/// (Mono's bool column maps only bool data to them).
+	/// </summary>
+	protected override object GetColumnValueAtRow(CurrencyManager i_cmSource, int i_nRowNum)
+	{
+		return i_nRowNum < i_cmSource.Count ? ((DataRowView)i_cmSource.List[i_nRowNum])[MappingName] : DBNull.Value;
 	}
 
    //internal method - used for local ErrorProvider

@@ -220,7 +220,8 @@ namespace Telviro.Common.CommonControls.Controls
                     oTabPage.p_nIndex = nIndex+1;
 					// Only done in full mode, where list and TabPages indices correspond one to
 					// one.
-					m_tbcTabControl.TabPages[nIndex] = oTabPage;
+					m_tbcTabControl.TabPages.Remove(oTabPage);
+					m_tbcTabControl.TabPages.Insert(nIndex, oTabPage);
 				}
 
 				// Despite the name, this holds the selected row, not the first checked one.

@@ -287,8 +287,10 @@ namespace Telviro.Common.CommonControls.Controls
 
       for (int i = 0; i < aCTabPages.Count; i++)
       {
-        // Writes the sorted pages back by position, which gives the control the stored order.
-        i_oTabControl.TabPages[i] = (TabPage)(CTabPage)aCTabPages[i];
+        // Moves the sorted pages to their positions, which gives the control the stored order
+        // (under Mono the TabPages[i] setter removes a page that is already at that position).
+        i_oTabControl.TabPages.Remove((TabPage)aCTabPages[i]);
+        i_oTabControl.TabPages.Insert(i, (TabPage)aCTabPages[i]);
       }
 
       // Selects the first tab, which after sorting is the page with the lowest index.
