@@ -85,9 +85,9 @@ namespace Telviro.Common.CommonControls.Example
             InitializeComponent();
             SetUpHeaderFields();
             SetUpGrid();
-            SetUpModes();
             SetUpMenu();
             LoadLayout();
+            SetUpModes();
             SetFormMode(def_nModeView);
         }
 
@@ -474,8 +474,8 @@ namespace Telviro.Common.CommonControls.Example
             InitTextField(m_txtDate, "m_txtDate", "Valid from", "VALID_FROM", 12);
             InitTextField(m_txtDateEx, "m_txtDateEx", "Delivery", "DELIVERY", 40);
             InitTextField(m_txtDateTime, "m_txtDateTime", "Created", "CREATED", 68);
-            InitTextField(m_txtCountry, "m_txtCountry", "Country", "COUNTRY", 108);
-            InitTextField(m_txtCity, "m_txtCity", "City", "CITY", 136);
+            InitTextField(m_txtCountry, "m_txtCountry", "COUNTRY", "COUNTRY", 108);
+            InitTextField(m_txtCity, "m_txtCity", "CITY", "CITY", 136);
             InitTextField(m_txtName, "m_txtName", "Name", "NAME", 176);
 
             m_tabFields.Name = "m_tabFields";
