@@ -290,6 +290,9 @@ namespace Telviro.Common.CommonControls.Controls
 				if (currentColumnStyle.Visible)
 					m_oStyle.GridColumnStyles.Add((DataGridColumnStyle) currentColumnStyle);					
 			}
+			// Adds the style to the grid again so it binds the columns anew (Mono's grid shows one
+			// column fewer after its column styles changed).
+			m_dgrGrid.ApplyColumnStyles();
 		}
 		#endregion Event Method OnButtonApply_Click
 
