@@ -386,7 +386,7 @@ namespace Telviro.Common.CommonControls.Example
 
         private void OnItems_ColumnChanged(object i_oSender, DataColumnChangeEventArgs i_oArgs)
         {
-            string sError = i_oArgs.Row.GetColumnError(i_oArgs.Column);
+            string sError = i_oArgs.Row.GetColumnError(i_oArgs.Column).Trim();
             SetStatus(i_oArgs.Column.ColumnName + ": " + (sError.Length > 0 ? sError : "ok"));
         }
 
