@@ -460,8 +460,10 @@ namespace Telviro.Tests.ControlsExample
 
             Assert.False(bApplyWithNothingTicked);
             Assert.Equal("CDataGridColumnConfigForm", sColumnDialog);
-            Assert.Equal("Article", ItemsGrid().TableStyles[0].GridColumnStyles["NAME"].HeaderText);
-            Assert.Equal(6, ItemsGrid().TableStyles[0].GridColumnStyles.Count);
+            DataGrid dgrGrid = ItemsGrid();
+            Assert.Equal("Article", dgrGrid.TableStyles[0].GridColumnStyles["NAME"].HeaderText);
+            Rectangle oLastCell = dgrGrid.GetCellBounds(0, 5);
+            Assert.Equal(5, dgrGrid.HitTest(oLastCell.X + oLastCell.Width / 2, oLastCell.Y + oLastCell.Height / 2).Column);
 
             string sPageDialog = null;
             OnDialog(() => ClickConfigButton(Find<CTabPage>("m_tabItems")), frmDialog =>
@@ -481,6 +483,47 @@ namespace Telviro.Tests.ControlsExample
             Assert.Equal("CTabPageConfigForm", sPageDialog);
             TabControl tbcPages = Find<TabControl>("m_tbcPages");
             Assert.Equal(new string[] { "Goods", "Fields" }, new string[] { tbcPages.TabPages[0].Text, tbcPages.TabPages[1].Text });
+        }
+
+        [Fact]
+        public void Menu_DynamicItemsReportTheirClick_AndAreEnabledOrCheckedById()
+        {
+            ShowForm();
+            Menu.MenuItemCollection colMenus = m_frmForm.Menu.MenuItems;
+            MenuItem mnuReports = colMenus[1];
+            Assert.Equal(new string[] { "&File", "&Reports", "&Archive" }, new string[] { colMenus[0].Text, mnuReports.Text, colMenus[2].Text });
+            Assert.False(colMenus[0].MenuItems[0].Enabled);
+
+            mnuReports.MenuItems[1].PerformClick();
+            Assert.Equal("Menu item 'Monthly' (id 100, sub-id M)", m_frmForm.p_sStatus);
+            colMenus[2].PerformClick();
+            Assert.True(colMenus[2].Checked);
+            Assert.Equal("Menu item 'Archive' (id 200, sub-id A)", m_frmForm.p_sStatus);
+
+            SetMode("m_rbnEdit");
+            Assert.True(colMenus[0].MenuItems[0].Enabled);
+            SetMode("m_rbnSelectMany");
+            Assert.False(mnuReports.MenuItems[1].Enabled);
+            Assert.True(mnuReports.MenuItems[0].Enabled);
+        }
+
+        [Fact]
+        public void RichTextBox_ShowsTheRtfColumn_AndWritesItBackInEditMode_GroupBoxRadioButtonsExcludeEachOther()
+        {
+            ShowForm();
+            CRichTextBox rtbNotes = Find<CRichTextBox>("m_rtbNotes");
+            Assert.Equal("Open on Sundays", rtbNotes.Text.Trim());
+            Assert.True(rtbNotes.ReadOnly);
+
+            SetMode("m_rbnEdit");
+            Assert.False(Find<CRadioButton>("m_rbnView").Checked);
+            Assert.False(rtbNotes.ReadOnly);
+            rtbNotes.Text = "Closed";
+            rtbNotes.DataBindings[0].WriteValue();
+
+            DataRowView drvHeader = (DataRowView)((CurrencyManager)m_frmForm.BindingContext[rtbNotes.DataBindings[0].DataSource]).Current;
+            Assert.StartsWith(@"{\rtf", (string)drvHeader["REMARKS"]);
+            Assert.Contains("Closed", (string)drvHeader["REMARKS"]);
         }
 
         private static Form GetOpenForm(string i_sTypeName)
