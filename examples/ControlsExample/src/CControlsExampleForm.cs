@@ -11,7 +11,6 @@ namespace Telviro.Common.CommonControls.Example
     using Telviro.Common.CommonControls.Base;
     using Telviro.Common.CommonControls.Config;
     using Telviro.Common.CommonControls.Controls;
-    using Telviro.Common.CommonControls.Controls.AtrribConfigurableControl;
     using Telviro.Interfaces.Common.Base.Utils;
     using Telviro.Interfaces.Common.Components.Messages;
 
@@ -26,15 +25,15 @@ namespace Telviro.Common.CommonControls.Example
     {
         #region Stałe
 
-        public const int def_nModeView = 0;
-        public const int def_nModeEdit = 1;
-        public const int def_nModeSelect = 3;
+        private const int def_nModeView = 0;
+        private const int def_nModeEdit = 1;
+        private const int def_nModeSelect = 3;
 
-        public const int def_nMenuFile = 1;
-        public const int def_nMenuValidate = 2;
-        public const int def_nMenuExit = 3;
-        public const int def_nMenuReport = 100;
-        public const int def_nMenuArchive = 200;
+        private const int def_nMenuFile = 1;
+        private const int def_nMenuValidate = 2;
+        private const int def_nMenuExit = 3;
+        private const int def_nMenuReport = 100;
+        private const int def_nMenuArchive = 200;
 
         #endregion Stałe
 
@@ -234,6 +233,8 @@ namespace Telviro.Common.CommonControls.Example
             oDynamicMenu.AddNode(new string[] { "&Reports", "&Monthly" }, new CExampleMenuItemParams(def_nMenuReport, "M"));
             oDynamicMenu.AddNode(new string[] { "&Archive" }, new CExampleMenuItemParams(def_nMenuArchive, "A"));
 
+            // The captions come from the resources before the layout file is read: the file keys
+            // the items' visibility by the captions GetConfiguartion wrote.
             IConfigurableControl oMenu = m_mnuMain;
             oMenu.PreConfiguration(oDynamicMenu);
             oMenu.ResourceConfiguration(m_oResourceManager);
@@ -350,8 +351,7 @@ namespace Telviro.Common.CommonControls.Example
         protected override void OnClosed(EventArgs i_oArgs)
         {
             // The layout is written as the view mode shows it, without the labels of other modes.
-            m_dgrItems.ChangeMode(def_nModeView);
-            m_txtName.ChangeMode(def_nModeView);
+            m_rbnView.Checked = true;
             SaveLayout();
             base.OnClosed(i_oArgs);
         }
