@@ -1,3 +1,4 @@
+using System.Configuration;
 using System.Windows.Forms;
 using Telviro.Common.AppFramework.Applications;
 using Telviro.Common.AppFramework.WinFormApplications;
@@ -31,7 +32,8 @@ namespace Telviro.Ej.EjViewer
         protected override Form CreateMainForm(bool i_bFirstStart)
         {
             CParentFormContext oContext = new CParentFormContext(new CCommonFormParams_BaseForm(def_nMainWindowId), false, null);
-            CUI_EjViewerMain oMainUI = new CUI_EjViewerMain(oContext, p_oMessageChannel);
+            CUI_EjViewerMain oMainUI = new CUI_EjViewerMain(oContext, p_oMessageChannel,
+                CEjViewerSettings.Load(ConfigurationManager.AppSettings));
             m_bRunRefused = !oMainUI.BeforeRun();
             return oMainUI.p_oForm;
         }
