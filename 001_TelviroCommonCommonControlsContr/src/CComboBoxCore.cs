@@ -295,7 +295,8 @@ namespace Telviro.Common.CommonControls.Controls
 						}
 						set
 						{
-								m_txtDataField.ForeColor = value;
+								// An empty colour means the text box's own text colour (Mono would take the panel's window colour).
+								m_txtDataField.ForeColor = value.IsEmpty ? SystemColors.WindowText : value;
 						}
 				}
 

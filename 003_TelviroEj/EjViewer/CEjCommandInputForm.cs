@@ -43,6 +43,20 @@ namespace Telviro.Ej.EjViewer
             get { return m_lstFields; }
         }
 
+        /// <summary>
+        /// The fields swallow Escape in their dialog-key handling, before the form's key preview
+        /// would see it; so Escape is handed to the form's own key handling here first.
+        /// </summary>
+        protected override bool ProcessCmdKey(ref Message io_oMessage, Keys i_eKeyData)
+        {
+            if (i_eKeyData == Keys.Escape)
+            {
+                OnKeyDown(new KeyEventArgs(i_eKeyData));
+                return true;
+            }
+            return base.ProcessCmdKey(ref io_oMessage, i_eKeyData);
+        }
+
         private void OnOK_Click(object i_oSender, EventArgs i_oArgs)
         {
             if (CEjFields.Accept(this, m_lstFields, m_dtInput, p_oMessageChannel))

@@ -64,7 +64,7 @@ namespace Telviro.Ej.EjViewer
             Name = "CUIG_EjViewerMain";
             Text = "EjViewer - electronic journal viewer";
             Icon = new Icon(typeof(CUIG_EjViewerMain).Assembly.GetManifestResourceStream("App.ico"));
-            ClientSize = new Size(800, 500);
+            ClientSize = new Size(1000, 500);
             StartPosition = FormStartPosition.CenterScreen;
 
             CResourceManager_EjViewer oResourceManager = new CResourceManager_EjViewer();
@@ -73,23 +73,26 @@ namespace Telviro.Ej.EjViewer
 
             m_dtResults = new DataTable(def_sResultsTable);
             m_dtResults.Columns.Add(def_sColumnNo, typeof(int));
+            // The results are only listed: the grid offers no new row (and edits none while empty).
+            m_dtResults.DefaultView.AllowNew = false;
             m_dgrResults = new CDataGrid();
             m_dgrResults.Name = "m_dgrResults";
             m_dgrResults.Dock = DockStyle.Fill;
             m_dgrResults.p_sDataMember = def_sResultsTable;
             m_dgrResults.p_eBindingDataSourceType = CControlsExEnum.EBindingDataSourceType.eTable;
-            SetColumn(oResourceManager, def_sColumnNo, 40);
-            SetColumn(oResourceManager, def_sColumnCommand, 150);
-            SetColumn(oResourceManager, def_sColumnResult, 110);
-            SetColumn(oResourceManager, def_sColumnResponse, 130);
-            SetColumn(oResourceManager, def_sColumnDescription, 200);
-            SetColumn(oResourceManager, def_sColumnValues, 400);
+            SetColumn(oResourceManager, def_sColumnNo, 35);
+            SetColumn(oResourceManager, def_sColumnCommand, 130);
+            SetColumn(oResourceManager, def_sColumnResult, 100);
+            SetColumn(oResourceManager, def_sColumnResponse, 125);
+            SetColumn(oResourceManager, def_sColumnDescription, 250);
+            SetColumn(oResourceManager, def_sColumnValues, 360);
             m_dgrResults.ApplyColumnStyles();
+            m_dgrResults.p_bCaptionVisible = false;
             m_dgrResults.p_bReadOnly = true;
             m_dgrResults.p_bEnableSorting = true;
             m_dgrResults.RegisterMessgageChannel(i_oMessageChannel);
-            m_dgrResults.Bind(new CEjDataSource(m_dtResults));
             Controls.Add(m_dgrResults);
+            m_dgrResults.Bind(new CEjDataSource(m_dtResults));
         }
         #endregion Konstruktor
 
@@ -119,8 +122,19 @@ namespace Telviro.Ej.EjViewer
         /// </summary>
         public void AddResult(string i_sCommand, object i_oResultCode, object i_oResponseCode, string i_sDescription, string i_sValues)
         {
+            // Mono's grid fails on the first row added to its empty list, so the grid takes it
+            // through a new binding.
+            bool bFirstRow = m_dtResults.Rows.Count == 0;
+            if (bFirstRow)
+            {
+                m_dgrResults.Unbind();
+            }
             m_dtResults.Rows.Add(m_dtResults.Rows.Count + 1, i_sCommand, i_oResultCode.ToString(), i_oResponseCode.ToString(),
                 i_sDescription, i_sValues);
+            if (bFirstRow)
+            {
+                m_dgrResults.Bind(new CEjDataSource(m_dtResults));
+            }
         }
 
         /// <summary>
