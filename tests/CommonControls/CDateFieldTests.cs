@@ -9,7 +9,8 @@ namespace Telviro.Tests.CommonControls
 {
     /// <summary>
     /// The masked date field (CTextField of type eDateEx): text set or typed into its mask
-    /// ("MM/dd/yyyy" in the invariant culture) and the value it reads back.
+    /// ("MM/dd/yyyy" in the invariant culture) and the value it reads back; and the plain date
+    /// field (eDate).
     /// </summary>
     public class CDateFieldTests : IDisposable
     {
@@ -30,24 +31,6 @@ namespace Telviro.Tests.CommonControls
             Thread.CurrentThread.CurrentCulture = m_oCulture;
         }
 
-        private static TextBox FindMaskedBox(Control i_ctrParent)
-        {
-            foreach (Control ctrChild in i_ctrParent.Controls)
-            {
-                TextBox txtBox = ctrChild as TextBox;
-                if (txtBox != null && txtBox.GetType().Name == "CMaskedTextBox")
-                {
-                    return txtBox;
-                }
-                txtBox = FindMaskedBox(ctrChild);
-                if (txtBox != null)
-                {
-                    return txtBox;
-                }
-            }
-            return null;
-        }
-
         [Theory]
         [InlineData("12252023", "12/25/2023", true)]
         [InlineData("02292024", "02/29/2024", true)]
@@ -57,7 +40,7 @@ namespace Telviro.Tests.CommonControls
         [InlineData("12/25/17521", "12/25/1752", false)]
         public void TypedDigits_FillTheMask_AndOnlyAWholeValidDateReadsAsADate(string i_sTyped, string i_sShown, bool i_bValid)
         {
-            TextBox txtMasked = FindMaskedBox(m_txtDate);
+            TextBox txtMasked = CControlsOnFormTests.FindTextBox(m_txtDate, "CMaskedTextBox");
             txtMasked.Text = i_sTyped;
 
             Assert.Equal(i_sShown, txtMasked.Text);
@@ -72,7 +55,7 @@ namespace Telviro.Tests.CommonControls
         {
             m_txtDate.Text = "";
 
-            Assert.Equal("__/__/____", FindMaskedBox(m_txtDate).Text);
+            Assert.Equal("__/__/____", CControlsOnFormTests.FindTextBox(m_txtDate, "CMaskedTextBox").Text);
             Assert.Equal("", m_txtDate.Text);
         }
 
@@ -80,10 +63,26 @@ namespace Telviro.Tests.CommonControls
         public void SetText_TakesAParsableDate_AndIgnoresOtherText()
         {
             m_txtDate.Text = "2024-03-07 10:30";
-            Assert.Equal("03/07/2024", FindMaskedBox(m_txtDate).Text);
+            Assert.Equal("03/07/2024", CControlsOnFormTests.FindTextBox(m_txtDate, "CMaskedTextBox").Text);
 
             m_txtDate.Text = "not a date";
             Assert.Equal(new DateTime(2024, 3, 7).ToString(), m_txtDate.Text);
+        }
+
+        [Fact]
+        public void DateField_ShowsTheDateInItsFormat_AndClearsOnTextItCannotParse()
+        {
+            CTextField txtDate = CControlsOnFormTests.NewTextField(m_frmForm, "txtPlain", null, null);
+            txtDate.p_eTextFieldType = ETextFieldType.eDate;
+            TextBox txtShown = CControlsOnFormTests.FindTextBox(txtDate, "CTextBoxCore");
+
+            txtDate.Text = "2024-03-07";
+            Assert.Equal("Thursday, 07 March 2024", txtShown.Text);
+            Assert.Equal("03/07/2024", txtDate.Text);
+
+            txtDate.Text = "not a date";
+            Assert.Equal("", txtShown.Text);
+            Assert.Equal("", txtDate.Text);
         }
     }
 }
