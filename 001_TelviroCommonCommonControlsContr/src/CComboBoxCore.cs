@@ -295,8 +295,7 @@ namespace Telviro.Common.CommonControls.Controls
 						}
 						set
 						{
-								// An empty colour means the text box's own text colour (Mono would take the panel's window colour).
-								m_txtDataField.ForeColor = value.IsEmpty ? SystemColors.WindowText : value;
+								m_txtDataField.ForeColor = value;
 						}
 				}
 
