@@ -256,10 +256,13 @@ namespace Telviro.Ej.EjPrinter.Protocol
             finally
             {
                 // Always resets the state and clears the input, so leftover bytes do not leak into
-                // the next request.
-                m_bIsResponseCompleted = false;
-                m_oCurrentRequest = null;
-                m_lstResponseBytes = null;
+                // the next request. The lock is the one OnDataReceived holds.
+                lock (this)
+                {
+                    m_bIsResponseCompleted = false;
+                    m_oCurrentRequest = null;
+                    m_lstResponseBytes = null;
+                }
 
                 //discard the buffer in any case
                 if (m_oSerialPort != null && m_oSerialPort.IsOpen)

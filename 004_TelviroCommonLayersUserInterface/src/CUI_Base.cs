@@ -114,7 +114,7 @@ namespace Telviro.Common.Layers.UserInterface.BaseForm
             IParentFormContext_Ufx oParentContext = m_oParentContext as IParentFormContext_Ufx;
             if (oParentContext == null)
             {
-                CUfxAssert.IsNotNull("m_oParentContext as IParentFormContext_Ufx");
+                CUfxAssert.IsNotNull(oParentContext, "m_oParentContext as IParentFormContext_Ufx");
                 return null;
             }
             return oParentContext.p_oForm;

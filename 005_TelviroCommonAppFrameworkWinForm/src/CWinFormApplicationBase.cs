@@ -131,7 +131,7 @@ namespace Telviro.Common.AppFramework.WinFormApplications
 				return oResult;
 
 			// The form is always created, even in test mode, but it is registered only outside
-			// test mode.
+			// test mode; in test mode it is disposed at once.
 			Form frmMain = CreateMainForm( i_bFirstStart );
 
 			// In test mode m_oMainForm stays null, so Main's not-null assertion would fail if Main
@@ -139,6 +139,10 @@ namespace Telviro.Common.AppFramework.WinFormApplications
 			if ( !p_bTestMode )
 			{
 				RegisterMainForm( frmMain, i_bFirstStart );
+			}
+			else if ( frmMain != null )
+			{
+				frmMain.Dispose();
 			}
 			
 			return null;

@@ -127,7 +127,7 @@ namespace Telviro.Ej.EjViewerCommon.Defs_EjCommon
         {
             CUfxDictionary<StopBits, string> oDictionary = new CUfxDictionary<StopBits, string>(1);
             oDictionary.Add(StopBits.One, "1");
-            oDictionary.Add(StopBits.OnePointFive, "0.5");
+            oDictionary.Add(StopBits.OnePointFive, "1.5");
             oDictionary.Add(StopBits.Two, "2");
             return oDictionary;
         }
