@@ -72,7 +72,7 @@ namespace Telviro.Common.CommonControls.Controls
 		protected DEventNotification m_delDepCleanChangeNotification;
 		protected DEventNotification m_delDictionaryReloadNotification;
 		protected DEventNotification m_delDictionaryLoadDefaultNotification;
-		private readonly ErrorProvider m_oErrorProvider;
+		private readonly ErrorProvider m_oErrorProvider = new ErrorProvider();
 
 		protected bool m_bParentControlEditTypeValidation;
 		protected ETextFieldType m_eTextFieldType = ETextFieldType.eText;
