@@ -76,6 +76,9 @@ namespace Telviro.Common.CommonControls.Controls {
 					// Hiding the field also drops the required flag, so a field the user cannot
 					// see never fails required-value validation.
 					p_bRequiredValue = false;
+				} else if(p_bRequiredValue == true) {
+					// A required flag set while hidden gets its check back once the field shows.
+					m_oValidator.AddValidator("Text", CControlValueValidatorBase.EValidationType.eRequiredValueValidation, true, null);
 				}
 
 				// While the form designer is active the base control is never hidden, so the

@@ -21,5 +21,20 @@ namespace Telviro.Tests.CommonControls
                 Assert.Null(txtCore.Validation());
             }
         }
+
+        [Fact]
+        public void RequiredSetWhileHidden_FieldShownAgain_ReportsAnEmptyValue()
+        {
+            using (Form frmForm = new Form())
+            {
+                CTextField txtField = CControlsOnFormTests.NewTextField(frmForm, "txtCode", null, null);
+                txtField.Visible = false;
+                txtField.p_bRequiredValue = true;
+                txtField.Visible = true;
+
+                Assert.True(txtField.p_bRequiredValue);
+                Assert.Equal("Field 'txtCode': \nA value is required.", txtField.Validation());
+            }
+        }
     }
 }
