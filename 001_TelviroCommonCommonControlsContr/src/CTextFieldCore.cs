@@ -2197,8 +2197,9 @@ namespace Telviro.Common.CommonControls.Controls
 		/// </summary>
 		private void InitInnerControl_DictControl( bool i_bMultiChoice )
 		{
-			// The dictionary editor is created and wired once; eText and eMulti share it and
-			// differ only in p_bMultiChoice.
+			// The dictionary editor is created once and wired on every activation, because
+			// switching type unwires it; eText and eMulti share it and differ only in
+			// p_bMultiChoice.
 			if( m_ctrDict == null )
 			{
 				m_ctrDict = new CComboBoxEx_Dict();
@@ -2218,9 +2219,8 @@ namespace Telviro.Common.CommonControls.Controls
 				// p_bLoadDefaultDictionaryValue setter.
 				m_ctrDict.p_bLoadDefaultDictionaryValue =
 					p_bLoadDefaultDictionaryValue;
-
-				RegisterInnerControlEvents_DictControl( m_ctrDict );
 			}
+			RegisterInnerControlEvents_DictControl( m_ctrDict );
 
 			m_ctrInnerControl = m_ctrDict;
 
@@ -2298,9 +2298,8 @@ namespace Telviro.Common.CommonControls.Controls
 				m_ctrDateTime = new CComboBoxEx_DateTime();
 
 				m_ctrDateTime.Name = Name;
-
-				RegisterInnerControlEvents_DateTimeControl( m_ctrDateTime );
 			}
+			RegisterInnerControlEvents_DateTimeControl( m_ctrDateTime );
 			m_ctrInnerControl = m_ctrDateTime;
 
 			InitInnerTextBoxCore( m_ctrDateTime );
@@ -2384,9 +2383,8 @@ namespace Telviro.Common.CommonControls.Controls
 				m_chkCheckBox = new CCheckBoxCore();
 
 				m_chkCheckBox.Name = Name;
-
-				RegisterInnerControlEvents_CheckBoxControl( m_chkCheckBox );
 			}
+			RegisterInnerControlEvents_CheckBoxControl( m_chkCheckBox );
 			m_ctrInnerControl = m_chkCheckBox;
 
 			// The checkbox does not implement the text-box interface, so only the properties it

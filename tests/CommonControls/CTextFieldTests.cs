@@ -36,5 +36,26 @@ namespace Telviro.Tests.CommonControls
                 Assert.Equal("Field 'txtCode': \nA value is required.", txtField.Validation());
             }
         }
+
+        [Theory]
+        [InlineData(ETextFieldType.eDate)]
+        [InlineData(ETextFieldType.eCheck)]
+        public void TypeSwitchedAndBack_TypedText_ReachesTheField(ETextFieldType i_eOtherType)
+        {
+            using (Form frmForm = new Form())
+            {
+                CTextField txtField = CControlsOnFormTests.NewTextField(frmForm, "txtCode", null, null);
+                txtField.p_eTextFieldType = i_eOtherType;
+                txtField.p_eTextFieldType = ETextFieldType.eText;
+                frmForm.Show();
+                int nChanges = 0;
+                txtField.TextChanged += delegate { nChanges++; };
+
+                CControlsOnFormTests.FindTextBox(txtField, "CTextBoxCore").Text = "abc";
+
+                Assert.Equal(1, nChanges);
+                Assert.Equal("abc", txtField.Text);
+            }
+        }
     }
 }
