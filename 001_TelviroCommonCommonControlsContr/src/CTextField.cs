@@ -727,6 +727,7 @@ namespace Telviro.Common.CommonControls.Controls {
 			CTextFieldConfigForm oFieldConfigurator = new CTextFieldConfigForm();
 			oFieldConfigurator.SetTextField(this);
 			oFieldConfigurator.ShowDialog();
+			oFieldConfigurator.Dispose();
 		} // OnButtonControlConfig_Click ()
 
 		

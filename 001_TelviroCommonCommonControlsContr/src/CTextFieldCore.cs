@@ -811,7 +811,7 @@ namespace Telviro.Common.CommonControls.Controls
 		/// <summary>
 		/// BorderStyle
 		/// </summary>
-		[ DefaultValue( BorderStyle.None )]
+		[ DefaultValue( BorderStyle.Fixed3D )]
 		public BorderStyle p_eBorderStyle
 		{
 			get
@@ -1650,6 +1650,11 @@ namespace Telviro.Common.CommonControls.Controls
 				if( components != null )
 				{
 					components.Dispose();
+				}
+				// Cached editors of other field types are not children, so they are disposed here.
+				foreach( Control ctrInner in new Control[] { m_ctrDict, m_ctrDateTime, m_ctrDateTimeEx, m_chkCheckBox, m_ctrDateTimePicker } )
+				{
+					if( ( ctrInner != null ) && !Controls.Contains( ctrInner ) ) ctrInner.Dispose();
 				}
 			}
 			base.Dispose( i_bDisposing );
