@@ -1249,11 +1249,13 @@ namespace Telviro.Common.CommonControls.Controls {
 
 		/// <summary>
 		/// Adds or removes the insert column first, then sets sorting for the mode, so the sort can
-		/// see the table's current set of columns.
+		/// see the table's current set of columns. A column already added is not added again.
 		/// </summary>
 		protected virtual void OnModeChanged() {
 			if (p_bInsertMode) {
-               AddInsertColumn();
+               if (!m_bInsertColumnAdded) {
+                  AddInsertColumn();
+               }
 			   m_dgrGrid.p_bEnableSelects_InsertColumn = true;
 			} else {
                RemoveInsertColumn();
