@@ -648,19 +648,19 @@ public DExternalReadOnlyCondition p_delExternalReadOnlyCondition
       // Mono's Commit writes back the state the cell had when it became current.
       if (oValue == DBNull.Value)
       {
-         SetColumnValueAtRow(oCM, oCM.Position, true);
+         SetColumnValueAtRow(oCM, i_nRow, true);
          Abort(oCM.Position);
       }
       else
       if ((short)oValue == 0)
       {
-         SetColumnValueAtRow(oCM, oCM.Position, true);
+         SetColumnValueAtRow(oCM, i_nRow, true);
          Abort(oCM.Position);
       }
       else
       if ((short)oValue == 1)
       {
-         SetColumnValueAtRow(oCM, oCM.Position, false);
+         SetColumnValueAtRow(oCM, i_nRow, false);
          Abort(oCM.Position);
       }
    }
