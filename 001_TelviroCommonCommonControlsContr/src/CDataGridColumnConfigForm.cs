@@ -24,7 +24,7 @@ namespace Telviro.Common.CommonControls.Controls
 		private IDataGridColumnStyleCommon m_oStyle=null;
 		/// <summary>
 		/// Read back by the caller after the dialog closes; it is updated on every key release in
-		/// the label box.
+		/// the label box and on Apply.
 		/// </summary>
 		private string m_sColumnLabel=null;
 
@@ -99,13 +99,13 @@ namespace Telviro.Common.CommonControls.Controls
 
 		private void OnTxtLabel_KeyUp(object i_oSender, KeyEventArgs i_oArgs)
 		{
-			// Updated on KeyUp only, so text changed without a key release (for example a mouse
-			// paste) is not copied.
+			// Text changed without a key release (for example a mouse paste) is copied on Apply.
 			m_sColumnLabel=m_txtLabel.Text;
 		}
 
 		private void OnButtonApply_Click(object i_oSender, EventArgs i_oArgs)
 		{
+			m_sColumnLabel=m_txtLabel.Text;
 		}
 
 		private void OnButtonCancel_Click(object i_oSender, EventArgs i_oArgs)
