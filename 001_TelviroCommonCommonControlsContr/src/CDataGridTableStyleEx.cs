@@ -711,6 +711,13 @@ namespace Telviro.Common.CommonControls.Controls
 
       DataGridColumnStyle dcColumn = GridColumnStyles[i_sColumn];
 
+      // A column moved to a later place no longer fills its old one, so it goes in before the
+      // column one place further on.
+      if (GridColumnStyles.IndexOf(dcColumn) < i_nIndex)
+      {
+        i_nIndex++;
+      }
+
       DataGridColumnStyle[] dgColumns = new DataGridColumnStyle[GridColumnStyles.Count];
       GridColumnStyles.CopyTo(dgColumns, 0);
       GridColumnStyles.Clear();
