@@ -1000,8 +1000,8 @@ namespace Telviro.Common.CommonControls.Controls {
 					break;
 			}
 
-			// This table backs validation and the insert column. RowChanging and RowChanged are
-			// subscribed here, but UnBindDataSource only unsubscribes ColumnChanged.
+			// This table backs validation and the insert column; UnBindDataSource unsubscribes
+			// these handlers.
 			m_dtValidableDataSource = GetDataSourceToValidation();
 			m_dtValidableDataSource.ColumnChanged += OnValidableDataSource_ColumnChanged;
 
@@ -1029,6 +1029,8 @@ namespace Telviro.Common.CommonControls.Controls {
 
 			if (m_dtValidableDataSource != null) {
 				m_dtValidableDataSource.ColumnChanged -= OnValidableDataSource_ColumnChanged;
+				m_dtValidableDataSource.RowChanging -= OnValidableDataSource_RowChanging;
+				m_dtValidableDataSource.RowChanged -= OnValidableDataSource_RowChanged;
 				m_dtValidableDataSource = null;
 			}
             
