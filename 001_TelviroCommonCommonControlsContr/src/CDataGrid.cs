@@ -1936,7 +1936,7 @@ namespace Telviro.Common.CommonControls.Controls {
 					continue;
 				}
 
-				if (oRow == oCurrentDataRowView.Row) {
+				if (oRow == i_oArgs.Row) {
 					continue;
 				}
 				// These writes raise ColumnChanged again, but the guard set in
