@@ -454,6 +454,7 @@ namespace Telviro.Common.CommonControls.Controls {
 			CDataGridConfigForm oCDataGridConfigForm = new CDataGridConfigForm();
 			oCDataGridConfigForm.SetColumnStyles(this, m_oStyle, m_alStyleList);
 			oCDataGridConfigForm.ShowDialog();
+			oCDataGridConfigForm.Dispose();
 		}
 
 		#region Designer generated code
