@@ -262,6 +262,7 @@ namespace Telviro.Common.CommonControls.Controls
 				//Zmieniamy tytuł kolumny
 				lvCurrentItem.SubItems[2].Text = columnConfigFrm.p_sColumnLabel;
 			}
+			columnConfigFrm.Dispose();
 		}
 		#endregion OnButtonColumnConfig_Click
 
