@@ -224,7 +224,7 @@ namespace Telviro.Common.CommonControls.Controls
 			// Calculate 
 			Rectangle oTextRect=new Rectangle(i_oBounds.X+m_nButtonWidth,
 				i_oBounds.Y,
-				i_oBounds.Width,
+				i_oBounds.Width-m_nButtonWidth,
 				i_oBounds.Height);
 			PaintText(i_oGraphics, oTextRect, sValue, i_oBackBrush, i_oForeBrush, i_bAlignToRight);
 
