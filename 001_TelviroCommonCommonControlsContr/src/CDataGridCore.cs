@@ -832,6 +832,10 @@ namespace Telviro.Common.CommonControls.Controls
         #region Overriden functionality
         protected override void Dispose(bool i_bDisposing)
         {
+            if (i_bDisposing && m_frmQuickSearchForm != null)
+            {
+                m_frmQuickSearchForm.Dispose();
+            }
             m_frmQuickSearchForm = null;
             base.Dispose(i_bDisposing);
         }
