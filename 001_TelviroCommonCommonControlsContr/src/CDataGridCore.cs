@@ -1242,6 +1242,7 @@ namespace Telviro.Common.CommonControls.Controls
                         {
                             return;
                         }
+                        base.OnMouseDown(i_oArgs);
                         break;
                     case HitTestType.ColumnResize:
                         base.OnMouseDown(i_oArgs);
