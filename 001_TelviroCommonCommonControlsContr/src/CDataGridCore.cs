@@ -2558,7 +2558,7 @@ namespace Telviro.Common.CommonControls.Controls
 
         private Point GetQuickSearchFormLocation(int i_nColumn)
         {
-            Point pCoords = this.PointToScreen(this.Location);
+            Point pCoords = this.PointToScreen(Point.Empty);
 
             // The names are swapped: x holds the screen Y and y the screen X. The Point is built
             // as (y, x) at the end, so the result is (screenX, screenY).
