@@ -454,6 +454,7 @@ namespace Telviro.Common.CommonControls.Controls {
 			CDataGridConfigForm oCDataGridConfigForm = new CDataGridConfigForm();
 			oCDataGridConfigForm.SetColumnStyles(this, m_oStyle, m_alStyleList);
 			oCDataGridConfigForm.ShowDialog();
+			oCDataGridConfigForm.Dispose();
 		}
 
 		#region Designer generated code
@@ -1000,8 +1001,8 @@ namespace Telviro.Common.CommonControls.Controls {
 					break;
 			}
 
-			// This table backs validation and the insert column. RowChanging and RowChanged are
-			// subscribed here, but UnBindDataSource only unsubscribes ColumnChanged.
+			// This table backs validation and the insert column; UnBindDataSource unsubscribes
+			// these handlers.
 			m_dtValidableDataSource = GetDataSourceToValidation();
 			m_dtValidableDataSource.ColumnChanged += OnValidableDataSource_ColumnChanged;
 
@@ -1029,6 +1030,8 @@ namespace Telviro.Common.CommonControls.Controls {
 
 			if (m_dtValidableDataSource != null) {
 				m_dtValidableDataSource.ColumnChanged -= OnValidableDataSource_ColumnChanged;
+				m_dtValidableDataSource.RowChanging -= OnValidableDataSource_RowChanging;
+				m_dtValidableDataSource.RowChanged -= OnValidableDataSource_RowChanged;
 				m_dtValidableDataSource = null;
 			}
             
@@ -1249,11 +1252,13 @@ namespace Telviro.Common.CommonControls.Controls {
 
 		/// <summary>
 		/// Adds or removes the insert column first, then sets sorting for the mode, so the sort can
-		/// see the table's current set of columns.
+		/// see the table's current set of columns. A column already added is not added again.
 		/// </summary>
 		protected virtual void OnModeChanged() {
 			if (p_bInsertMode) {
-               AddInsertColumn();
+               if (!m_bInsertColumnAdded) {
+                  AddInsertColumn();
+               }
 			   m_dgrGrid.p_bEnableSelects_InsertColumn = true;
 			} else {
                RemoveInsertColumn();
@@ -1932,7 +1937,7 @@ namespace Telviro.Common.CommonControls.Controls {
 					continue;
 				}
 
-				if (oRow == oCurrentDataRowView.Row) {
+				if (oRow == i_oArgs.Row) {
 					continue;
 				}
 				// These writes raise ColumnChanged again, but the guard set in

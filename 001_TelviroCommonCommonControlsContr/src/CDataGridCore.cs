@@ -832,6 +832,10 @@ namespace Telviro.Common.CommonControls.Controls
         #region Overriden functionality
         protected override void Dispose(bool i_bDisposing)
         {
+            if (i_bDisposing && m_frmQuickSearchForm != null)
+            {
+                m_frmQuickSearchForm.Dispose();
+            }
             m_frmQuickSearchForm = null;
             base.Dispose(i_bDisposing);
         }
@@ -1238,6 +1242,7 @@ namespace Telviro.Common.CommonControls.Controls
                         {
                             return;
                         }
+                        base.OnMouseDown(i_oArgs);
                         break;
                     case HitTestType.ColumnResize:
                         base.OnMouseDown(i_oArgs);
@@ -2553,7 +2558,7 @@ namespace Telviro.Common.CommonControls.Controls
 
         private Point GetQuickSearchFormLocation(int i_nColumn)
         {
-            Point pCoords = this.PointToScreen(this.Location);
+            Point pCoords = this.PointToScreen(Point.Empty);
 
             // The names are swapped: x holds the screen Y and y the screen X. The Point is built
             // as (y, x) at the end, so the result is (screenX, screenY).
