@@ -499,7 +499,7 @@ namespace Telviro.Common.CommonControls.Controls
         private MenuItem GetFirstMenuItem(string i_sMenuItemName, CDynamicMenuItemParamBase i_oParams)
         {
             int nIndex = GetIndexOfMenuItem(this, i_sMenuItemName);
-            CMenuItemEx oMenuItem;
+            MenuItem oMenuItem;
             
             if (-1 == nIndex)
             {
@@ -511,9 +511,9 @@ namespace Telviro.Common.CommonControls.Controls
             }
             else
             {
-                // An existing top-level item found by its text is cast to CMenuItemEx. A plain
-                // MenuItem with the same text at that position makes the cast throw.
-                oMenuItem = (CMenuItemEx) MenuItems[nIndex];
+                // An existing top-level item found by its text is used as it is, whether it is a
+                // dynamic CMenuItemEx or a plain MenuItem made in the designer.
+                oMenuItem = MenuItems[nIndex];
             }
 
             return oMenuItem;

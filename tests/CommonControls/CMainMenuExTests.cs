@@ -93,5 +93,23 @@ namespace Telviro.Tests.CommonControls
             ((IConfigurableControl)mnuMain).PreConfiguration(oDynamic);
             Assert.False(mnuMain.p_bIsMenuValid);
         }
+
+        /// <summary>
+        /// A route may start at a top-level item made in the designer, a plain MenuItem.
+        /// </summary>
+        [Fact]
+        public void PreConfiguration_AddsARouteUnderAStaticTopLevelItem()
+        {
+            MenuItem mnuOpen;
+            CMainMenuEx mnuMain = NewMenu(out mnuOpen);
+            mnuMain.SetDynamicMenuClickedEvent((s, e) => { });
+            CMenuDynamicConfig oDynamic = new CMenuDynamicConfig();
+            oDynamic.AddNode(new[] { "File", "Recent" }, new CItemParams(9, 1, true));
+
+            ((IConfigurableControl)mnuMain).PreConfiguration(oDynamic);
+
+            Assert.Equal(1, mnuMain.MenuItems.Count);
+            Assert.Equal("Recent", mnuMain.MenuItems[0].MenuItems[1].Text);
+        }
     }
 }
