@@ -248,15 +248,18 @@ namespace Telviro.Common.CommonControls.Controls {
 
 
 		/// <summary>
-		/// Apply has no work to do because every edit is already live on the control. Its
-		/// DialogResult of OK is what closes the dialog.
+		/// Every other edit is already live on the control; the caption is copied once more, since a
+		/// paste with the mouse raises no key release. Its DialogResult of OK is what closes the
+		/// dialog.
 		/// </summary>
 		private void OnButtonApply_Click(object i_oSender, System.EventArgs i_oArgs) {
+			m_oControl.Text		= m_txtLabel.Text;
 		}
 
 		private void OnButtonCancel_Click(object i_oSender, System.EventArgs i_oArgs) {
 			// Every property is put back in the same way it was captured, so the dialog leaves no
-			// trace. This runs before the Cancel DialogResult closes the form.
+			// trace. This runs when the dialog closes with any result but OK: the Cancel button,
+			// Escape or the window's close box.
 			m_oControl.Text	= m_sLabel;
 
 			switch(m_eControlType) {
@@ -292,6 +295,12 @@ namespace Telviro.Common.CommonControls.Controls {
 			m_oControl.Size = oOldSize;
 		}
 		
+		private void CSimpleControlConfigForm_Closed(object i_oSender, System.EventArgs i_oArgs) {
+			if(DialogResult != DialogResult.OK) {
+				OnButtonCancel_Click(i_oSender, i_oArgs);
+			}
+		}
+
 		private void CSimpleControlConfigForm_Activated(object i_oSender, System.EventArgs i_oArgs) {
 			// Focus goes to the caption box each time the form is activated, since that is the
 			// field users edit most often.
@@ -484,7 +493,6 @@ namespace Telviro.Common.CommonControls.Controls {
 			this.m_btnCancel.Name = "m_btnCancel";
 			this.m_btnCancel.TabIndex = 10;
 			this.m_btnCancel.Text = "?Anuluj";
-			this.m_btnCancel.Click += new System.EventHandler(this.OnButtonCancel_Click);
 			// 
 			// m_chkDisable
 			// 
@@ -525,6 +533,7 @@ namespace Telviro.Common.CommonControls.Controls {
 			this.Text = "?Konfiguracja kontrolki";
 			this.Load += new System.EventHandler(this.CSimpleControlConfigForm_Load);
 			this.Activated += new System.EventHandler(this.CSimpleControlConfigForm_Activated);
+			this.Closed += new System.EventHandler(this.CSimpleControlConfigForm_Closed);
 			((System.ComponentModel.ISupportInitialize)(this.m_nudPosX)).EndInit();
 			((System.ComponentModel.ISupportInitialize)(this.m_nudPosY)).EndInit();
 			((System.ComponentModel.ISupportInitialize)(this.m_nudWidth)).EndInit();

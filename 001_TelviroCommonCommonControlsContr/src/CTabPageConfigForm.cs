@@ -181,6 +181,8 @@ namespace Telviro.Common.CommonControls.Controls
 		//*************************//
 		void OnButtonApply_Click(object i_oSender, EventArgs i_oArgs)
 		{
+			// A paste with the mouse raises no key release, so the label is copied once more.
+			m_sTabPageLabel = m_txtLabel.Text;
 		}
 		//*************************//
 		void OnButtonCancel_Click(object i_oSender, EventArgs i_oArgs)

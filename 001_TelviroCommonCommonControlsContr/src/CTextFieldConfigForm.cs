@@ -216,11 +216,14 @@ namespace Telviro.Common.CommonControls.Controls
 
     private void OnButtonApply_Click(object i_oSender, EventArgs i_oArgs)
     {
+      // A paste with the mouse raises no key release, so the label is copied once more.
+      m_txtField.p_sLabel = m_txtLabel.Text;
     }
 
     /// <summary>
-    /// Restores every original. The label width is set before the size, so the stored width is
-    /// written last and takes effect.
+    /// Restores every original when the dialog closes with any result but OK: the Cancel button,
+    /// Escape or the window's close box. The label width is set before the size, so the stored
+    /// width is written last and takes effect.
     /// </summary>
     private void OnButtonCancel_Click(object i_oSender, EventArgs i_oArgs)
     {
@@ -232,6 +235,12 @@ namespace Telviro.Common.CommonControls.Controls
       m_txtField.p_nLabelWidth = m_nWidthLabel;
       Size oSize = new Size(m_nWidth, m_nHeight);
       m_txtField.Size = oSize;
+    }
+
+    private void CTextFieldConfigForm_Closed(object i_oSender, EventArgs i_oArgs)
+    {
+      if (DialogResult != DialogResult.OK)
+        OnButtonCancel_Click(i_oSender, i_oArgs);
     }
 
     private void CTextFieldConfigForm_Activated(object i_oSender, EventArgs i_oArgs)
@@ -465,7 +474,6 @@ namespace Telviro.Common.CommonControls.Controls
       this.m_btnCancel.Name = "m_btnCancel";
       this.m_btnCancel.TabIndex = 14;
       this.m_btnCancel.Text = "?Anuluj";
-      this.m_btnCancel.Click += new System.EventHandler(this.OnButtonCancel_Click);
       // 
       // m_txtLabel
       // 
@@ -574,6 +582,7 @@ namespace Telviro.Common.CommonControls.Controls
       this.Text = "?Konfiguracja pola TextField";
       this.Load += new System.EventHandler(this.CTextFieldConfigForm_Load);
       this.Activated += new System.EventHandler(this.CTextFieldConfigForm_Activated);
+      this.Closed += new System.EventHandler(this.CTextFieldConfigForm_Closed);
       ((System.ComponentModel.ISupportInitialize)(this.m_nudPosX)).EndInit();
       ((System.ComponentModel.ISupportInitialize)(this.m_nudPosY)).EndInit();
       ((System.ComponentModel.ISupportInitialize)(this.m_nudWidth)).EndInit();

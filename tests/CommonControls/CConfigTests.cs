@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
@@ -20,6 +21,32 @@ namespace Telviro.Tests.CommonControls
             XmlDocument xmlDocument = new XmlDocument();
             xmlDocument.LoadXml(i_sXml);
             return new CXMLConfigEx(xmlDocument.DocumentElement);
+        }
+
+        /// <summary>
+        /// Shows the dialog modally, makes the edits once it is up and then closes it as the
+        /// user would: with the given button, or with the window's close box when none is given.
+        /// </summary>
+        private static DialogResult ShowAndClose(Form i_frmDialog, Action<Form> i_delEdit, string i_sButton)
+        {
+            i_frmDialog.Shown += delegate
+            {
+                i_delEdit(i_frmDialog);
+                if (i_sButton == null)
+                {
+                    i_frmDialog.Close();
+                }
+                else
+                {
+                    ((Button)i_frmDialog.Controls.Find(i_sButton, true)[0]).PerformClick();
+                }
+            };
+            return i_frmDialog.ShowDialog();
+        }
+
+        private static T Find<T>(Form i_frmDialog, string i_sName) where T : Control
+        {
+            return (T)i_frmDialog.Controls.Find(i_sName, true)[0];
         }
 
         private static string Attributes(XmlNode i_xmlNode)
@@ -89,6 +116,68 @@ namespace Telviro.Tests.CommonControls
                     Attributes(xmlColumns[0]));
                 Assert.Equal("name=ID enabled=True visible=True width=50 nullText= index=1 align=Left label=ID dictionaryObligatory=False",
                     Attributes(xmlColumns[1]));
+            }
+        }
+
+        /// <summary>
+        /// Closing the live-editing dialogs with the close box is a Cancel: the control gets its
+        /// state back, as with the Cancel button.
+        /// </summary>
+        [Fact]
+        public void ConfigForms_ClosedWithTheCloseBox_RollBackTheEdits()
+        {
+            using (Form frmForm = new Form())
+            {
+                CButton btnGo = new CButton();
+                btnGo.Text = "Go";
+                btnGo.Location = new Point(10, 10);
+                frmForm.Controls.Add(btnGo);
+                CTextField txtField = CControlsOnFormTests.NewTextField(frmForm, "txtName", "ONE", "NAME");
+                txtField.Location = new Point(10, 50);
+                frmForm.Show();
+                Application.DoEvents();
+                Action<Form> delEdit = frmDialog =>
+                {
+                    Find<CheckBox>(frmDialog, "m_chkHide").Checked = true;
+                    Find<NumericUpDown>(frmDialog, "m_nudPosX").Value = 77;
+                };
+
+                foreach (string sButton in new[] { null, "m_btnCancel" })
+                {
+                    CSimpleControlConfigForm frmButton = new CSimpleControlConfigForm();
+                    frmButton.p_oControl = btnGo;
+                    frmButton.p_eControlType = CSimpleControlConfigForm.EControlType.eButton;
+                    Assert.Equal(DialogResult.Cancel, ShowAndClose(frmButton, delEdit, sButton));
+                    CTextFieldConfigForm frmField = new CTextFieldConfigForm();
+                    frmField.SetTextField(txtField);
+                    Assert.Equal(DialogResult.Cancel, ShowAndClose(frmField, delEdit, sButton));
+
+                    Assert.Equal(new object[] { true, 10, true, 10 }, new object[] { btnGo.Visible, btnGo.Left, txtField.Visible, txtField.Left });
+                }
+            }
+        }
+
+        /// <summary>
+        /// A label put in without a key, as a paste with the mouse does, is what Apply hands back.
+        /// </summary>
+        [Fact]
+        public void TabPageConfigForm_Apply_ReturnsTheLabelInTheTextBox()
+        {
+            using (Form frmForm = new Form())
+            {
+                TabControl tbcPages = new TabControl();
+                CTabPage tabPage = new CTabPage();
+                tabPage.Name = "tabPage";
+                tabPage.Text = "Old";
+                tbcPages.TabPages.Add(tabPage);
+                frmForm.Controls.Add(tbcPages);
+                frmForm.Show();
+                CTabPageConfigForm frmPage = new CTabPageConfigForm();
+                frmPage.p_oTabPage = tabPage;
+                frmPage.p_sTabPageLabel = tabPage.Text;
+
+                Assert.Equal(DialogResult.OK, ShowAndClose(frmPage, frmDialog => Find<TextBox>(frmDialog, "m_txtLabel").Text = "New", "m_btnApply"));
+                Assert.Equal("New", frmPage.p_sTabPageLabel);
             }
         }
     }
