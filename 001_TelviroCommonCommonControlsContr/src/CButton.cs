@@ -295,6 +295,7 @@ namespace Telviro.Common.CommonControls.Controls
             oControlConfigForm.p_oControl = this;
             oControlConfigForm.p_eControlType = CSimpleControlConfigForm.EControlType.eButton;
             oControlConfigForm.ShowDialog();
+            oControlConfigForm.Dispose();
         }
 
         /// <summary>

@@ -180,6 +180,7 @@ namespace Telviro.Common.CommonControls.Controls
 			oForm.p_oControl=this;
 			oForm.p_eControlType=CSimpleControlConfigForm.EControlType.eGroupBox;
 			oForm.ShowDialog();
+			oForm.Dispose();
 		}
 
 		private void CGroupBox_SizeChanged(object i_oSender, EventArgs i_oArgs)

@@ -169,6 +169,7 @@ namespace Telviro.Common.CommonControls.Controls
       oForm.p_oControl = this;
       oForm.p_eControlType = CSimpleControlConfigForm.EControlType.eRadioButton;
       oForm.ShowDialog();
+      oForm.Dispose();
     }
 
     private void CRadioButton_SizeChanged(object i_oSender, EventArgs i_oArgs)

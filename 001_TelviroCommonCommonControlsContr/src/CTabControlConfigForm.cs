@@ -195,6 +195,7 @@ namespace Telviro.Common.CommonControls.Controls
                 //Pokaz zmodifikowana nazwe na ekranie
                 oLvItem.SubItems[(int)EColumns.Label].Text = oForm.p_sTabPageLabel;
 			}
+            oForm.Dispose();
 		}
 
         private void OnButtonApply_Click(object i_oSender, EventArgs i_oArgs)

@@ -259,6 +259,7 @@ namespace Telviro.Common.CommonControls.Controls
 
       oTabControlForm.SetTabPage(this);
       oTabControlForm.ShowDialog();
+      oTabControlForm.Dispose();
     }
 
     private static void SetTabPageOrder(TabControl i_oTabControl)
