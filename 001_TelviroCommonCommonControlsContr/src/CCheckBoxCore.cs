@@ -31,6 +31,15 @@ namespace Telviro.Common.CommonControls.Controls
 			m_oPen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
 		}
 
+		protected override void Dispose(bool i_bDisposing)
+		{
+			if(i_bDisposing)
+			{
+				m_oPen.Dispose();
+			}
+			base.Dispose(i_bDisposing);
+		}
+
 		public bool p_bThreeStateCheckBox
 		{
 			get { return ThreeState; }
