@@ -93,7 +93,9 @@ namespace Telviro.Common.CommonControls.Controls
 		#region generator
 
 		private  static void ControlsGen() {
-			while (sm_bControlsGenThread_DoWork) {
+			// A thread that is no longer the registered one stops, so a restart never leaves two
+			// generators filling the buffer.
+			while (sm_bControlsGenThread_DoWork && sm_oControlsGenThread == Thread.CurrentThread) {
 				// At capacity the generator idles for 500 ms and checks again instead of adding
 				// more.
 				if (sm_oDataGridTextField_Buffer.p_nSize >= def_nDataGridTextField_BufferCapacity) {
