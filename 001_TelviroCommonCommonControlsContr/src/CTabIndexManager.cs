@@ -54,12 +54,11 @@ namespace Telviro.Common.CommonControls.Controls
 				
 			}
 
-			//--- retrieve all controls from branch with its recursive tab index value (mm;mm;...;mm) (mm - two decimal digit, i.e. "12;05;09") -------//
+			//--- retrieve all controls from branch with its recursive tab index value (mm;mm;...;mm) (mm - ten decimal digits, i.e. "00;0000000005;0000000009") -------//
 			CTabControlContainer oTabControlContainer = new CTabControlContainer();
-			// Tab order is turned into a string key of two-digit parts per level, e.g. form "00",
-			// panel at TabIndex 3, child at 12 gives "00;03;12", so an ordinal string compare
-			// gives depth-first tab order. A TabIndex of 100 or more has three digits and sorts
-			// out of order.
+			// Tab order is turned into a string key of ten-digit parts per level, e.g. form "00",
+			// panel at TabIndex 3, child at 12 gives "00;0000000003;0000000012", so an ordinal
+			// string compare gives depth-first tab order for any TabIndex.
 			GetTabIndex(oForm, "00", oTabControlContainer);
 			
 			//--- sort container by recursive tab index ---//
@@ -90,7 +89,7 @@ namespace Telviro.Common.CommonControls.Controls
 				Control oControl = i_oControl.Controls[i];
 
 				//--- recursive call ---//
-				GetTabIndex(oControl, i_sTabIndex + ";" + oControl.TabIndex.ToString().PadLeft(2, '0'), i_oTabControlContainer);
+				GetTabIndex(oControl, i_sTabIndex + ";" + oControl.TabIndex.ToString().PadLeft(10, '0'), i_oTabControlContainer);
 			}
 		}
 
