@@ -311,6 +311,13 @@ namespace Telviro.Common.CommonControls.Controls
 			Size oSize			= new Size(m_nWidth, m_nHeight);
 			m_dgrGrid.Size		= oSize;
 		}
+
+		private void CDataGridConfigForm_Closed(object i_oSender, System.EventArgs i_oArgs)
+		{
+			// The window's close box restores the grid as Cancel does.
+			if (DialogResult != DialogResult.OK)
+				OnButtonCancel_Click(i_oSender, i_oArgs);
+		}
 		#endregion Event Method OnButtonCancel_Click
 
 		#region Event Method OnButtonSelectAll_Click
@@ -823,6 +830,7 @@ namespace Telviro.Common.CommonControls.Controls
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "?Konfiguracja grida";
+            this.Closed += new System.EventHandler(this.CDataGridConfigForm_Closed);
             this.Load += new System.EventHandler(this.CDataGridConfigForm_Load);
             this.m_pnlControlBar.ResumeLayout(false);
             this.m_gbxProperties.ResumeLayout(false);

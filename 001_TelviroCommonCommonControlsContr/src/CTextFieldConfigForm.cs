@@ -474,6 +474,7 @@ namespace Telviro.Common.CommonControls.Controls
       this.m_btnCancel.Name = "m_btnCancel";
       this.m_btnCancel.TabIndex = 14;
       this.m_btnCancel.Text = "?Anuluj";
+      this.m_btnCancel.Click += new System.EventHandler(this.OnButtonCancel_Click);
       // 
       // m_txtLabel
       // 

@@ -437,6 +437,8 @@ namespace Telviro.Tests.ControlsExample
 
             OnDialog(() => ClickConfigButton(txtCity), frmDialog => { delHide(frmDialog); Click(frmDialog, "m_btnCancel"); });
             Assert.True(txtCity.Visible);
+            OnDialog(() => ClickConfigButton(dgrItems), frmDialog => { delHide(frmDialog); frmDialog.Close(); });
+            Assert.True(dgrItems.Visible);
             OnDialog(() => ClickConfigButton(txtCity), frmDialog => { delHide(frmDialog); Click(frmDialog, "m_btnApply"); });
             Assert.False(txtCity.Visible);
 
