@@ -126,12 +126,15 @@ namespace Telviro.Common.CommonControls.Controls
 										sDisplayValue = this.FormatDisplayValue(value);
 								}
 
-								// An unchanged value returns early and raises no notification.
+								// An unchanged value returns early and raises no notification. The field's
+								// own change is held back, so the notifications are raised once, below.
 								if (m_txtDataField.Text == sDisplayValue)
 								{
 										return;
 								}
+								m_bEnableTextChangedEvent = false;
 								m_txtDataField.Text = sDisplayValue;
+								m_bEnableTextChangedEvent = true;
 								this.OnTextChanged(EventArgs.Empty);
 						}
 				}
@@ -291,7 +294,7 @@ namespace Telviro.Common.CommonControls.Controls
 				{
 						get
 						{
-								return (base.ForeColor);
+								return (m_txtDataField.ForeColor);
 						}
 						set
 						{
@@ -425,7 +428,8 @@ namespace Telviro.Common.CommonControls.Controls
 
 				/// <summary>
 				/// The field's read-only state is saved before it is forced to true, so re-enabling
-				/// restores the saved value instead of the forced one.
+				/// restores the saved value instead of the forced one. The read-only state is applied
+				/// again only on re-enabling, so it does not undo the lock.
 				/// </summary>
 				protected override void OnEnabledChanged(EventArgs i_oArgs)
 				{
@@ -433,6 +437,7 @@ namespace Telviro.Common.CommonControls.Controls
 						{
 								m_btnDropDown.Enabled = true;
 								m_txtDataField.ReadOnly = m_bDataFieldReadOnly;
+								this.OnReadOnlyChanged(EventArgs.Empty);
 						}
 						else
 						{
@@ -441,7 +446,6 @@ namespace Telviro.Common.CommonControls.Controls
 								m_txtDataField.ReadOnly = true;
 						}
 
-						this.OnReadOnlyChanged(EventArgs.Empty);
 						base.OnEnabledChanged(i_oArgs);
 				}
 
