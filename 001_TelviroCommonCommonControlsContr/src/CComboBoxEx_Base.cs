@@ -462,10 +462,9 @@ namespace Telviro.Common.CommonControls.Controls
         {
             CUfxAssert.IsNotNull(i_frmPopUp);
             // The position is measured in the parent's coordinates, just below the control. The
-            // screen test converts it through this control's PointToScreen, while the caller
-            // converts the result through the parent's PointToScreen.
+            // screen test and the caller both convert it through the parent's PointToScreen.
             Point oPopUpPos       = new Point(Left, Bottom);
-            Point oCbxInScreenPos = PointToScreen(oPopUpPos);
+            Point oCbxInScreenPos = Parent.PointToScreen(oPopUpPos);
             Rectangle arScreenBounds = Screen.PrimaryScreen.Bounds;
             
             if ((arScreenBounds.Bottom) < (oCbxInScreenPos.Y + i_frmPopUp.Height))
