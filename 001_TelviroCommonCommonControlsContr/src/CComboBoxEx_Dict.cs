@@ -339,14 +339,14 @@ namespace Telviro.Common.CommonControls.Controls
             CUfxAssert.IsNotNull(sSelectedValue);
             // When the selection reaches past the text, the whole value is cleared instead of
             // calling Remove.
-            if (sSelectedValue.Length < nSelectionLength - nSelectionStart)
+            if (sSelectedValue.Length < nSelectionStart + nSelectionLength)
             {
                 sSelectedValue = "";
             }
             else
             {
-                CUfxAssert.Assert((sSelectedValue.Length >= nSelectionLength - nSelectionStart),
-                   "HandleDeleteKeyPressed() sSelectedValue.Length <= nSelectionLength - nSelectionStart!");
+                CUfxAssert.Assert((sSelectedValue.Length >= nSelectionStart + nSelectionLength),
+                   "HandleDeleteKeyPressed() sSelectedValue.Length < nSelectionStart + nSelectionLength!");
 
                 sSelectedValue = sSelectedValue.Remove(nSelectionStart, nSelectionLength);
             }
@@ -874,9 +874,8 @@ namespace Telviro.Common.CommonControls.Controls
 
             m_dvDictionary = m_dtDictionary.DefaultView;
 
-            // An index beyond the row count is reset to the first row. An index equal to Count is
-            // not caught by this check.
-            if (m_dvDictionary.Count < m_nSelectedIndex)
+            // An index at or beyond the row count is reset to the first row.
+            if (m_dvDictionary.Count <= m_nSelectedIndex)
             {
                 m_nSelectedIndex = 0;
             }
@@ -1361,9 +1360,8 @@ namespace Telviro.Common.CommonControls.Controls
 
             string sCodeColumn = m_oDictionaryData.p_dtDictionary.Columns[m_nCodeColumn].ColumnName;
             // Single quotes are doubled so the value can be placed inside a DataTable.Select
-            // string literal. The column name is inserted unescaped. The check uses the current
-            // Text, not the parameter.
-            string sFilterValue = (Text ?? "").Replace("'", "''");
+            // string literal. The column name is inserted unescaped.
+            string sFilterValue = (i_sValue ?? "").Replace("'", "''");
             string sFilterExpr = string.Format("{0} = '{1}'", sCodeColumn, sFilterValue);
             DataRow [] arrFiltered = m_oDictionaryData.p_dtDictionary.Select(sFilterExpr);
             if (arrFiltered == null || arrFiltered.Length == 0)
@@ -1575,11 +1573,11 @@ namespace Telviro.Common.CommonControls.Controls
 		/// </summary>
 		private void InsertInsertColumn()
         {
-            if (m_bMultiChoice)
+            if (m_bMultiChoice && !m_oDictionaryData.p_dtDictionary.Columns.Contains(def_nInsertColumn))
             {
                 // The flag column added for multi-choice marks each row as picked (1) or not (0);
-                // it is added to the shared dictionary table, and no empty row is inserted in this
-                // mode.
+                // it is added once to the shared dictionary table, and no empty row is inserted in
+                // this mode.
                 DataColumn oInsertColumn = new DataColumn(def_nInsertColumn, typeof(System.Int16));
                 oInsertColumn.DefaultValue = 0;
                 m_oDictionaryData.p_dtDictionary.Columns.Add(oInsertColumn);
@@ -1639,10 +1637,10 @@ namespace Telviro.Common.CommonControls.Controls
             {
                 //nothing
             }
-            // The duplicate check runs against the fully prepared row's column and text, so
-            // reopening the drop-down (which forces a reload each time) does not stack a second
-            // empty row on a dictionary table that already holds one.
-            if (EmptyRowExists(oDataColumn.ColumnName, sEmptyRowDescription))
+            // The duplicate check runs against the fully prepared row's column and the value it
+            // really holds, so reopening the drop-down (which forces a reload each time) does not
+            // stack a second empty row on a dictionary table that already holds one.
+            if (EmptyRowExists(oDataColumn.ColumnName, oDataRow[oDataColumn.ColumnName].ToString()))
             {
                 return;
             }
@@ -1662,7 +1660,7 @@ namespace Telviro.Common.CommonControls.Controls
 		private bool EmptyRowExists(string i_sColumn, string i_sValue)
         {
             CUfxAssert.StringNotEmpty(i_sColumn);
-            CUfxAssert.StringNotEmpty(i_sValue);
+            CUfxAssert.IsNotNull(i_sValue);
 
             if (m_dtDictionary == null)
             {

@@ -606,10 +606,9 @@ namespace Telviro.Common.CommonControls.Controls {
 
     private void CheckRow() {
       if (m_bMultiChoice && m_nSelectedIndex > -1 && m_dvDict != null) {
-        // Indexes Table.Rows with a view position, so row order in the view and in the table are
-        // taken to be the same. The column is read as short, so "Wstaw" is expected to hold 0 or
-        // 1.
-        DataRow oRow = m_dvDict.Table.Rows[m_nSelectedIndex];
+        // The row is taken through the view, so a sorted or filtered view toggles the row shown.
+        // The column is read as short, so "Wstaw" is expected to hold 0 or 1.
+        DataRow oRow = m_dvDict[m_nSelectedIndex].Row;
         short   sCheck = (short)oRow["Wstaw"];
 
         oRow["Wstaw"] = (sCheck == 1 ? 0 : 1);
