@@ -225,8 +225,9 @@ namespace Telviro.Common.CommonControls.Controls
 					m_tbcTabControl.TabPages.Insert(nIndex, oTabPage);
 				}
 
-				// Despite the name, this holds the selected row, not the first checked one.
-				if (m_lvPages.Items[nIndex].Selected)
+				// Despite the name, this holds the selected row; an unchecked (hidden) row is never
+				// made the selected tab.
+				if (m_lvPages.Items[nIndex].Selected && m_lvPages.Items[nIndex].Checked)
 				{
 					oFirstChecked = oTabPage;
 				}
