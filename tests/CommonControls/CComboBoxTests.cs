@@ -6,6 +6,7 @@ using Telviro.Common.CommonControls.Controls;
 using Telviro.Common.Dict;
 using Telviro.Interfaces.Common.CommonControls.Base;
 using Xunit;
+using static Telviro.Tests.CommonControls.CControlsOnFormTests;
 
 namespace Telviro.Tests.CommonControls
 {
@@ -68,41 +69,6 @@ namespace Telviro.Tests.CommonControls
             m_frmForm.Show();
             Application.DoEvents();
             return txtField;
-        }
-
-        private static Control FindByType(Control i_ctrParent, string i_sTypeName)
-        {
-            foreach (Control ctrChild in i_ctrParent.Controls)
-            {
-                Control ctrFound = ctrChild.GetType().Name == i_sTypeName ? ctrChild : FindByType(ctrChild, i_sTypeName);
-                if (ctrFound != null)
-                {
-                    return ctrFound;
-                }
-            }
-            return null;
-        }
-
-        private static object Call(object i_oTarget, string i_sMethod, params object[] i_oarrArgs)
-        {
-            for (Type oType = i_oTarget.GetType(); oType != null; oType = oType.BaseType)
-            {
-                foreach (MethodInfo oMethod in oType.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (oMethod.Name == i_sMethod && oMethod.GetParameters().Length == i_oarrArgs.Length)
-                    {
-                        try
-                        {
-                            return oMethod.Invoke(i_oTarget, i_oarrArgs);
-                        }
-                        catch (TargetInvocationException oException)
-                        {
-                            throw oException.InnerException;
-                        }
-                    }
-                }
-            }
-            throw new MissingMethodException(i_sMethod);
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Data;
 using System.Drawing;
+using System.Reflection;
 using System.Resources;
 using System.Windows.Forms;
 using Telviro.Common.CommonControls.Base;
@@ -66,6 +67,47 @@ namespace Telviro.Tests.CommonControls
             dgrGrid.p_sDataMember = i_sTable;
             io_frmForm.Controls.Add(dgrGrid);
             return dgrGrid;
+        }
+
+        /// <summary>
+        /// The first control of the given type name among the control's children, at any depth.
+        /// </summary>
+        internal static Control FindByType(Control i_ctrParent, string i_sTypeName)
+        {
+            foreach (Control ctrChild in i_ctrParent.Controls)
+            {
+                Control ctrFound = ctrChild.GetType().Name == i_sTypeName ? ctrChild : FindByType(ctrChild, i_sTypeName);
+                if (ctrFound != null)
+                {
+                    return ctrFound;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Calls a method of any access by name and argument count; what it throws is thrown as is.
+        /// </summary>
+        internal static object Call(object i_oTarget, string i_sMethod, params object[] i_oarrArgs)
+        {
+            for (Type oType = i_oTarget.GetType(); oType != null; oType = oType.BaseType)
+            {
+                foreach (MethodInfo oMethod in oType.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (oMethod.Name == i_sMethod && oMethod.GetParameters().Length == i_oarrArgs.Length)
+                    {
+                        try
+                        {
+                            return oMethod.Invoke(i_oTarget, i_oarrArgs);
+                        }
+                        catch (TargetInvocationException oException)
+                        {
+                            throw oException.InnerException;
+                        }
+                    }
+                }
+            }
+            throw new MissingMethodException(i_sMethod);
         }
 
         /// <summary>

@@ -13,6 +13,7 @@ using Telviro.Common.CommonControls.Example;
 using Telviro.Common.Components.Messages;
 using Telviro.Interfaces.Common.Components.Messages;
 using Xunit;
+using static Telviro.Tests.CommonControls.CControlsOnFormTests;
 
 namespace Telviro.Tests.ControlsExample
 {
@@ -73,34 +74,6 @@ namespace Telviro.Tests.ControlsExample
         private T Find<T>(string i_sName) where T : Control
         {
             return (T)m_frmForm.Controls.Find(i_sName, true)[0];
-        }
-
-        private static Control FindByType(Control i_ctrParent, string i_sTypeName)
-        {
-            foreach (Control ctrChild in i_ctrParent.Controls)
-            {
-                Control ctrFound = ctrChild.GetType().Name == i_sTypeName ? ctrChild : FindByType(ctrChild, i_sTypeName);
-                if (ctrFound != null)
-                {
-                    return ctrFound;
-                }
-            }
-            return null;
-        }
-
-        private static object Call(object i_oTarget, string i_sMethod, params object[] i_oarrArgs)
-        {
-            for (Type oType = i_oTarget.GetType(); oType != null; oType = oType.BaseType)
-            {
-                foreach (MethodInfo oMethod in oType.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (oMethod.Name == i_sMethod && oMethod.GetParameters().Length == i_oarrArgs.Length)
-                    {
-                        return oMethod.Invoke(i_oTarget, i_oarrArgs);
-                    }
-                }
-            }
-            throw new MissingMethodException(i_sMethod);
         }
 
         private void SetMode(string i_sRadioButton)
