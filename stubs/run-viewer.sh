@@ -8,7 +8,7 @@
 # Usage: bash stubs/run-viewer.sh [path/EjViewer.exe]   (under `xvfb-run -a` when there is no display)
 set -u
 ROOT=$(cd "$(dirname "$0")/.." && pwd)
-VIEWER=${1:-$ROOT/003_TelviroEj/EjViewer/bin/Debug/net48/EjViewer.exe}
+VIEWER=${1:-$ROOT/Telviro.Ej/EjViewer/bin/Debug/net48/EjViewer.exe}
 PTY=/tmp/ejviewer-pty
 STANDIN=
 mkdir -p "$PTY" && rm -f "$PTY/A" "$PTY/B"
