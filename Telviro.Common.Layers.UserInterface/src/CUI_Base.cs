@@ -155,10 +155,10 @@ namespace Telviro.Common.Layers.UserInterface.BaseForm
                 bIsIntersection = false;
 
                 // Re-read on every pass so the scan sees the current set of children.
-                System.Windows.Forms.Form[] aLIST = i_oFormUIG.ParentForm.MdiChildren;
-                for (int i = 0; i < aLIST.Length; i++)
+                System.Windows.Forms.Form[] aMdiChildren = i_oFormUIG.ParentForm.MdiChildren;
+                for (int i = 0; i < aMdiChildren.Length; i++)
                 {
-                    System.Windows.Forms.Form frm = aLIST[i];
+                    System.Windows.Forms.Form frm = aMdiChildren[i];
 
                     System.Drawing.Point vPos = frm.Location;
                     // Only an exact match of the top-left corner counts as taken. Partly
