@@ -20,7 +20,7 @@ namespace Telviro.Common.Layers.UserInterface.BaseForm
         /// <summary>
         /// Wszystkie podwładne okna na potrzeby działania w systemie Wizard produkują jawnie lub niejawnie
         /// zmienną:
-        ///     m_bShouldDisposeAfterShowDialogEnds
+        ///     m_bDisposeAfterShowDialogEnds
         ///  Podstawowym zadaniem tej zmiennej jest odróżnić okna, które w momencie
         ///  zamykania się winny wykonywać Dispose (są zatem włączeniami do oryginalnego
         ///  projektu) od tych, które to zasadniczo dodał WizardTool a zatem nie należy 
