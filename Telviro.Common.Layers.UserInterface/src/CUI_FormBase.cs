@@ -107,11 +107,11 @@ namespace Telviro.Common.Layers.UserInterface.BaseForm
         {
             // The override does not call the base, which is empty. Its job is to tell the parent
             // context that this child has closed.
-            IParentFormContext_Ufx oP = this.p_oParentContextInternal as IParentFormContext_Ufx;
-            CUfxAssert.IsNotNull(oP);
-            if (oP != null)
+            IParentFormContext_Ufx oParentContext = this.p_oParentContextInternal as IParentFormContext_Ufx;
+            CUfxAssert.IsNotNull(oParentContext);
+            if (oParentContext != null)
             {
-                oP.ChildFormClosed(this);
+                oParentContext.ChildFormClosed(this);
             }
         }
         #endregion Metody
