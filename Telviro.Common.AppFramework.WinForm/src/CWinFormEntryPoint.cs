@@ -52,12 +52,12 @@ namespace Telviro.Common.AppFramework.WinFormApplications
 
 		}
 
-		private static void Application_ThreadException(object i_oSender, ThreadExceptionEventArgs i_oException)
+		private static void Application_ThreadException(object i_oSender, ThreadExceptionEventArgs i_oArgs)
 		{
 			// Exceptions on the UI thread are logged only; the application keeps running.
-			if ( i_oException != null )
+			if ( i_oArgs != null )
 			{
-				CExceptionSink.LogException( i_oException.Exception );
+				CExceptionSink.LogException( i_oArgs.Exception );
 			}
 		}
 
