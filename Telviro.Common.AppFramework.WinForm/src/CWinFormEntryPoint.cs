@@ -41,10 +41,10 @@ namespace Telviro.Common.AppFramework.WinFormApplications
 				// UI-thread exceptions raised earlier are not caught by it.
 				Application.ThreadException += new ThreadExceptionEventHandler( Application_ThreadException );
 			}
-			catch (Exception ex_ )
+			catch (Exception ex )
 			{
 				// A failure to attach is logged and startup goes on without the handler.
-				CExceptionSink.LogException(ex_);
+				CExceptionSink.LogException(ex);
 			}
 
 
