@@ -29,7 +29,7 @@ namespace Telviro.Common.AppFramework.WinFormApplications
 			eApplicationResultPrv_Exception	= -2001,
 
 			/// <summary>
-			/// These database codes are declared here but not produced by the shown framework
+			/// These database codes are declared here but not produced by the framework
 			/// classes.
 			/// </summary>
 			eDBInitialization		= -2002,
