@@ -173,7 +173,7 @@ namespace Telviro.Common.CommonControls.Controls
 			
 			int nIndex = m_lvPages.SelectedIndices[0];  
 			// The item Tag holds the CTabPage set by FillPages.
-			ListViewItem oLvItem = m_lvPages.Items[(int)nIndex];
+			ListViewItem oLvItem = m_lvPages.Items[nIndex];
 			CTabPage oTabPage = (CTabPage)oLvItem.Tag;
             CTabPageConfigForm oForm = new CTabPageConfigForm();            
             oForm.p_oTabPage = oTabPage;
@@ -200,7 +200,7 @@ namespace Telviro.Common.CommonControls.Controls
 
         private void OnButtonApply_Click(object i_oSender, EventArgs i_oArgs)
 		{
-			CTabPage oFirstChecked = null;
+			CTabPage oSelectedTabPage = null;
 			// List order becomes tab order; Visible comes from the check box, and edited labels
 			// are applied.
 			for (int nIndex = 0; nIndex < m_lvPages.Items.Count; nIndex++)
@@ -225,18 +225,17 @@ namespace Telviro.Common.CommonControls.Controls
 					m_tbcTabControl.TabPages.Insert(nIndex, oTabPage);
 				}
 
-				// Despite the name, this holds the selected row; an unchecked (hidden) row is never
-				// made the selected tab.
+				// An unchecked (hidden) row is never made the selected tab.
 				if (m_lvPages.Items[nIndex].Selected && m_lvPages.Items[nIndex].Checked)
 				{
-					oFirstChecked = oTabPage;
+					oSelectedTabPage = oTabPage;
 				}
 			}
 
 			// With no selection the current tab selection is kept.
-			if (oFirstChecked != null)
+			if (oSelectedTabPage != null)
 			{
-				m_tbcTabControl.SelectedTab = oFirstChecked;
+				m_tbcTabControl.SelectedTab = oSelectedTabPage;
 			}
 		}
 
