@@ -65,9 +65,7 @@ namespace Telviro.Common.CommonControls.Controls
 			oTabControlContainer.Sort();
 
 			//--- select next control ---//
-			Control oNextControl = oTabControlContainer.GetNextControl(i_oCurrentControl, i_bForward);
-
-			return oNextControl;
+			return oTabControlContainer.GetNextControl(i_oCurrentControl, i_bForward);
 		}
 
 		static void GetTabIndex(Control i_oControl, string i_sTabIndex, CTabControlContainer i_oTabControlContainer)
@@ -231,15 +229,15 @@ namespace Telviro.Common.CommonControls.Controls
 			int GetControlIndex(Control i_oControl)
 			{
 				// The last match wins; a control is listed only once, so any match would do.
-				int i_nIndex = -1;
+				int nIndex = -1;
 				for(int i=0; i<m_alContainer.Count; i++)
 				{
 					CTabControl oTabControl = (CTabControl) m_alContainer[i];
 					if(oTabControl.p_oControl == i_oControl)
-						i_nIndex = i;
+						nIndex = i;
 				}
 
-				return i_nIndex;
+				return nIndex;
 			}
 
 			/// <summary>
