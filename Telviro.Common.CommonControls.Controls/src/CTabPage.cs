@@ -223,9 +223,7 @@ namespace Telviro.Common.CommonControls.Controls
       {
         // The sign of the difference gives the order: indices 2 and 5 give -3, so the page with
         // index 2 comes first.
-        int nResult = this.p_nIndex - other.p_nIndex;
-
-        return nResult;
+        return this.p_nIndex - other.p_nIndex;
       }
     }
 
@@ -243,7 +241,7 @@ namespace Telviro.Common.CommonControls.Controls
         m_btnControlConfig.Name = "m_btnControlConfig";
         m_btnControlConfig.TabIndex = 1;
         m_btnControlConfig.Click += new System.EventHandler(OnButtonControlConfig_Click);
-        Controls.Add((Control)m_btnControlConfig);
+        Controls.Add(m_btnControlConfig);
         m_btnControlConfig.BringToFront();
 
         // Re-applies the stored state now that the button exists, so it starts with the right
