@@ -383,9 +383,9 @@ namespace Telviro.Common.CommonControls.Controls {
 			IFieldConfiguration oFieldConfiguration = i_oConfig.GetConfig(sElementId, i_sConfigGroupId);
 			if(oFieldConfiguration != null) {
 				string sFieldLabel		;		oFieldConfiguration.GetString("FieldLabel", out sFieldLabel);
-				short oDictObligatory	;		oFieldConfiguration.GetShort("DictObligatory", out oDictObligatory);
-				short oRequired			;		oFieldConfiguration.GetShort("Required", out oRequired);
-				string oDictId			;		oFieldConfiguration.GetString("DictId", out oDictId);
+				short nDictObligatory	;		oFieldConfiguration.GetShort("DictObligatory", out nDictObligatory);
+				short nRequired			;		oFieldConfiguration.GetShort("Required", out nRequired);
+				string sDictId			;		oFieldConfiguration.GetString("DictId", out sDictId);
 
 				if(sFieldLabel != null) {
 					this.p_sLabel				= sFieldLabel;
@@ -394,7 +394,7 @@ namespace Telviro.Common.CommonControls.Controls {
 				// The configuration can only turn the obligatory-dictionary flag on. When the flag
 				// is already true it is never cleared.
 				if(p_bDictionaryObligatory == false) {
-					if(oDictObligatory == 1) {
+					if(nDictObligatory == 1) {
 						p_bDictionaryObligatory = true;
 					} else {
 						p_bDictionaryObligatory = false;
@@ -406,7 +406,7 @@ namespace Telviro.Common.CommonControls.Controls {
 				// configuration.
 				if(p_bOverrideFromCfg_RequiredValue == true) {
 					if(p_bRequiredValue == false) {
-						if(oRequired == 1) {
+						if(nRequired == 1) {
 							p_bRequiredValue = true;
 						} else {
 							p_bRequiredValue = false;
@@ -416,7 +416,7 @@ namespace Telviro.Common.CommonControls.Controls {
 				
 				// The dictionary id is always overwritten, even with null when the configuration
 				// has no "DictId".
-				p_sDictionaryId				= oDictId;
+				p_sDictionaryId				= sDictId;
 			}
 		} // FieldsConfiguration
 #endregion IFieldsConfigurableControl impl.
