@@ -478,7 +478,7 @@ namespace Telviro.Common.CommonControls.Controls {
 		public string Validation() {
 			// Validation uses no table and works on the control's own value; it returns the error
 			// text from the validator.
-			return(m_oValidator.Validate((DataTable)null));
+			return(m_oValidator.Validate(null));
 		} // Validation
 
 		public void SetErrorProvider(CErrorProviderBase i_oErrorProvider) {
