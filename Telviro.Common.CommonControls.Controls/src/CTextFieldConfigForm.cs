@@ -64,8 +64,8 @@ namespace Telviro.Common.CommonControls.Controls
     /// </summary>
     private bool m_bBeforeFormLoad = true;
 
-    private readonly string sm_sStringYes;
-    private readonly string sm_sStringNo;
+    private readonly string m_sStringYes;
+    private readonly string m_sStringNo;
 
     private TextBox m_txtRequired;
     private Label m_lblRequired;
@@ -95,8 +95,8 @@ namespace Telviro.Common.CommonControls.Controls
       m_lblHeight.Text = oResourceManager.GetResourceString("IDS_ControlConfigForm_Height");
       m_btnApply.Text = oResourceManager.GetResourceString("IDS_ControlConfigForm_Apply");
       m_btnCancel.Text = oResourceManager.GetResourceString("IDS_ControlConfigForm_Cancel");
-      sm_sStringYes = oResourceManager.GetResourceString("IDS_ControlConfigForm_Yes");
-      sm_sStringNo = oResourceManager.GetResourceString("IDS_ControlConfigForm_No");
+      m_sStringYes = oResourceManager.GetResourceString("IDS_ControlConfigForm_Yes");
+      m_sStringNo = oResourceManager.GetResourceString("IDS_ControlConfigForm_No");
     }
 
     /// <summary>
@@ -138,7 +138,7 @@ namespace Telviro.Common.CommonControls.Controls
       m_txtFieldCode.Text = m_txtField.p_sFieldCode;
       m_txtDict.Text = m_txtField.p_sDictionaryId;
       // Read-only display; the yes and no strings come from resources loaded in the constructor.
-      m_txtRequired.Text = (m_txtField.p_bRequiredValue ? sm_sStringYes : sm_sStringNo);
+      m_txtRequired.Text = (m_txtField.p_bRequiredValue ? m_sStringYes : m_sStringNo);
       m_txtLabel.Text = m_sLabel;
       m_chkHide.Checked = m_bHide;
       m_chkDisable.Checked = m_bDisable;
