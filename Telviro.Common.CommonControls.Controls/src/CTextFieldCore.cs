@@ -510,9 +510,9 @@ namespace Telviro.Common.CommonControls.Controls
 		public void RefreshDictionaryDescription()
 		{
 			CUfxAssert.IsNotNull( m_ctrInnerControl );
-			var oColl = m_ctrInnerControl as IDictionaryCoreControl;
-			if( oColl == null ) return;
-			oColl.RefreshDictionaryDescription();
+			var oDictControl = m_ctrInnerControl as IDictionaryCoreControl;
+			if( oDictControl == null ) return;
+			oDictControl.RefreshDictionaryDescription();
 		}
 
 		/// <summary>
@@ -1034,10 +1034,10 @@ namespace Telviro.Common.CommonControls.Controls
 		{
 			CUfxAssert.IsNotNull( m_ctrInnerControl );
 
-			var oDictControl = m_ctrInnerControl as IInnerTextBoxCore;
-			if( oDictControl != null )
+			var oInnerControl = m_ctrInnerControl as IInnerTextBoxCore;
+			if( oInnerControl != null )
 			{
-				return oDictControl.GetDisplayValue( i_sElementId, i_sValue );
+				return oInnerControl.GetDisplayValue( i_sElementId, i_sValue );
 			}
 			return i_sValue;
 		}
@@ -1404,10 +1404,10 @@ namespace Telviro.Common.CommonControls.Controls
 		{
 			CUfxAssert.IsNotNull( m_ctrInnerControl );
 
-			var oCcombo = m_ctrInnerControl as IDictionaryCoreControl;
-			if( oCcombo != null )
+			var oDictControl = m_ctrInnerControl as IDictionaryCoreControl;
+			if( oDictControl != null )
 			{
-				oCcombo.p_bRequiredValue = m_bRequiredValue;
+				oDictControl.p_bRequiredValue = m_bRequiredValue;
 			}
 		}
 
@@ -1506,10 +1506,10 @@ namespace Telviro.Common.CommonControls.Controls
 
 			// Element ids make sense only for a dictionary-capable editor; setting one for another
 			// field type hits the assertion.
-			var oTxtBox = m_ctrInnerControl as IInnerDictControlCore;
-			if( oTxtBox != null )
+			var oDictControl = m_ctrInnerControl as IInnerDictControlCore;
+			if( oDictControl != null )
 			{
-				oTxtBox.p_sElementId = m_sElementId;
+				oDictControl.p_sElementId = m_sElementId;
 			}
 			else
 			{
