@@ -1787,9 +1787,7 @@ namespace Telviro.Common.CommonControls.Controls
 				CUfxAssert.Assert( dtDataSource.Columns.Contains( sColumn ),
 					"DataSourceTypeValidation() dtDataSource.Columns.Contains(sColumn)" );
 
-				Type oType = dtDataSource.Columns[sColumn].DataType;
-
-				return oType;
+				return dtDataSource.Columns[sColumn].DataType;
 			}
 			else
 			{
@@ -1952,8 +1950,7 @@ namespace Telviro.Common.CommonControls.Controls
 			{
 				// A field counts as a dictionary field exactly when it has a non-empty dictionary
 				// id; several setters and registrations do nothing otherwise.
-				bool bResult = CStringExt.IsNullOrEmpty( p_sDictionaryId );
-				return !bResult;
+				return !CStringExt.IsNullOrEmpty( p_sDictionaryId );
 			}
 		}
 
