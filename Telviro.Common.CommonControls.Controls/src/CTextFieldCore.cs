@@ -2441,8 +2441,7 @@ namespace Telviro.Common.CommonControls.Controls
 			}
 			m_ctrInnerControl = m_ctrDateTimePicker;
 
-			if( !( m_ctrDateTimePicker is IInnerDateTimePickerCore ) ) return;
-			( ( IInnerDateTimePickerCore )m_ctrDateTimePicker ).p_bReadOnly = m_bReadOnly;
+			m_ctrDateTimePicker.p_bReadOnly = m_bReadOnly;
 		}
 
 		/// <summary>
