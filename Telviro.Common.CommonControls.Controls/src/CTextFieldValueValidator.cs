@@ -65,9 +65,9 @@ namespace Telviro.Common.CommonControls.Controls
 
             // Every registered element is checked against the same text field value, whatever its
             // key.
-            foreach(DictionaryEntry oE in m_htElementValidatorCollection)
+            foreach(DictionaryEntry oEntry in m_htElementValidatorCollection)
             {
-                oValidators = (CValueValidatorCollection)oE.Value;
+                oValidators = (CValueValidatorCollection)oEntry.Value;
                 CUfxAssert.IsNotNull(oValidators);
 
                 // No data source or element name is given, so validators that need them cannot run
@@ -100,14 +100,14 @@ namespace Telviro.Common.CommonControls.Controls
                 return null;
             }
 
-            string s = oErrorMessage.ToString();
-            m_oErrorProvider.p_oErrorProvider.SetError(m_txtField, s);
+            string sErrorMessages = oErrorMessage.ToString();
+            m_oErrorProvider.p_oErrorProvider.SetError(m_txtField, sErrorMessages);
             CControlsResourceManager	oResourceManager = new CControlsResourceManager();
             string						sFieldName       = oResourceManager.GetResourceString(
                                                                     "IDS_ErrorMessage_Field");
             // The provider shows the bare messages, while the caller gets them prefixed with the
             // field label.
-            return string.Format("{0} '{1}': {2}", sFieldName, m_txtField.p_sLabel, s);
+            return string.Format("{0} '{1}': {2}", sFieldName, m_txtField.p_sLabel, sErrorMessages);
         }
         #endregion [PRT] ========================	PROTECTED
     }
