@@ -240,8 +240,7 @@ namespace Telviro.Common.CommonControls.Controls
             Hashtable htCfg = CreateMenuItemsVisibility();
 
             CMenuCfg oMenuCfg = new CMenuCfg(htCfg);
-            XmlDocument xmlDocument = oMenuCfg.DumpConfigToXml();
-            return xmlDocument;
+            return oMenuCfg.DumpConfigToXml();
 
         }
 
