@@ -66,7 +66,7 @@ namespace Telviro.Common.CommonControls.Controls
 			}
 			else
 			{
-				return AppendKey((char)i_cCharCode);
+				return AppendKey(i_cCharCode);
 			}
 		}
 
