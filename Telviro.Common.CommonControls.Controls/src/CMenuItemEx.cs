@@ -10,7 +10,7 @@ namespace Telviro.Common.CommonControls.Controls
 	/// </summary>
 	public class CMenuItemEx : MenuItem
 	{
-		private CDynamicMenuItemParamBase m_oParams = default(CDynamicMenuItemParamBase);
+		private CDynamicMenuItemParamBase m_oParams = null;
 		
 		/// <summary>
 		/// Leaves the parameters null until the property is assigned.
