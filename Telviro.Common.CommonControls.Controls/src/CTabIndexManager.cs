@@ -74,11 +74,11 @@ namespace Telviro.Common.CommonControls.Controls
 			// tab stops, not enabled or not visible.
 			i_oTabControlContainer.AddControl(i_oControl, i_sTabIndex);
 
-			//--- already added control is CbTextField, so don't try find childs of this control ---//
+			//--- already added control is CTextField, so don't try find childs of this control ---//
 			if(i_oControl is CTextField)
 				return;
 
-			//--- already added control is CbDataGrid, so don't try find childs of this control ---//
+			//--- already added control is CDataGrid, so don't try find childs of this control ---//
 			if(i_oControl is CDataGrid)
 				return;
 
