@@ -510,9 +510,9 @@ namespace Telviro.Common.CommonControls.Controls
 		public void RefreshDictionaryDescription()
 		{
 			CUfxAssert.IsNotNull( m_ctrInnerControl );
-			var oColl = m_ctrInnerControl as IDictionaryCoreControl;
-			if( oColl == null ) return;
-			oColl.RefreshDictionaryDescription();
+			var oDictControl = m_ctrInnerControl as IDictionaryCoreControl;
+			if( oDictControl == null ) return;
+			oDictControl.RefreshDictionaryDescription();
 		}
 
 		/// <summary>
@@ -1034,10 +1034,10 @@ namespace Telviro.Common.CommonControls.Controls
 		{
 			CUfxAssert.IsNotNull( m_ctrInnerControl );
 
-			var oDictControl = m_ctrInnerControl as IInnerTextBoxCore;
-			if( oDictControl != null )
+			var oInnerControl = m_ctrInnerControl as IInnerTextBoxCore;
+			if( oInnerControl != null )
 			{
-				return oDictControl.GetDisplayValue( i_sElementId, i_sValue );
+				return oInnerControl.GetDisplayValue( i_sElementId, i_sValue );
 			}
 			return i_sValue;
 		}
@@ -1404,10 +1404,10 @@ namespace Telviro.Common.CommonControls.Controls
 		{
 			CUfxAssert.IsNotNull( m_ctrInnerControl );
 
-			var oCcombo = m_ctrInnerControl as IDictionaryCoreControl;
-			if( oCcombo != null )
+			var oDictControl = m_ctrInnerControl as IDictionaryCoreControl;
+			if( oDictControl != null )
 			{
-				oCcombo.p_bRequiredValue = m_bRequiredValue;
+				oDictControl.p_bRequiredValue = m_bRequiredValue;
 			}
 		}
 
@@ -1506,10 +1506,10 @@ namespace Telviro.Common.CommonControls.Controls
 
 			// Element ids make sense only for a dictionary-capable editor; setting one for another
 			// field type hits the assertion.
-			var oTxtBox = m_ctrInnerControl as IInnerDictControlCore;
-			if( oTxtBox != null )
+			var oDictControl = m_ctrInnerControl as IInnerDictControlCore;
+			if( oDictControl != null )
 			{
-				oTxtBox.p_sElementId = m_sElementId;
+				oDictControl.p_sElementId = m_sElementId;
 			}
 			else
 			{
@@ -1787,9 +1787,7 @@ namespace Telviro.Common.CommonControls.Controls
 				CUfxAssert.Assert( dtDataSource.Columns.Contains( sColumn ),
 					"DataSourceTypeValidation() dtDataSource.Columns.Contains(sColumn)" );
 
-				Type oType = dtDataSource.Columns[sColumn].DataType;
-
-				return oType;
+				return dtDataSource.Columns[sColumn].DataType;
 			}
 			else
 			{
@@ -1952,8 +1950,7 @@ namespace Telviro.Common.CommonControls.Controls
 			{
 				// A field counts as a dictionary field exactly when it has a non-empty dictionary
 				// id; several setters and registrations do nothing otherwise.
-				bool bResult = CStringExt.IsNullOrEmpty( p_sDictionaryId );
-				return !bResult;
+				return !CStringExt.IsNullOrEmpty( p_sDictionaryId );
 			}
 		}
 
@@ -2444,8 +2441,7 @@ namespace Telviro.Common.CommonControls.Controls
 			}
 			m_ctrInnerControl = m_ctrDateTimePicker;
 
-			if( !( m_ctrDateTimePicker is IInnerDateTimePickerCore ) ) return;
-			( ( IInnerDateTimePickerCore )m_ctrDateTimePicker ).p_bReadOnly = m_bReadOnly;
+			m_ctrDateTimePicker.p_bReadOnly = m_bReadOnly;
 		}
 
 		/// <summary>
