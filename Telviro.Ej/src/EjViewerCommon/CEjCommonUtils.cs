@@ -58,12 +58,12 @@ namespace Telviro.Ej.EjViewerCommon
                 return null;
 
             StringBuilder oStringBuilder = new StringBuilder();
-            char cFormat;
+            char cChar;
 
             foreach (byte btByte in i_btCollection)
             {
-                cFormat = (char)btByte;
-                oStringBuilder.Append(cFormat);
+                cChar = (char)btByte;
+                oStringBuilder.Append(cChar);
             }
                 
             return oStringBuilder.ToString();
