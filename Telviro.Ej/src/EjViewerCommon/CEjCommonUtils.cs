@@ -119,7 +119,7 @@ namespace Telviro.Ej.EjViewerCommon
                 {
                     // Bytes are taken from the end, so the first byte read is the least
                     // significant.
-                    long l = (long)arrData[nDataSize - 1];
+                    long l = arrData[nDataSize - 1];
                     l <<= btB64Pos * 8;
                     lData |= l;
                     nDataSize--;
@@ -132,7 +132,7 @@ namespace Telviro.Ej.EjViewerCommon
                     for (byte cb = 0; cb < 4; cb++)
                     {
                         byte c = (byte)lData;
-                        c &= (byte)0x3F;
+                        c &= 0x3F;
                         lData >>= 6;
                         if (nPos == 0)
                             return null;
@@ -156,8 +156,7 @@ namespace Telviro.Ej.EjViewerCommon
                 nWriten--;
             }
 
-            string sOut = new string(arrchOutData, 0, nWriten);
-            return sOut;
+            return new string(arrchOutData, 0, nWriten);
         }
 
         /// <summary>
@@ -180,8 +179,7 @@ namespace Telviro.Ej.EjViewerCommon
             int nWriten = ASCII64ToBIN_Prv(arrbtData, i_sInputData);
             
             // Decoded as ASCII, so bytes above 127 come out as '?'.
-            string oString = Encoding.ASCII.GetString(arrbtData, 0, nWriten);
-            return oString;
+            return Encoding.ASCII.GetString(arrbtData, 0, nWriten);
         }
 
         /// <summary>
@@ -225,7 +223,7 @@ namespace Telviro.Ej.EjViewerCommon
                         if (i_sInputData[nInputSize - 1] == def_sConv_ASCII64_BIN[btInd])
                             break;
                     }
-                    long l = (long)btInd;
+                    long l = btInd;
                     l <<= btB64Pos * 6;
                     lData |= l;
                     nInputSize--;
@@ -255,7 +253,7 @@ namespace Telviro.Ej.EjViewerCommon
                 for (int nIdx = 1; nIdx < nWriten; nIdx++)
                 {
                     io_btarrOut[nIdx - 1] = io_btarrOut[nIdx];
-                    io_btarrOut[nIdx] = (byte)0;
+                    io_btarrOut[nIdx] = 0;
                 }
                 nWriten--;
             }
