@@ -97,31 +97,31 @@ namespace Telviro.Ej.EjViewerCommon
             // return null.
             int nPos = arrchOutData.Length;
 
-            int nDataSize2 = nDataSize;
+            int nPaddedDataSize = nDataSize;
             // Pads to whole 3-byte groups. The padding is zero high bytes, so the value does not
             // change.
-            while ((nDataSize2 % 3) != 0)
-                nDataSize2++;
+            while ((nPaddedDataSize % 3) != 0)
+                nPaddedDataSize++;
 
-            if (nPos < (nDataSize2 / 3) * 4 + 1) //buffer is too small
+            if (nPos < (nPaddedDataSize / 3) * 4 + 1) //buffer is too small
                 return null;
 
-            nPos = (nDataSize2 / 3) * 4;
+            nPos = (nPaddedDataSize / 3) * 4;
 
             long lData = 0;
             int nWriten = 0;
             byte btB64Pos = 0;
-            while (nDataSize2 != 0)
+            while (nPaddedDataSize != 0)
             {
-                nDataSize2--;
+                nPaddedDataSize--;
 
                 if (nDataSize != 0)
                 {
                     // Bytes are taken from the end, so the first byte read is the least
                     // significant.
-                    long l = arrData[nDataSize - 1];
-                    l <<= btB64Pos * 8;
-                    lData |= l;
+                    long lByte = arrData[nDataSize - 1];
+                    lByte <<= btB64Pos * 8;
+                    lData |= lByte;
                     nDataSize--;
                 }
 
@@ -129,16 +129,16 @@ namespace Telviro.Ej.EjViewerCommon
                 if (btB64Pos == 3)
                 {
                     btB64Pos = 0;
-                    for (byte cb = 0; cb < 4; cb++)
+                    for (byte btInd = 0; btInd < 4; btInd++)
                     {
-                        byte c = (byte)lData;
-                        c &= 0x3F;
+                        byte btDigit = (byte)lData;
+                        btDigit &= 0x3F;
                         lData >>= 6;
                         if (nPos == 0)
                             return null;
 
                         // Digits are filled from the right, least significant first.
-                        arrchOutData[nPos - 1] = def_sConv_ASCII64_BIN[c];
+                        arrchOutData[nPos - 1] = def_sConv_ASCII64_BIN[btDigit];
                         nPos--;
                         nWriten++;
                     }
@@ -192,29 +192,29 @@ namespace Telviro.Ej.EjViewerCommon
             byte btInd;
             int nBufferSize = io_btarrOut.Length;
             int nInputSize = i_sInputData.Length;
-            int nInputSize2 = nInputSize;
+            int nPaddedInputSize = nInputSize;
 
             // Pads to whole 4-digit groups with zero high digits. With 1024 bytes, up to 1365
             // digits fit.
-            while (nInputSize2 % 4 != 0)
-                nInputSize2++;
+            while (nPaddedInputSize % 4 != 0)
+                nPaddedInputSize++;
 
-            if (nBufferSize < nInputSize2 / 4 * 3)
+            if (nBufferSize < nPaddedInputSize / 4 * 3)
             {
                 // Error: Buffer size is too small !
                 return 0;
             }
 
-            nBufferSize = nInputSize2 / 4 * 3;
+            nBufferSize = nPaddedInputSize / 4 * 3;
 
             int nWriten = nBufferSize;
 
             long lData = 0;
             byte btB64Pos = 0;
 
-            while (nInputSize2 != 0)
+            while (nPaddedInputSize != 0)
             {
-                nInputSize2--;
+                nPaddedInputSize--;
 
                 if (nInputSize != 0)
                 {
@@ -223,9 +223,9 @@ namespace Telviro.Ej.EjViewerCommon
                         if (i_sInputData[nInputSize - 1] == def_sConv_ASCII64_BIN[btInd])
                             break;
                     }
-                    long l = btInd;
-                    l <<= btB64Pos * 6;
-                    lData |= l;
+                    long lDigit = btInd;
+                    lDigit <<= btB64Pos * 6;
+                    lData |= lDigit;
                     nInputSize--;
                 }
 
