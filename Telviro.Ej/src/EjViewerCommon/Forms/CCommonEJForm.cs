@@ -24,12 +24,12 @@ namespace Telviro.Ej.EjViewerCommon.Forms
         /// </summary>
         static CCommonEJForm()
         {
-            if(m_oTimer == null)
+            if(sm_oTimer == null)
             {
-                m_oTimer = new System.Timers.Timer();
-                m_oTimer.Elapsed += new ElapsedEventHandler(m_oTimer_Elapsed);
-                m_oTimer.Interval = 60000;
-                m_oTimer.Start();
+                sm_oTimer = new System.Timers.Timer();
+                sm_oTimer.Elapsed += new ElapsedEventHandler(sm_oTimer_Elapsed);
+                sm_oTimer.Interval = 60000;
+                sm_oTimer.Start();
             }
         }
         protected CCommonEJForm(IExceptionFilter i_oExceptionFilter, IMessageChannel i_oMessageChannel)
@@ -50,11 +50,11 @@ namespace Telviro.Ej.EjViewerCommon.Forms
             }
         }
 
-        private static void m_oTimer_Elapsed(object sender, ElapsedEventArgs e)
+        private static void sm_oTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
             GC.Collect();
         }
 
-        private static System.Timers.Timer m_oTimer;
+        private static System.Timers.Timer sm_oTimer;
     }
 }
