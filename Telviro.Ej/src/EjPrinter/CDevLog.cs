@@ -32,38 +32,38 @@ namespace Telviro.Ej.EjPrinter
         {
             if (i_nTraceLevel > p_nTraceLevel)
                 return;
-            string sMessageID = GetMessageId(i_sMessage);
+            string sMessageText = GetMessageText(i_sMessage);
             object[] oParams = i_oParams ?? new object[0];
             int nNamed = 0;
-            foreach (Match oMatch in Regex.Matches(sMessageID, @"\{(\d{1,4})"))
+            foreach (Match oMatch in Regex.Matches(sMessageText, @"\{(\d{1,4})"))
                 nNamed = Math.Max(nNamed, int.Parse(oMatch.Groups[1].Value) + 1);
             object[] oArgs = new object[Math.Max(nNamed, oParams.Length)];
             oParams.CopyTo(oArgs, 0);
             try
             {
-                sMessageID = String.Format(sMessageID, oArgs);
+                sMessageText = String.Format(sMessageText, oArgs);
             }
             catch (FormatException)
             {
                 nNamed = 0;
             }
             for (int i = nNamed; i < oParams.Length; i++)
-                sMessageID += " | " + oParams[i];
-            WriteLine(DateTime.Now.ToString(def_sDate) + " " + sMessageID);
+                sMessageText += " | " + oParams[i];
+            WriteLine(DateTime.Now.ToString(def_sDate) + " " + sMessageText);
         }
         public void Log(int i_nTraceLevel, string i_sMessage)
         {
             if (i_nTraceLevel > p_nTraceLevel)
                 return;
-            string sMessageID = GetMessageId(i_sMessage);
-            WriteLine(DateTime.Now.ToString(def_sDate) + " " + sMessageID);
+            string sMessageText = GetMessageText(i_sMessage);
+            WriteLine(DateTime.Now.ToString(def_sDate) + " " + sMessageText);
         }
 
         /// <summary>
         /// Looks up the message as a resource key. It falls back to the raw text when there is no
         /// resource manager or the lookup gives null or empty.
         /// </summary>
-        private string GetMessageId(string i_sMessage)
+        private string GetMessageText(string i_sMessage)
         {
             String sFormatedMessage = i_sMessage;
             if (m_oResorceManager != null)
