@@ -47,14 +47,14 @@ namespace Telviro.Ej.EjPrinter.Protocol.ProtocolMsg
         /// </summary>
         protected override void ComposeFrame_StartFrame()
         {
-            AddNextByte(0x1B);
-            AddNextByte(0x80);
+            AddNextByte(CDefs_Protocol.def_btESC);
+            AddNextByte(CDefs_Protocol.def_btMFB);
         }
 
         protected override void ComposeFrame_EndFrame()
         {
-            AddNextByte(0x1B);
-            AddNextByte(0x83);
+            AddNextByte(CDefs_Protocol.def_btESC);
+            AddNextByte(CDefs_Protocol.def_btMFE);
         }
 
         #endregion
