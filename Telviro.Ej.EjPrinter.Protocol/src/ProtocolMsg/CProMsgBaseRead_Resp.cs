@@ -91,13 +91,13 @@ namespace Telviro.Ej.EjPrinter.Protocol.ProtocolMsg
             }
 
             //compare message start character - if is ESC signal - 0x1B1 ...
-            if (i_lstBytes[0] != 0x1B)
+            if (i_lstBytes[0] != CDefs_Protocol.def_btESC)
             {
                 return false;
             }
 
             //compare the response symbol to be a read-response
-            if (i_lstBytes[1] != 0x72)
+            if (i_lstBytes[1] != CDefs_Protocol.def_btr)
             {
                 return false;
             }
