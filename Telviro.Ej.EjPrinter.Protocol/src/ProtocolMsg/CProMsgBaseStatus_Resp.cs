@@ -43,7 +43,7 @@ namespace Telviro.Ej.EjPrinter.Protocol.ProtocolMsg
             get
             {
                 // Only 0x06 counts as success. 0x15 and 0xa3 are valid answers but mean failure.
-                return m_btStatus == 0x06;
+                return m_btStatus == CDefs_Protocol.def_btACK;
             }
         }
         #endregion
@@ -73,7 +73,7 @@ namespace Telviro.Ej.EjPrinter.Protocol.ProtocolMsg
             }
             m_btStatus = i_lstBytes[0];
             // Other byte values are not accepted as a response at all.
-            return m_btStatus == 0x06 || m_btStatus == 0x15 || m_btStatus == 0xa3;
+            return m_btStatus == CDefs_Protocol.def_btACK || m_btStatus == CDefs_Protocol.def_btNAK || m_btStatus == 0xa3;
         }
         #endregion
 
