@@ -503,19 +503,19 @@ namespace Telviro.Ej.EjPrinter
         //-----------------------------------------------------------------
         //   method: CloseConnectionPrv
         //-----------------------------------------------------------------
-        private CDefs_EjPrinter.EResultCode CloseConnectionPrv(out CDefs_EjPrinter.EResponseCode o_nResponseCode,
+        private CDefs_EjPrinter.EResultCode CloseConnectionPrv(out CDefs_EjPrinter.EResponseCode o_eResponseCode,
             out string o_sDescription)
         {
             // With no protocol object there is nothing to close, so the result is OK with an empty
             // description.
             if (m_oProtocolRS == null)
             {
-                o_nResponseCode = CDefs_EjPrinter.EResponseCode.eOK;
+                o_eResponseCode = CDefs_EjPrinter.EResponseCode.eOK;
                 o_sDescription = "";
                 return CDefs_EjPrinter.EResultCode.eOK;
             }
 
-            return m_oProtocolRS.Close(out o_nResponseCode, out o_sDescription);
+            return m_oProtocolRS.Close(out o_eResponseCode, out o_sDescription);
         }
 
         //-----------------------------------------------------------------
