@@ -529,12 +529,7 @@ namespace Telviro.Ej.EjPrinter.Protocol
         return null;
 
       // Returns whatever the port parses, or null if nothing was read.
-      CProMsgBase_Resp oMsgRes = this.m_oSerialPort.Read ();
-
-      if (oMsgRes != null)
-        return oMsgRes;
-
-      return null;
+      return this.m_oSerialPort.Read ();
      }
    }
 
