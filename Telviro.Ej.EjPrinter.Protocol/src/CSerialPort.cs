@@ -214,12 +214,12 @@ namespace Telviro.Ej.EjPrinter.Protocol
                 m_oCurrentRequest = null;
             }
 
-            byte[] bBuffer = i_oMsg.p_lstBytes.ToArray();
+            byte[] btBuffer = i_oMsg.p_lstBytes.ToArray();
             // Set before the write, so reply bytes that arrive at once find their request.
             m_oCurrentRequest = i_oMsg;
             // Writes the bytes already in the list, so ComposeFrame must be called first or an
             // empty or old frame is sent.
-            m_oSerialPort.Write(bBuffer, 0, bBuffer.Length);
+            m_oSerialPort.Write(btBuffer, 0, btBuffer.Length);
             LogCommunication(i_oMsg, EComDirection.eOUT);
         }
 
