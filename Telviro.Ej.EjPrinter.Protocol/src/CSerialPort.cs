@@ -335,7 +335,6 @@ namespace Telviro.Ej.EjPrinter.Protocol
 
         //---------------------------
 
-        //can read up to the requeşted number
         private byte[] ReadData_Prv()
         {
             if (m_oSerialPort == null)
