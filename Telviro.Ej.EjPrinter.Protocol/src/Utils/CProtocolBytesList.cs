@@ -14,7 +14,7 @@ namespace Telviro.Ej.EjPrinter.Protocol.Utils
         {
         }
 
-        public CProtocolBytesList(IEnumerable<byte> i_eCollection) : base(i_eCollection)
+        public CProtocolBytesList(IEnumerable<byte> i_btCollection) : base(i_btCollection)
         {
         }
 
