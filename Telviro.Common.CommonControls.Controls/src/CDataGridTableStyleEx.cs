@@ -487,28 +487,28 @@ namespace Telviro.Common.CommonControls.Controls
       CommonControlsConfig.CControlCfg_DataGridColumn cfgColumn =
         new CommonControlsConfig.CControlCfg_DataGridColumn(
           i_oConfig,
-          !((ITempChangeableColumnStyleElement)columnCommon).ReadOnly,
+          !columnCommon.ReadOnly,
           columnCommon.Visible,
-          ((IDataGridAutoResizableColumnStyle)columnCommon).p_nOriginalWidth,
+          columnCommon.p_nOriginalWidth,
           "",
           columnCommon.NullText,
           -1,
           columnCommon.Alignment,
           columnCommon.HeaderText,
-          ((IDictionaryCoreControl)columnCommon).p_bDictionaryObligatory
+          columnCommon.p_bDictionaryObligatory
         );
 
       // aktualizacja parametrów
-      ((IDataGridAutoResizableColumnStyle)columnCommon).Width = cfgColumn.p_nSizeW;
-      ((IDataGridAutoResizableColumnStyle)columnCommon).p_nOriginalWidth = cfgColumn.p_nSizeW;
+      columnCommon.Width = cfgColumn.p_nSizeW;
+      columnCommon.p_nOriginalWidth = cfgColumn.p_nSizeW;
       columnCommon.NullText = cfgColumn.p_sNullText;
-      ((ITempChangeableColumnStyleElement)columnCommon).ReadOnly = !((CommonControlsConfig.CControlCfg_Common)cfgColumn).p_bEnabled;
+      columnCommon.ReadOnly = !cfgColumn.p_bEnabled;
       columnCommon.Alignment = cfgColumn.p_eColumnAlign;
       columnCommon.HeaderText =
         CDataGridTextFieldColumn.FormatHeaderText(
           dgColumn, cfgColumn.p_sLabel
         );
-      columnCommon.Visible = ((CommonControlsConfig.CControlCfg_Common)cfgColumn).p_bVisible;
+      columnCommon.Visible = cfgColumn.p_bVisible;
 
       // An index of -1 from the configuration means keep the current position.
       int nNewIndex = cfgColumn.p_nIndex;
@@ -815,23 +815,23 @@ namespace Telviro.Common.CommonControls.Controls
       i_oColumnStyle.MappingName = i_sMappingName;
       i_oColumnStyle.HeaderText = i_sHeaderText;
       i_oColumnStyle.NullText = i_sNullText;
-      ((IDataGridAutoResizableColumnStyle)i_oColumnStyle).Width = i_nWidth;
-      ((IDataGridAutoResizableColumnStyle)i_oColumnStyle).p_nOriginalWidth = i_nWidth;
-      ((ITempChangeableColumnStyleElement)i_oColumnStyle).ReadOnly = i_bReadOnly;
-      ((IDataGridAutoResizableColumnStyle)i_oColumnStyle).p_bWidthAutoResize = i_bWidthAutoResize;
+      i_oColumnStyle.Width = i_nWidth;
+      i_oColumnStyle.p_nOriginalWidth = i_nWidth;
+      i_oColumnStyle.ReadOnly = i_bReadOnly;
+      i_oColumnStyle.p_bWidthAutoResize = i_bWidthAutoResize;
       i_oColumnStyle.Visible = i_bVisible;
       i_oColumnStyle.Alignment = i_eAlign;
 
-      ((IVSFieldControl)i_oColumnStyle).p_sTableCode = i_sTableCode;
-      ((IVSFieldControl)i_oColumnStyle).p_sFieldCode = i_sFieldCode;
-      ((IDictionaryCoreControl)i_oColumnStyle).p_sDictionaryId = i_sDictionaryId;
-      ((IDictionaryCoreControl)i_oColumnStyle).p_bDictionaryObligatory = i_bDictionaryObligatory;
-      ((IDictionaryCoreControl)i_oColumnStyle).p_bRequiredValue = i_bRequiredValue;
+      i_oColumnStyle.p_sTableCode = i_sTableCode;
+      i_oColumnStyle.p_sFieldCode = i_sFieldCode;
+      i_oColumnStyle.p_sDictionaryId = i_sDictionaryId;
+      i_oColumnStyle.p_bDictionaryObligatory = i_bDictionaryObligatory;
+      i_oColumnStyle.p_bRequiredValue = i_bRequiredValue;
       // A column gets the read-only conditions current at creation. Later changes reach it through
       // the property setters.
       i_oColumnStyle.p_delExternalReadOnlyCondition = this.m_delExternalReadOnlyCondition;
       i_oColumnStyle.p_delExternalReadOnlyCondition_New = this.m_delExternalReadOnlyCondition_New;
-      ((ITextField)i_oColumnStyle).p_bTrimWhiteSpaces = i_bTrimWhiteSpaces;
+      i_oColumnStyle.p_bTrimWhiteSpaces = i_bTrimWhiteSpaces;
     }
 
     private CDataGridTextFieldColumn GetNewTextFieldColumn(EDataGridColumnType i_eColumnType, string i_sFormat, int i_nMaxLength)
