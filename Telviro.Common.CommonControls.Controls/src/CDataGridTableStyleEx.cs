@@ -173,7 +173,6 @@ namespace Telviro.Common.CommonControls.Controls
       {
         int nWidthDifference = i_nTargetWidth - nTotalWidth;
         int nDiffPerColumn = (int)((decimal)(nWidthDifference) / arrayListResizableColumns.Count);
-        decimal nDec = (decimal)nWidthDifference / arrayListResizableColumns.Count;
 
         // The share is truncated toward zero, so a gap smaller than the number of resizable
         // columns (for example -2 over 3 columns) leaves every width unchanged.
