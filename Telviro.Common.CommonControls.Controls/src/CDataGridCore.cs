@@ -1442,8 +1442,8 @@ namespace Telviro.Common.CommonControls.Controls
             i_dgStyle.SelectionBackColor = this.SelectionBackColor;
             i_dgStyle.SelectionForeColor = this.SelectionForeColor;
             // default table style properties
-            i_dgStyle.PreferredRowHeight = CDataGridCore.def_nPageSize;
-            i_dgStyle.PreferredColumnWidth = 100;
+            i_dgStyle.PreferredRowHeight = CDataGridTableStyleEx.def_nPreferredRowHeight;
+            i_dgStyle.PreferredColumnWidth = CDataGridTableStyleEx.def_nPreferredColumnWidth;
         }
         private DataColumnCollection GetDataSourceColumnCollection()
         {
@@ -1499,7 +1499,7 @@ namespace Telviro.Common.CommonControls.Controls
                 dgTextFieldColumn.HeaderText = dgTextFieldColumn.MappingName;
             }
 
-            dgTextFieldColumn.Width = 100;
+            dgTextFieldColumn.Width = CDataGridTableStyleEx.def_nPreferredColumnWidth;
             dgTextFieldColumn.Alignment = HorizontalAlignment.Center;
             i_dgStyle.GridColumnStyles.Add(dgTextFieldColumn);
         }
