@@ -2560,10 +2560,8 @@ namespace Telviro.Common.CommonControls.Controls
         {
             Point pCoords = this.PointToScreen(Point.Empty);
 
-            // The names are swapped: x holds the screen Y and y the screen X. The Point is built
-            // as (y, x) at the end, so the result is (screenX, screenY).
-            int x = pCoords.Y;
-            int y = pCoords.X + this.RowHeaderWidth;
+            int nTop = pCoords.Y;
+            int nLeft = pCoords.X + this.RowHeaderWidth;
 
             // The horizontal offset is the row header width plus the widths of the visible columns
             // before the target column, less the part of the first visible column that is scrolled
@@ -2572,7 +2570,7 @@ namespace Telviro.Common.CommonControls.Controls
             {
                 for (int i = this.FirstVisibleColumn; i < i_nColumn; i++)
                 {
-                    y += TableStyles[0].GridColumnStyles[i].Width;
+                    nLeft += TableStyles[0].GridColumnStyles[i].Width;
                 }
 
                 int nScroll = this.HorizScrollBar.Value;
@@ -2584,22 +2582,22 @@ namespace Telviro.Common.CommonControls.Controls
 
                 if (nScroll > 0)
                 {
-                    y -= nScroll;
+                    nLeft -= nScroll;
                 }
             }
             // Moves the form 88 pixels up so that it sits over the column header; this is skipped
             // when the grid is near the top of the screen.
-            if (x > 88) //wyrownanie tj postaramy sie by zawsze trafiał nad naglowek
+            if (nTop > 88) //wyrownanie tj postaramy sie by zawsze trafiał nad naglowek
             {
-                x -= 88;
+                nTop -= 88;
             }
             // A negative horizontal position is clamped to 5 pixels from the left screen edge.
-            if (y < 0)
+            if (nLeft < 0)
             {
-                y = 5;
+                nLeft = 5;
             }
 
-            return new Point(y, x);
+            return new Point(nLeft, nTop);
 
         }
 
