@@ -975,9 +975,7 @@ namespace Telviro.Common.CommonControls.Controls
                         }
                     }
                     break;
-                // This pattern is Shift+Tab, because the value of Keys.Back is a subset of the
-                // bits of Keys.Tab.
-                case (Keys.Shift | Keys.Back | Keys.Tab):
+                case (Keys.Shift | Keys.Tab):
                     if (HandleKeyPressed_Tab(true))
                     {
                         if (m_bDisableExternalKeysHandling)
