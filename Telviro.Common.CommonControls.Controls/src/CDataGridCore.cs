@@ -229,18 +229,18 @@ namespace Telviro.Common.CommonControls.Controls
             {
                 // Only the first table style, and only when it is a CDataGridTableStyleEx, takes
                 // part in resizing.
-                CDataGridTableStyleEx tablstyle = this.TableStyles[0] as CDataGridTableStyleEx;
+                CDataGridTableStyleEx oTableStyle = this.TableStyles[0] as CDataGridTableStyleEx;
 
-                if (tablstyle != null)
+                if (oTableStyle != null)
                 {
                     //szerokość grida
-                    int gridsize = this.ClientSize.Width;
+                    int nGridWidth = this.ClientSize.Width;
 
                     // The scrollbar width is removed from the available width when the vertical
                     // scrollbar is visible.
                     if (IsScrollBarVisible_Vertical)
                     {
-                        gridsize -= SystemInformation.VerticalScrollBarWidth;
+                        nGridWidth -= SystemInformation.VerticalScrollBarWidth;
                     }
 
                     //uwaga - taka magia
@@ -248,7 +248,7 @@ namespace Telviro.Common.CommonControls.Controls
                     this.SuspendLayout();
 
                     //resize
-                    tablstyle.ResizeColumns(gridsize);
+                    oTableStyle.ResizeColumns(nGridWidth);
 
                     this.ResumeLayout(true);
                 }
@@ -1254,22 +1254,22 @@ namespace Telviro.Common.CommonControls.Controls
                         break;
                     case HitTestType.Cell:
                         {
-                            DataGridColumnStyle _dgColumnStyle = GetColumnStyle(m_oDataGridHitInfo.Column);
+                            DataGridColumnStyle oColumnStyle = GetColumnStyle(m_oDataGridHitInfo.Column);
 
-                            if (_dgColumnStyle == null)
+                            if (oColumnStyle == null)
                             {
                                 break;
                             }
 
-                            CDataGridBoolColumn _boolColumnStyle = _dgColumnStyle as CDataGridBoolColumn;
+                            CDataGridBoolColumn oBoolColumn = oColumnStyle as CDataGridBoolColumn;
 
-                            if (_boolColumnStyle != null)
+                            if (oBoolColumn != null)
                             {
                                 CurrencyManager cmManager = this.GetCurrencyManager();
 
                                 // A bool cell flips on a single click, and the change is committed
                                 // at once with EndCurrentEdit; a read-only row takes no action.
-                                if (_boolColumnStyle.IsCurrentRowReadOnly(cmManager, m_oDataGridHitInfo.Row))
+                                if (oBoolColumn.IsCurrentRowReadOnly(cmManager, m_oDataGridHitInfo.Row))
                                 {
                                     return;
                                 }
@@ -1280,7 +1280,7 @@ namespace Telviro.Common.CommonControls.Controls
                                     this.CurrentCell = new DataGridCell(m_oDataGridHitInfo.Row, m_oDataGridHitInfo.Column);
                                 }
 
-                                _boolColumnStyle.ChangeState(this.CurrentCell.RowNumber);
+                                oBoolColumn.ChangeState(this.CurrentCell.RowNumber);
                                 cmManager.EndCurrentEdit();
                             }
                             else //przejdź tylko na to pole i sprawdź czy wygeneruje OnCurrentCellChanged
@@ -2159,14 +2159,14 @@ namespace Telviro.Common.CommonControls.Controls
                 return;
             }
 
-            CurrencyManager cmm = this.GetCurrencyManager();
-            if (cmm == null || cmm.Position < 0)
+            CurrencyManager cmManager = this.GetCurrencyManager();
+            if (cmManager == null || cmManager.Position < 0)
             {
                 return;
             }
 
-            CUfxAssert.IsNotNull(cmm.Current);
-            DataRowView drCurrentRow = (DataRowView)cmm.Current;
+            CUfxAssert.IsNotNull(cmManager.Current);
+            DataRowView drCurrentRow = (DataRowView)cmManager.Current;
 
             if (!IsCurrentRowDeleteFilterConditionFulfilled(drCurrentRow.Row))
             {
@@ -2602,14 +2602,14 @@ namespace Telviro.Common.CommonControls.Controls
         private void ChangeSortOrder(int i_nColumn, bool i_bAscending)
         {
             UnSelectRow();
-            string Column, sHeader;
-            if (!GetColumn(i_nColumn, out Column, out sHeader))
+            string sColumn, sHeader;
+            if (!GetColumn(i_nColumn, out sColumn, out sHeader))
             {
                 return;
             }
             else
             {
-                this.ChangeSortOrder(Column, i_bAscending);
+                this.ChangeSortOrder(sColumn, i_bAscending);
             }
         }
 
