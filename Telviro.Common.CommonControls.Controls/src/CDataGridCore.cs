@@ -798,8 +798,7 @@ namespace Telviro.Common.CommonControls.Controls
             // Starts editing before validating, so the check runs against the value being edited
             // rather than the stored one.
             dataGridTextFieldColumn.StartColumnEditing();
-            bool res = dataGridTextFieldColumn.IsCurrentValueValid();
-            return res;
+            return dataGridTextFieldColumn.IsCurrentValueValid();
         }
         #endregion
 
@@ -1203,7 +1202,6 @@ namespace Telviro.Common.CommonControls.Controls
 
         protected override void OnMouseUp(MouseEventArgs i_oArgs)
         {
-            HitTestInfo oTestNew = HitTest(new Point(i_oArgs.X, i_oArgs.Y));
             base.OnMouseUp(i_oArgs);
             // DataGrid bug fixing!!!
             this.Invalidate(); //trzeba
@@ -1940,9 +1938,8 @@ namespace Telviro.Common.CommonControls.Controls
             CUfxAssert.Assert(dtDataSource.Columns.Contains(i_sColumn), "FindElement(): dtDataSource.Columns.Contains(i_sColumn)");
             DataColumn dcColumn = dtDataSource.Columns[i_sColumn];
             string sFilter = GetQuickSearchFilter(dcColumn, i_sSearchText);
-            int nElementIndex = GetFirstMatchingRowIndex(dtDataSource, sFilter,
+            return GetFirstMatchingRowIndex(dtDataSource, sFilter,
                                                          i_nCurrentPosition, i_bSearchUp, i_bSearchNext);
-            return nElementIndex;
         }
 
         /// <summary>
@@ -2140,8 +2137,7 @@ namespace Telviro.Common.CommonControls.Controls
         {
             // Counts the rows in the bound list, including the pending new row when the grid shows
             // it.
-            int nCount = this.BindingContext[DataSource, DataMember].Count;
-            return nCount;
+            return this.BindingContext[DataSource, DataMember].Count;
         }
 
         private void DeleteCurrentRow()
@@ -2253,8 +2249,7 @@ namespace Telviro.Common.CommonControls.Controls
                 return null;
             }
 
-            CDataGridCoreContextMenu contextmenu = this.m_mnuContextMenu as CDataGridCoreContextMenu;
-            return contextmenu;
+            return this.m_mnuContextMenu as CDataGridCoreContextMenu;
         }
 
         private DataGridColumnStyle GetCurrentColumnStyle()
@@ -2267,8 +2262,7 @@ namespace Telviro.Common.CommonControls.Controls
             CUfxAssert.Assert(TableStyles[0].GridColumnStyles.Count > CurrentCell.ColumnNumber,
                               "GetCurrentColumn() this.TableStyles[0].GridColumnStyles.Count > this.CurrentCell.ColumnNumber");
 
-            DataGridColumnStyle dgColumnStyle = TableStyles[0].GridColumnStyles[CurrentCell.ColumnNumber];
-            return dgColumnStyle;
+            return TableStyles[0].GridColumnStyles[CurrentCell.ColumnNumber];
         }
 
         private DataGridColumnStyle GetColumnStyle(int i_nColumn)
@@ -2290,8 +2284,7 @@ namespace Telviro.Common.CommonControls.Controls
 
             CUfxAssert.Assert(TableStyles[0].GridColumnStyles.Count > i_nColumn,
                               "GetColumnStyle() this.TableStyles[0].GridColumnStyles.Count > i_nColumn");
-            DataGridColumnStyle dgColumnStyle = TableStyles[0].GridColumnStyles[i_nColumn];
-            return dgColumnStyle;
+            return TableStyles[0].GridColumnStyles[i_nColumn];
 
         }
 
