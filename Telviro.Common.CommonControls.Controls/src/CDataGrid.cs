@@ -1429,14 +1429,14 @@ namespace Telviro.Common.CommonControls.Controls {
 				return;
 			if(p_cmCurrencyManager == null)
 				return;
-			DataView iDataView = GetDataView_From_DataSource();
-			if(iDataView == null)
+			DataView oDataView = GetDataView_From_DataSource();
+			if(oDataView == null)
 				return;
 			// The loop is limited by both counts, so a view and a currency manager that are
 			// briefly out of step do not index past the end. The position moves to the first row
 			// that has errors.
-			for(int i = 0; i < iDataView.Count && i < p_cmCurrencyManager.Count; i++) {
-				if(iDataView[i].Row.HasErrors == true) {
+			for(int i = 0; i < oDataView.Count && i < p_cmCurrencyManager.Count; i++) {
+				if(oDataView[i].Row.HasErrors == true) {
 					p_cmCurrencyManager.Position = i;
 					break;
 				}
@@ -1789,9 +1789,9 @@ namespace Telviro.Common.CommonControls.Controls {
 					CUfxAssert.IsNotNull(dtDataSource);
 					break;
 				case CControlsExEnum.EBindingDataSourceType.eView:
-					DataView iDataView = i_oDataSource as DataView;
-					if (iDataView != null) {
-						dtDataSource = iDataView.Table;
+					DataView oDataView = i_oDataSource as DataView;
+					if (oDataView != null) {
+						dtDataSource = oDataView.Table;
 					} else {
 						CUfxAssert.Impossible("i_oDataSource as DataView");
 					}
@@ -1814,13 +1814,13 @@ namespace Telviro.Common.CommonControls.Controls {
 			oColumn.DefaultValue = 0;
 			i_dtDataSource.Columns.Add(oColumn);
 			m_bInsertColumnAdded = true;
-			CControlsResourceManager iCDataGridResourceManager = new CControlsResourceManager();
+			CControlsResourceManager oResourceManager = new CControlsResourceManager();
 
 			// styl kolumny insertu
 			CUfxAssert.IsNotNull(m_oStyle);
 			string sHeaderText = m_sInsertColumn_HeaderText;
 			if (sHeaderText == null) {
-				sHeaderText = iCDataGridResourceManager.GetResourceString("IDS_CDataGrid_InsertColumn_HeaderText");
+				sHeaderText = oResourceManager.GetResourceString("IDS_CDataGrid_InsertColumn_HeaderText");
 			}
 			m_oStyle.SetColumnStyle(i_sColumn, sHeaderText, "", 100, false, false, true,
 				HorizontalAlignment.Center, CDataGridTableStyleEx.EDataGridColumnType.eBool,
@@ -2075,8 +2075,8 @@ namespace Telviro.Common.CommonControls.Controls {
 				return;
 			}
 
-			DataColumn dtColumn = new DataColumn(def_sAdditionalSortOrderColumn, typeof(short));
-            dtSource.Columns.Add(dtColumn);
+			DataColumn dcColumn = new DataColumn(def_sAdditionalSortOrderColumn, typeof(short));
+            dtSource.Columns.Add(dcColumn);
 		}
 
 		private void AddAdditionalSortColumn() {
@@ -2086,13 +2086,13 @@ namespace Telviro.Common.CommonControls.Controls {
 			}
 
 			CUfxAssert.IsNotNull(dtSource);
-			DataColumn dtColumn;
+			DataColumn dcColumn;
 
 			if (!dtSource.Columns.Contains(def_sAdditionalSortOrderColumn)) {
-				dtColumn = new DataColumn(def_sAdditionalSortOrderColumn, typeof(short));
-                dtSource.Columns.Add(dtColumn);
+				dcColumn = new DataColumn(def_sAdditionalSortOrderColumn, typeof(short));
+                dtSource.Columns.Add(dcColumn);
 			} else {
-				dtColumn = dtSource.Columns[def_sAdditionalSortOrderColumn];
+				dcColumn = dtSource.Columns[def_sAdditionalSortOrderColumn];
 			}
 
 			DataView oView = m_dgrGrid.GetDefaultDataSourceView();
@@ -2120,9 +2120,9 @@ namespace Telviro.Common.CommonControls.Controls {
 			// After the current visual order has been written as 0..Count-1, rows added later get
 			// numbers from Count+1 upward, so they sort after the existing rows. For example, with
 			// 5 rows the rows get 0..4 and the next new row gets 6.
-			dtColumn.AutoIncrementSeed = oView.Count + 1;
-			dtColumn.AutoIncrementStep = 1;
-			dtColumn.AutoIncrement = true;
+			dcColumn.AutoIncrementSeed = oView.Count + 1;
+			dcColumn.AutoIncrementStep = 1;
+			dcColumn.AutoIncrement = true;
 
 			// Committing the new order numbers keeps them from showing as modified rows; it also
 			// commits any other pending edits in the table.
