@@ -1363,9 +1363,7 @@ namespace Telviro.Common.CommonControls.Controls {
 			oExpression.Append("=");
 			oExpression.Append(1);
 
-			DataRow[] aSelectedRows = m_dtValidableDataSource.Select(oExpression.ToString());
-
-			return aSelectedRows;
+			return m_dtValidableDataSource.Select(oExpression.ToString());
 		}
         [Browsable(false)]
         [DefaultValue(false)]
