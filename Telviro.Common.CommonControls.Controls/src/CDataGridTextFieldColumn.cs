@@ -1078,9 +1078,6 @@ namespace Telviro.Common.CommonControls.Controls
 
         protected override void Paint(Graphics i_oGraphics, Rectangle i_oBounds, CurrencyManager i_cmSource, int i_nRowNum, Brush i_oBackBrush, Brush i_oForeBrush, bool i_bAlignToRight)
         {
-            // The back brush is passed in the fore-brush position of PaintText and base.Paint, and
-            // the fore brush is passed after it.
-            Brush oForeBrush = i_oBackBrush;
             //Oba formaty nize asi stejne nejsou tak uplne spravne. Ale necham to tak, preci jenom u CDataGridSearchableTextFieldColumn se to musi pouzit, protoze v bind funkci je tam odkazovany datagridrow, ktery v te dobe existuje (je ready for repaint).
 
             DataRowView dvCurrentRow = ((DataRowView)i_cmSource.List[i_nRowNum]);
@@ -1116,11 +1113,11 @@ namespace Telviro.Common.CommonControls.Controls
                     // list.
                     sValue = NullText;
                 }
-                PaintText(i_oGraphics, i_oBounds, sValue, oForeBrush, i_oForeBrush, i_bAlignToRight);
+                PaintText(i_oGraphics, i_oBounds, sValue, i_oBackBrush, i_oForeBrush, i_bAlignToRight);
             }
             else
             {
-                base.Paint(i_oGraphics, i_oBounds, i_cmSource, i_nRowNum, oForeBrush, i_oForeBrush, i_bAlignToRight);
+                base.Paint(i_oGraphics, i_oBounds, i_cmSource, i_nRowNum, i_oBackBrush, i_oForeBrush, i_bAlignToRight);
             }
             oCurrentGrid.p_drCurrentRepaintedRow = null;
         }
