@@ -865,12 +865,12 @@ namespace Telviro.Common.CommonControls.Controls
         internal bool IsCurrentValueValid()
         {
             
-            bool bDataValueEmpty;
+            bool bRollback;
 
-            bool bSourceValid = m_txtTextField.DataSourceTypeValid(out bDataValueEmpty);
-            // An invalid but empty value cancels the edit and counts as valid, so an empty cell
-            // never blocks leaving it; a non-empty invalid value returns false.
-            if (!bSourceValid && bDataValueEmpty)
+            bool bSourceValid = m_txtTextField.DataSourceTypeValid(out bRollback);
+            // An invalid value to be rolled back (the user did not choose to keep editing it)
+            // cancels the edit and counts as valid; an invalid value kept for editing returns false.
+            if (!bSourceValid && bRollback)
             {
                  CancelEdit();
                  return true;
