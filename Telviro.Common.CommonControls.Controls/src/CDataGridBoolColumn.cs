@@ -345,8 +345,8 @@ public class CDataGridBoolColumn
       // A missing label leaves sLabel null, and the header text is kept.
       oFieldConfig.GetString("FieldLabel", out sLabel);
 
-      short sRequired;
-      oFieldConfig.GetShort("Required", out sRequired);
+      short nRequired;
+      oFieldConfig.GetShort("Required", out nRequired);
 
       if (sLabel != null)
       {

@@ -370,24 +370,24 @@ namespace Telviro.Common.CommonControls.Controls
                 // Date columns take only the label; dictionary id and flags are not read for them.
                 if (p_eTextFieldType != ETextFieldType.eDate)   // 7.11.2006 Pro datum nenacitat DictId
                 {
-                    short sDictObligatory;  // Priznak povinnosti (1 == povinne)
-                    oConfig.GetShort("DictObligatory", out sDictObligatory); // Je nepovinne
+                    short nDictObligatory;  // Priznak povinnosti (1 == povinne)
+                    oConfig.GetShort("DictObligatory", out nDictObligatory); // Je nepovinne
                     string sDictId;			// Id ciselniku
                     oConfig.GetString("DictId", out sDictId); // Je povinne
-                    short sRequired;
-                    oConfig.GetShort("Required", out sRequired); // Je nepovinne
+                    short nRequired;
+                    oConfig.GetShort("Required", out nRequired); // Je nepovinne
 
                     // A flag already set to true in code is never cleared by the field settings;
                     // only a false flag is loaded, and only the value 1 sets it.
                     if (!p_bDictionaryObligatory)
                     {
-                        if (sDictObligatory == 1) p_bDictionaryObligatory = true;
+                        if (nDictObligatory == 1) p_bDictionaryObligatory = true;
                         else p_bDictionaryObligatory = false;
                     }
                     // Flag znacici ze edit control musi repository value
                     if (!p_bRequiredValue)
                     {
-                        if (sRequired == 1) p_bRequiredValue = true;
+                        if (nRequired == 1) p_bRequiredValue = true;
                         else p_bRequiredValue = false;
                     }
 
