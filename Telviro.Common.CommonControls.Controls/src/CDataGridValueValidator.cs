@@ -133,7 +133,7 @@ namespace Telviro.Common.CommonControls.Controls
                     }
                     //                   2		Sprawdzenie poprawności dla pojedynczego wiersza; ustawia komunikat błędu
                     i_oElementValidators.Validate(drRow[i_sColumn], 
-                                            (object)i_dtDataSource, null, i_sColumn);
+                                            i_dtDataSource, null, i_sColumn);
                     //                   3		Wskazanie komunikatu błędu w wierszu danych
                     drRow.SetColumnError(i_sColumn, i_oElementValidators.p_sErrorMessage);
 
@@ -160,7 +160,7 @@ namespace Telviro.Common.CommonControls.Controls
             // The uniqueness check runs once over the whole table, not per row, and its value
             // argument is null.
             i_oElementValidators.Validate(EValidationType.eUniqueValueValidation, 
-                                            (object)i_dtDataSource, null, i_sColumn);
+                                            i_dtDataSource, null, i_sColumn);
 
             //                   4      JEŚLI(Jeżeli kolumna nie jest w zestawie wymaganym) TO
             if(i_oElementValidators.p_bIsValid) return;
@@ -192,7 +192,7 @@ namespace Telviro.Common.CommonControls.Controls
 
             //                   2		Sprawdzenie poprawności dla pojedynczego wiersza; ustawia komunikat błędu
             i_oElementValidators.Validate(i_drRowToValidate[i_sColumn], 
-                                    (object)i_dtDataSource, null, i_sColumn);
+                                    i_dtDataSource, null, i_sColumn);
             //                   3		Wskazanie komunikatu błędu w wierszu danych
             i_drRowToValidate.SetColumnError(i_sColumn, i_oElementValidators.p_sErrorMessage);
 
@@ -208,7 +208,7 @@ namespace Telviro.Common.CommonControls.Controls
             //                          5      Walidacja kolumny z typu: unique
             if(!i_oElementValidators.Contains(EValidationType.eUniqueValueValidation)) return;
             i_oElementValidators.Validate(EValidationType.eUniqueValueValidation, 
-                                            (object)i_dtDataSource, null, i_sColumn);
+                                            i_dtDataSource, null, i_sColumn);
 
             //                   4      JEŚLI(Jeżeli kolumna nie jest w zestawie wymaganym) TO
             if(i_oElementValidators.p_bIsValid) return;
