@@ -55,7 +55,7 @@ namespace Telviro.Common.CommonControls.Controls
         private bool m_bWidthAutoResize;
         private bool m_bVisible = true;
         private CDataGridColumnAttribContainer m_oAttribs;
-        private DataRowState m_eReadOnlyFilter_RowState = (DataRowState)0;
+        private DataRowState m_eReadOnlyFilter_RowState = 0;
         private BorderStyle m_eBorderStyle = BorderStyle.FixedSingle;
 
         /// <summary>
