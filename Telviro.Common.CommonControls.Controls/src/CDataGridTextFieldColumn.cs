@@ -1102,8 +1102,6 @@ namespace Telviro.Common.CommonControls.Controls
                 string sValue;
                 if (oValue != null && oValue != DBNull.Value)
                 {
-                    // This first assignment is overwritten by the display lookup on the next line.
-                    sValue = oValue.ToString();
                     sValue = m_txtTextField.GetDisplayValue(MappingName,
                         oValue.ToString());
                 }
@@ -1282,9 +1280,7 @@ namespace Telviro.Common.CommonControls.Controls
             // The column must exist under MappingName, otherwise the indexer returns null and
             // DataType throws.
             CUfxAssert.Assert(dtDataSource.Columns.Contains(MappingName), "DataSourceTypeValidation() dtDataSource.Columns.Contains(sColumn)");
-            Type oTargetColumnType = dtDataSource.Columns[MappingName].DataType;
-
-            return oTargetColumnType;
+            return dtDataSource.Columns[MappingName].DataType;
         }
 
         #endregion
