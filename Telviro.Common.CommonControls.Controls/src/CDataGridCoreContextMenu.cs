@@ -247,25 +247,24 @@ namespace Telviro.Common.CommonControls.Controls
         {
             // Items to drop are collected first because removing from MenuItems while enumerating
             // it would break the enumeration.
-            ArrayList m_alDeleteContextMenuItems = new ArrayList();
-            foreach (MenuItem m_item in this.MenuItems)
+            ArrayList alDeleteContextMenuItems = new ArrayList();
+            foreach (MenuItem oItem in this.MenuItems)
             {
-                bool m_bContainsItem = m_alDefaultContextMenuItems.Contains(m_item);
-                if (m_bContainsItem == false)
+                if (m_alDefaultContextMenuItems.Contains(oItem) == false)
                 {
-                    m_alDeleteContextMenuItems.Add(m_item);
+                    alDeleteContextMenuItems.Add(oItem);
                 }
             }
-            foreach (MenuItem m_item in m_alDeleteContextMenuItems)
+            foreach (MenuItem oItem in alDeleteContextMenuItems)
             {
-                this.MenuItems.Remove(m_item);
+                this.MenuItems.Remove(oItem);
             }
 
             // A null list means no additional items; the defaults are already left in place above.
             if (m_alAdditionalContextMenuItems == null) return;
-            foreach (MenuItem m_item in m_alAdditionalContextMenuItems)
+            foreach (MenuItem oItem in m_alAdditionalContextMenuItems)
             {
-                this.MenuItems.Add(m_item);
+                this.MenuItems.Add(oItem);
             }
         }
         #endregion private/protected methods
