@@ -636,11 +636,11 @@ public DExternalReadOnlyCondition p_delExternalReadOnlyCondition
       if (oCM.Count <= i_nRow)
          return;
 
-      DataRowView aoView = (DataRowView)oCM.List[i_nRow];
+      DataRowView oRowView = (DataRowView)oCM.List[i_nRow];
 
-      CUfxAssert.IsNotNull(aoView);
+      CUfxAssert.IsNotNull(oRowView);
 
-      DataRow rwRow = aoView.Row;
+      DataRow rwRow = oRowView.Row;
 
       object oValue = rwRow[MappingName];
 
@@ -786,27 +786,27 @@ public DExternalReadOnlyCondition p_delExternalReadOnlyCondition
       if (i_cmSource.Count <= i_nRow)
          {return false;}
 
-      DataRowView aoView = (DataRowView)i_cmSource.List[i_nRow];
+      DataRowView oRowView = (DataRowView)i_cmSource.List[i_nRow];
 
-      CUfxAssert.IsNotNull(aoView);
+      CUfxAssert.IsNotNull(oRowView);
 
       // The older callback is asked first and can only lock the row. When the newer callback is
       // set, its answer is final, so the row is editable if it returns false.
       if (m_delExternalReadOnlyCondition != null
-         && m_delExternalReadOnlyCondition(this, this.MappingName, aoView.Row, EventArgs.Empty))
+         && m_delExternalReadOnlyCondition(this, this.MappingName, oRowView.Row, EventArgs.Empty))
       {return true;}
 
       if (m_delExternalReadOnlyCondition_New != null)
       {
-         CDataRowChangeRequestEventArgs  eech = new
+         CDataRowChangeRequestEventArgs  oArgs = new
             CDataRowChangeRequestEventArgs
             (
-               aoView.Row
+               oRowView.Row
             ,  DataRowAction.Change
             ,  this.MappingName
             );
             // The change request is described as a Change action on this column of the row.
-            return	m_delExternalReadOnlyCondition_New(this, eech);
+            return	m_delExternalReadOnlyCondition_New(this, oArgs);
       }
 
       return	false;
@@ -824,11 +824,11 @@ public DExternalReadOnlyCondition p_delExternalReadOnlyCondition
       if (i_cmSource.Count <= i_nRow)
          {return null;}
 
-      DataRowView aoView = (DataRowView)i_cmSource.List[i_nRow];
+      DataRowView oRowView = (DataRowView)i_cmSource.List[i_nRow];
 
-      CUfxAssert.IsNotNull(aoView);
+      CUfxAssert.IsNotNull(oRowView);
 
-      return aoView.Row;
+      return oRowView.Row;
    }
 
 	protected CurrencyManager GetCurrencyManager()
