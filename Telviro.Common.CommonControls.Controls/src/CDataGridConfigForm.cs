@@ -150,8 +150,7 @@ namespace Telviro.Common.CommonControls.Controls
 				lvItem.Checked = oStyle.Visible;
 				lvItem.SubItems.Add(oStyle.p_sName);
 				lvItem.SubItems.Add(oStyle.HeaderText);
-				string requiredValue = oStyle.p_bRequiredValue ? m_sStringYes : m_sStringNo;
-				lvItem.SubItems.Add(requiredValue);
+				lvItem.SubItems.Add(oStyle.p_bRequiredValue ? m_sStringYes : m_sStringNo);
 				lvItem.SubItems.Add(oStyle.p_sTableCode);
 				lvItem.SubItems.Add(oStyle.p_sFieldCode);
 				lvItem.SubItems.Add(oStyle.p_sDictionaryId);
@@ -255,8 +254,7 @@ namespace Telviro.Common.CommonControls.Controls
 			else
 				columnConfigFrm.p_sColumnLabel = currentStyle.HeaderText;
 
-			DialogResult dr = columnConfigFrm.ShowDialog();
-			if (dr == DialogResult.OK)
+			if (columnConfigFrm.ShowDialog() == DialogResult.OK)
 			{
 				m_htNewColumnNames[currentStyle.p_sName] = columnConfigFrm.p_sColumnLabel;
 				//Zmieniamy tytuł kolumny
