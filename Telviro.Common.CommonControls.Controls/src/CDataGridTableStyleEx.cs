@@ -354,8 +354,7 @@ namespace Telviro.Common.CommonControls.Controls
 
     /// <summary>
     /// Each column is given the container stored under its mapping name, or null when the table has
-    /// no entry for it. The mode is then applied through IAtrribConfigurableControl, which every
-    /// such column is cast to.
+    /// no entry for it. The mode is then applied through the column's IAtrribConfigurableControl part.
     /// </summary>
     internal void SetColumnAttribs(int i_nMode, Hashtable i_oColumnAttribContainersContainer)
     {
@@ -375,7 +374,7 @@ namespace Telviro.Common.CommonControls.Controls
           {
             CDataGridColumnAttribContainer attribContainer = (CDataGridColumnAttribContainer)i_oColumnAttribContainersContainer[dcscCommonControl.MappingName];
             dcscCommonControl.SetAttribContainer(attribContainer);
-            ((IAtrribConfigurableControl)dcscCommonControl).SetAttribs(i_nMode);
+            dcscCommonControl.SetAttribs(i_nMode);
           }
         }
       }
@@ -523,7 +522,7 @@ namespace Telviro.Common.CommonControls.Controls
           {
             CUfxAssert.Impossible("io_oStyleList[{0}] as IDataGridColumnStyleCommon == null", nStyleIndex);
           }
-          else if (((ICommonControl)columnCommonHelper).p_sName == i_sMappingName)
+          else if (columnCommonHelper.p_sName == i_sMappingName)
           {
             if (nNewIndex >= io_oStyleList.Count)
             {
