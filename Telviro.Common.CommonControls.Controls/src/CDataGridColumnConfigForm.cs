@@ -90,9 +90,8 @@ namespace Telviro.Common.CommonControls.Controls
 		#region Events
 		private void CDataGridColumnConfigForm_Load(object i_oSender, EventArgs i_oArgs)
 		{
-			// Requires p_oStyle to be set before the form is shown, and the style must also
-			// implement ICommonControl.
-			m_txtName.Text=((ICommonControl)m_oStyle).p_sName;
+			// Requires p_oStyle to be set before the form is shown.
+			m_txtName.Text=m_oStyle.p_sName;
 			m_txtLabel.Text=m_sColumnLabel;
 		}
 
