@@ -229,18 +229,18 @@ namespace Telviro.Common.CommonControls.Controls
             {
                 // Only the first table style, and only when it is a CDataGridTableStyleEx, takes
                 // part in resizing.
-                CDataGridTableStyleEx tablstyle = this.TableStyles[0] as CDataGridTableStyleEx;
+                CDataGridTableStyleEx oTableStyle = this.TableStyles[0] as CDataGridTableStyleEx;
 
-                if (tablstyle != null)
+                if (oTableStyle != null)
                 {
                     //szerokość grida
-                    int gridsize = this.ClientSize.Width;
+                    int nGridWidth = this.ClientSize.Width;
 
                     // The scrollbar width is removed from the available width when the vertical
                     // scrollbar is visible.
                     if (IsScrollBarVisible_Vertical)
                     {
-                        gridsize -= SystemInformation.VerticalScrollBarWidth;
+                        nGridWidth -= SystemInformation.VerticalScrollBarWidth;
                     }
 
                     //uwaga - taka magia
@@ -248,7 +248,7 @@ namespace Telviro.Common.CommonControls.Controls
                     this.SuspendLayout();
 
                     //resize
-                    tablstyle.ResizeColumns(gridsize);
+                    oTableStyle.ResizeColumns(nGridWidth);
 
                     this.ResumeLayout(true);
                 }
@@ -798,8 +798,7 @@ namespace Telviro.Common.CommonControls.Controls
             // Starts editing before validating, so the check runs against the value being edited
             // rather than the stored one.
             dataGridTextFieldColumn.StartColumnEditing();
-            bool res = dataGridTextFieldColumn.IsCurrentValueValid();
-            return res;
+            return dataGridTextFieldColumn.IsCurrentValueValid();
         }
         #endregion
 
@@ -975,9 +974,7 @@ namespace Telviro.Common.CommonControls.Controls
                         }
                     }
                     break;
-                // This pattern is Shift+Tab, because the value of Keys.Back is a subset of the
-                // bits of Keys.Tab.
-                case (Keys.Shift | Keys.Back | Keys.Tab):
+                case (Keys.Shift | Keys.Tab):
                     if (HandleKeyPressed_Tab(true))
                     {
                         if (m_bDisableExternalKeysHandling)
@@ -1205,7 +1202,6 @@ namespace Telviro.Common.CommonControls.Controls
 
         protected override void OnMouseUp(MouseEventArgs i_oArgs)
         {
-            HitTestInfo oTestNew = HitTest(new Point(i_oArgs.X, i_oArgs.Y));
             base.OnMouseUp(i_oArgs);
             // DataGrid bug fixing!!!
             this.Invalidate(); //trzeba
@@ -1256,22 +1252,22 @@ namespace Telviro.Common.CommonControls.Controls
                         break;
                     case HitTestType.Cell:
                         {
-                            DataGridColumnStyle _dgColumnStyle = GetColumnStyle(m_oDataGridHitInfo.Column);
+                            DataGridColumnStyle oColumnStyle = GetColumnStyle(m_oDataGridHitInfo.Column);
 
-                            if (_dgColumnStyle == null)
+                            if (oColumnStyle == null)
                             {
                                 break;
                             }
 
-                            CDataGridBoolColumn _boolColumnStyle = _dgColumnStyle as CDataGridBoolColumn;
+                            CDataGridBoolColumn oBoolColumn = oColumnStyle as CDataGridBoolColumn;
 
-                            if (_boolColumnStyle != null)
+                            if (oBoolColumn != null)
                             {
                                 CurrencyManager cmManager = this.GetCurrencyManager();
 
                                 // A bool cell flips on a single click, and the change is committed
                                 // at once with EndCurrentEdit; a read-only row takes no action.
-                                if (_boolColumnStyle.IsCurrentRowReadOnly(cmManager, m_oDataGridHitInfo.Row))
+                                if (oBoolColumn.IsCurrentRowReadOnly(cmManager, m_oDataGridHitInfo.Row))
                                 {
                                     return;
                                 }
@@ -1282,7 +1278,7 @@ namespace Telviro.Common.CommonControls.Controls
                                     this.CurrentCell = new DataGridCell(m_oDataGridHitInfo.Row, m_oDataGridHitInfo.Column);
                                 }
 
-                                _boolColumnStyle.ChangeState(this.CurrentCell.RowNumber);
+                                oBoolColumn.ChangeState(this.CurrentCell.RowNumber);
                                 cmManager.EndCurrentEdit();
                             }
                             else //przejdź tylko na to pole i sprawdź czy wygeneruje OnCurrentCellChanged
@@ -1442,8 +1438,8 @@ namespace Telviro.Common.CommonControls.Controls
             i_dgStyle.SelectionBackColor = this.SelectionBackColor;
             i_dgStyle.SelectionForeColor = this.SelectionForeColor;
             // default table style properties
-            i_dgStyle.PreferredRowHeight = CDataGridCore.def_nPageSize;
-            i_dgStyle.PreferredColumnWidth = 100;
+            i_dgStyle.PreferredRowHeight = CDataGridTableStyleEx.def_nPreferredRowHeight;
+            i_dgStyle.PreferredColumnWidth = CDataGridTableStyleEx.def_nPreferredColumnWidth;
         }
         private DataColumnCollection GetDataSourceColumnCollection()
         {
@@ -1499,7 +1495,7 @@ namespace Telviro.Common.CommonControls.Controls
                 dgTextFieldColumn.HeaderText = dgTextFieldColumn.MappingName;
             }
 
-            dgTextFieldColumn.Width = 100;
+            dgTextFieldColumn.Width = CDataGridTableStyleEx.def_nPreferredColumnWidth;
             dgTextFieldColumn.Alignment = HorizontalAlignment.Center;
             i_dgStyle.GridColumnStyles.Add(dgTextFieldColumn);
         }
@@ -1942,9 +1938,8 @@ namespace Telviro.Common.CommonControls.Controls
             CUfxAssert.Assert(dtDataSource.Columns.Contains(i_sColumn), "FindElement(): dtDataSource.Columns.Contains(i_sColumn)");
             DataColumn dcColumn = dtDataSource.Columns[i_sColumn];
             string sFilter = GetQuickSearchFilter(dcColumn, i_sSearchText);
-            int nElementIndex = GetFirstMatchingRowIndex(dtDataSource, sFilter,
+            return GetFirstMatchingRowIndex(dtDataSource, sFilter,
                                                          i_nCurrentPosition, i_bSearchUp, i_bSearchNext);
-            return nElementIndex;
         }
 
         /// <summary>
@@ -2142,8 +2137,7 @@ namespace Telviro.Common.CommonControls.Controls
         {
             // Counts the rows in the bound list, including the pending new row when the grid shows
             // it.
-            int nCount = this.BindingContext[DataSource, DataMember].Count;
-            return nCount;
+            return this.BindingContext[DataSource, DataMember].Count;
         }
 
         private void DeleteCurrentRow()
@@ -2161,14 +2155,14 @@ namespace Telviro.Common.CommonControls.Controls
                 return;
             }
 
-            CurrencyManager cmm = this.GetCurrencyManager();
-            if (cmm == null || cmm.Position < 0)
+            CurrencyManager cmManager = this.GetCurrencyManager();
+            if (cmManager == null || cmManager.Position < 0)
             {
                 return;
             }
 
-            CUfxAssert.IsNotNull(cmm.Current);
-            DataRowView drCurrentRow = (DataRowView)cmm.Current;
+            CUfxAssert.IsNotNull(cmManager.Current);
+            DataRowView drCurrentRow = (DataRowView)cmManager.Current;
 
             if (!IsCurrentRowDeleteFilterConditionFulfilled(drCurrentRow.Row))
             {
@@ -2255,8 +2249,7 @@ namespace Telviro.Common.CommonControls.Controls
                 return null;
             }
 
-            CDataGridCoreContextMenu contextmenu = this.m_mnuContextMenu as CDataGridCoreContextMenu;
-            return contextmenu;
+            return this.m_mnuContextMenu as CDataGridCoreContextMenu;
         }
 
         private DataGridColumnStyle GetCurrentColumnStyle()
@@ -2269,8 +2262,7 @@ namespace Telviro.Common.CommonControls.Controls
             CUfxAssert.Assert(TableStyles[0].GridColumnStyles.Count > CurrentCell.ColumnNumber,
                               "GetCurrentColumn() this.TableStyles[0].GridColumnStyles.Count > this.CurrentCell.ColumnNumber");
 
-            DataGridColumnStyle dgColumnStyle = TableStyles[0].GridColumnStyles[CurrentCell.ColumnNumber];
-            return dgColumnStyle;
+            return TableStyles[0].GridColumnStyles[CurrentCell.ColumnNumber];
         }
 
         private DataGridColumnStyle GetColumnStyle(int i_nColumn)
@@ -2292,8 +2284,7 @@ namespace Telviro.Common.CommonControls.Controls
 
             CUfxAssert.Assert(TableStyles[0].GridColumnStyles.Count > i_nColumn,
                               "GetColumnStyle() this.TableStyles[0].GridColumnStyles.Count > i_nColumn");
-            DataGridColumnStyle dgColumnStyle = TableStyles[0].GridColumnStyles[i_nColumn];
-            return dgColumnStyle;
+            return TableStyles[0].GridColumnStyles[i_nColumn];
 
         }
 
@@ -2560,10 +2551,8 @@ namespace Telviro.Common.CommonControls.Controls
         {
             Point pCoords = this.PointToScreen(Point.Empty);
 
-            // The names are swapped: x holds the screen Y and y the screen X. The Point is built
-            // as (y, x) at the end, so the result is (screenX, screenY).
-            int x = pCoords.Y;
-            int y = pCoords.X + this.RowHeaderWidth;
+            int nTop = pCoords.Y;
+            int nLeft = pCoords.X + this.RowHeaderWidth;
 
             // The horizontal offset is the row header width plus the widths of the visible columns
             // before the target column, less the part of the first visible column that is scrolled
@@ -2572,7 +2561,7 @@ namespace Telviro.Common.CommonControls.Controls
             {
                 for (int i = this.FirstVisibleColumn; i < i_nColumn; i++)
                 {
-                    y += TableStyles[0].GridColumnStyles[i].Width;
+                    nLeft += TableStyles[0].GridColumnStyles[i].Width;
                 }
 
                 int nScroll = this.HorizScrollBar.Value;
@@ -2584,36 +2573,36 @@ namespace Telviro.Common.CommonControls.Controls
 
                 if (nScroll > 0)
                 {
-                    y -= nScroll;
+                    nLeft -= nScroll;
                 }
             }
             // Moves the form 88 pixels up so that it sits over the column header; this is skipped
             // when the grid is near the top of the screen.
-            if (x > 88) //wyrownanie tj postaramy sie by zawsze trafiał nad naglowek
+            if (nTop > 88) //wyrownanie tj postaramy sie by zawsze trafiał nad naglowek
             {
-                x -= 88;
+                nTop -= 88;
             }
             // A negative horizontal position is clamped to 5 pixels from the left screen edge.
-            if (y < 0)
+            if (nLeft < 0)
             {
-                y = 5;
+                nLeft = 5;
             }
 
-            return new Point(y, x);
+            return new Point(nLeft, nTop);
 
         }
 
         private void ChangeSortOrder(int i_nColumn, bool i_bAscending)
         {
             UnSelectRow();
-            string Column, sHeader;
-            if (!GetColumn(i_nColumn, out Column, out sHeader))
+            string sColumn, sHeader;
+            if (!GetColumn(i_nColumn, out sColumn, out sHeader))
             {
                 return;
             }
             else
             {
-                this.ChangeSortOrder(Column, i_bAscending);
+                this.ChangeSortOrder(sColumn, i_bAscending);
             }
         }
 

@@ -173,7 +173,6 @@ namespace Telviro.Common.CommonControls.Controls
       {
         int nWidthDifference = i_nTargetWidth - nTotalWidth;
         int nDiffPerColumn = (int)((decimal)(nWidthDifference) / arrayListResizableColumns.Count);
-        decimal nDec = (decimal)nWidthDifference / arrayListResizableColumns.Count;
 
         // The share is truncated toward zero, so a gap smaller than the number of resizable
         // columns (for example -2 over 3 columns) leaves every width unchanged.
@@ -355,8 +354,7 @@ namespace Telviro.Common.CommonControls.Controls
 
     /// <summary>
     /// Each column is given the container stored under its mapping name, or null when the table has
-    /// no entry for it. The mode is then applied through IAtrribConfigurableControl, which every
-    /// such column is cast to.
+    /// no entry for it. The mode is then applied through the column's IAtrribConfigurableControl part.
     /// </summary>
     internal void SetColumnAttribs(int i_nMode, Hashtable i_oColumnAttribContainersContainer)
     {
@@ -376,7 +374,7 @@ namespace Telviro.Common.CommonControls.Controls
           {
             CDataGridColumnAttribContainer attribContainer = (CDataGridColumnAttribContainer)i_oColumnAttribContainersContainer[dcscCommonControl.MappingName];
             dcscCommonControl.SetAttribContainer(attribContainer);
-            ((IAtrribConfigurableControl)dcscCommonControl).SetAttribs(i_nMode);
+            dcscCommonControl.SetAttribs(i_nMode);
           }
         }
       }
@@ -487,28 +485,28 @@ namespace Telviro.Common.CommonControls.Controls
       CommonControlsConfig.CControlCfg_DataGridColumn cfgColumn =
         new CommonControlsConfig.CControlCfg_DataGridColumn(
           i_oConfig,
-          !((ITempChangeableColumnStyleElement)columnCommon).ReadOnly,
+          !columnCommon.ReadOnly,
           columnCommon.Visible,
-          ((IDataGridAutoResizableColumnStyle)columnCommon).p_nOriginalWidth,
+          columnCommon.p_nOriginalWidth,
           "",
           columnCommon.NullText,
           -1,
           columnCommon.Alignment,
           columnCommon.HeaderText,
-          ((IDictionaryCoreControl)columnCommon).p_bDictionaryObligatory
+          columnCommon.p_bDictionaryObligatory
         );
 
       // aktualizacja parametrów
-      ((IDataGridAutoResizableColumnStyle)columnCommon).Width = cfgColumn.p_nSizeW;
-      ((IDataGridAutoResizableColumnStyle)columnCommon).p_nOriginalWidth = cfgColumn.p_nSizeW;
+      columnCommon.Width = cfgColumn.p_nSizeW;
+      columnCommon.p_nOriginalWidth = cfgColumn.p_nSizeW;
       columnCommon.NullText = cfgColumn.p_sNullText;
-      ((ITempChangeableColumnStyleElement)columnCommon).ReadOnly = !((CommonControlsConfig.CControlCfg_Common)cfgColumn).p_bEnabled;
+      columnCommon.ReadOnly = !cfgColumn.p_bEnabled;
       columnCommon.Alignment = cfgColumn.p_eColumnAlign;
       columnCommon.HeaderText =
         CDataGridTextFieldColumn.FormatHeaderText(
           dgColumn, cfgColumn.p_sLabel
         );
-      columnCommon.Visible = ((CommonControlsConfig.CControlCfg_Common)cfgColumn).p_bVisible;
+      columnCommon.Visible = cfgColumn.p_bVisible;
 
       // An index of -1 from the configuration means keep the current position.
       int nNewIndex = cfgColumn.p_nIndex;
@@ -524,7 +522,7 @@ namespace Telviro.Common.CommonControls.Controls
           {
             CUfxAssert.Impossible("io_oStyleList[{0}] as IDataGridColumnStyleCommon == null", nStyleIndex);
           }
-          else if (((ICommonControl)columnCommonHelper).p_sName == i_sMappingName)
+          else if (columnCommonHelper.p_sName == i_sMappingName)
           {
             if (nNewIndex >= io_oStyleList.Count)
             {
@@ -815,23 +813,23 @@ namespace Telviro.Common.CommonControls.Controls
       i_oColumnStyle.MappingName = i_sMappingName;
       i_oColumnStyle.HeaderText = i_sHeaderText;
       i_oColumnStyle.NullText = i_sNullText;
-      ((IDataGridAutoResizableColumnStyle)i_oColumnStyle).Width = i_nWidth;
-      ((IDataGridAutoResizableColumnStyle)i_oColumnStyle).p_nOriginalWidth = i_nWidth;
-      ((ITempChangeableColumnStyleElement)i_oColumnStyle).ReadOnly = i_bReadOnly;
-      ((IDataGridAutoResizableColumnStyle)i_oColumnStyle).p_bWidthAutoResize = i_bWidthAutoResize;
+      i_oColumnStyle.Width = i_nWidth;
+      i_oColumnStyle.p_nOriginalWidth = i_nWidth;
+      i_oColumnStyle.ReadOnly = i_bReadOnly;
+      i_oColumnStyle.p_bWidthAutoResize = i_bWidthAutoResize;
       i_oColumnStyle.Visible = i_bVisible;
       i_oColumnStyle.Alignment = i_eAlign;
 
-      ((IVSFieldControl)i_oColumnStyle).p_sTableCode = i_sTableCode;
-      ((IVSFieldControl)i_oColumnStyle).p_sFieldCode = i_sFieldCode;
-      ((IDictionaryCoreControl)i_oColumnStyle).p_sDictionaryId = i_sDictionaryId;
-      ((IDictionaryCoreControl)i_oColumnStyle).p_bDictionaryObligatory = i_bDictionaryObligatory;
-      ((IDictionaryCoreControl)i_oColumnStyle).p_bRequiredValue = i_bRequiredValue;
+      i_oColumnStyle.p_sTableCode = i_sTableCode;
+      i_oColumnStyle.p_sFieldCode = i_sFieldCode;
+      i_oColumnStyle.p_sDictionaryId = i_sDictionaryId;
+      i_oColumnStyle.p_bDictionaryObligatory = i_bDictionaryObligatory;
+      i_oColumnStyle.p_bRequiredValue = i_bRequiredValue;
       // A column gets the read-only conditions current at creation. Later changes reach it through
       // the property setters.
       i_oColumnStyle.p_delExternalReadOnlyCondition = this.m_delExternalReadOnlyCondition;
       i_oColumnStyle.p_delExternalReadOnlyCondition_New = this.m_delExternalReadOnlyCondition_New;
-      ((ITextField)i_oColumnStyle).p_bTrimWhiteSpaces = i_bTrimWhiteSpaces;
+      i_oColumnStyle.p_bTrimWhiteSpaces = i_bTrimWhiteSpaces;
     }
 
     private CDataGridTextFieldColumn GetNewTextFieldColumn(EDataGridColumnType i_eColumnType, string i_sFormat, int i_nMaxLength)

@@ -55,7 +55,7 @@ namespace Telviro.Common.CommonControls.Controls
         private bool m_bWidthAutoResize;
         private bool m_bVisible = true;
         private CDataGridColumnAttribContainer m_oAttribs;
-        private DataRowState m_eReadOnlyFilter_RowState = (DataRowState)0;
+        private DataRowState m_eReadOnlyFilter_RowState = 0;
         private BorderStyle m_eBorderStyle = BorderStyle.FixedSingle;
 
         /// <summary>
@@ -370,24 +370,24 @@ namespace Telviro.Common.CommonControls.Controls
                 // Date columns take only the label; dictionary id and flags are not read for them.
                 if (p_eTextFieldType != ETextFieldType.eDate)   // 7.11.2006 Pro datum nenacitat DictId
                 {
-                    short sDictObligatory;  // Priznak povinnosti (1 == povinne)
-                    oConfig.GetShort("DictObligatory", out sDictObligatory); // Je nepovinne
+                    short nDictObligatory;  // Priznak povinnosti (1 == povinne)
+                    oConfig.GetShort("DictObligatory", out nDictObligatory); // Je nepovinne
                     string sDictId;			// Id ciselniku
                     oConfig.GetString("DictId", out sDictId); // Je povinne
-                    short sRequired;
-                    oConfig.GetShort("Required", out sRequired); // Je nepovinne
+                    short nRequired;
+                    oConfig.GetShort("Required", out nRequired); // Je nepovinne
 
                     // A flag already set to true in code is never cleared by the field settings;
                     // only a false flag is loaded, and only the value 1 sets it.
                     if (!p_bDictionaryObligatory)
                     {
-                        if (sDictObligatory == 1) p_bDictionaryObligatory = true;
+                        if (nDictObligatory == 1) p_bDictionaryObligatory = true;
                         else p_bDictionaryObligatory = false;
                     }
                     // Flag znacici ze edit control musi repository value
                     if (!p_bRequiredValue)
                     {
-                        if (sRequired == 1) p_bRequiredValue = true;
+                        if (nRequired == 1) p_bRequiredValue = true;
                         else p_bRequiredValue = false;
                     }
 
@@ -865,12 +865,12 @@ namespace Telviro.Common.CommonControls.Controls
         internal bool IsCurrentValueValid()
         {
             
-            bool bDataValueEmpty;
+            bool bRollback;
 
-            bool bSourceValid = m_txtTextField.DataSourceTypeValid(out bDataValueEmpty);
-            // An invalid but empty value cancels the edit and counts as valid, so an empty cell
-            // never blocks leaving it; a non-empty invalid value returns false.
-            if (!bSourceValid && bDataValueEmpty)
+            bool bSourceValid = m_txtTextField.DataSourceTypeValid(out bRollback);
+            // An invalid value to be rolled back (the user did not choose to keep editing it)
+            // cancels the edit and counts as valid; an invalid value kept for editing returns false.
+            if (!bSourceValid && bRollback)
             {
                  CancelEdit();
                  return true;
@@ -1078,9 +1078,6 @@ namespace Telviro.Common.CommonControls.Controls
 
         protected override void Paint(Graphics i_oGraphics, Rectangle i_oBounds, CurrencyManager i_cmSource, int i_nRowNum, Brush i_oBackBrush, Brush i_oForeBrush, bool i_bAlignToRight)
         {
-            // The back brush is passed in the fore-brush position of PaintText and base.Paint, and
-            // the fore brush is passed after it.
-            Brush oForeBrush = i_oBackBrush;
             //Oba formaty nize asi stejne nejsou tak uplne spravne. Ale necham to tak, preci jenom u CDataGridSearchableTextFieldColumn se to musi pouzit, protoze v bind funkci je tam odkazovany datagridrow, ktery v te dobe existuje (je ready for repaint).
 
             DataRowView dvCurrentRow = ((DataRowView)i_cmSource.List[i_nRowNum]);
@@ -1105,8 +1102,6 @@ namespace Telviro.Common.CommonControls.Controls
                 string sValue;
                 if (oValue != null && oValue != DBNull.Value)
                 {
-                    // This first assignment is overwritten by the display lookup on the next line.
-                    sValue = oValue.ToString();
                     sValue = m_txtTextField.GetDisplayValue(MappingName,
                         oValue.ToString());
                 }
@@ -1116,11 +1111,11 @@ namespace Telviro.Common.CommonControls.Controls
                     // list.
                     sValue = NullText;
                 }
-                PaintText(i_oGraphics, i_oBounds, sValue, oForeBrush, i_oForeBrush, i_bAlignToRight);
+                PaintText(i_oGraphics, i_oBounds, sValue, i_oBackBrush, i_oForeBrush, i_bAlignToRight);
             }
             else
             {
-                base.Paint(i_oGraphics, i_oBounds, i_cmSource, i_nRowNum, oForeBrush, i_oForeBrush, i_bAlignToRight);
+                base.Paint(i_oGraphics, i_oBounds, i_cmSource, i_nRowNum, i_oBackBrush, i_oForeBrush, i_bAlignToRight);
             }
             oCurrentGrid.p_drCurrentRepaintedRow = null;
         }
@@ -1285,9 +1280,7 @@ namespace Telviro.Common.CommonControls.Controls
             // The column must exist under MappingName, otherwise the indexer returns null and
             // DataType throws.
             CUfxAssert.Assert(dtDataSource.Columns.Contains(MappingName), "DataSourceTypeValidation() dtDataSource.Columns.Contains(sColumn)");
-            Type oTargetColumnType = dtDataSource.Columns[MappingName].DataType;
-
-            return oTargetColumnType;
+            return dtDataSource.Columns[MappingName].DataType;
         }
 
         #endregion
