@@ -246,15 +246,10 @@ namespace Telviro.Common.CommonControls.Controls
             {
                 // Wyznaczanie pozycji przycisku konfiguracji kontrolki odbywa się
                 // na podstawie rozmiaru kontrolki.
-                #region Määrittely
-                
                 SizeChanged += new EventHandler(CButton_SizeChanged);
-                #endregion
 
                 // Tworzenie kontrolki typu button pozwalającej na otwarcie 
                 // formy konfiguracyjnej z poziomu wybranego przycisku.
-                #region Määrittely
-
                 m_btnControlConfig                  = new Button();
                 // The final position is set in CButton_SizeChanged whenever the button is resized.
                 m_btnControlConfig.Location         = new Point(0, 0);
@@ -276,7 +271,6 @@ namespace Telviro.Common.CommonControls.Controls
                 // These assignments rerun the setters and colour the overlay from the initial true
                 // values.
                 Enabled = m_bEnabled;
-                #endregion
             }
         }
         #endregion
