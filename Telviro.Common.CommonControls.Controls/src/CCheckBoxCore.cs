@@ -170,12 +170,12 @@ namespace Telviro.Common.CommonControls.Controls
 			// The dotted frame is drawn only while the control has focus.
 			if(Focused)
 			{
-				Rectangle m_oR = ClientRectangle;
+				Rectangle oRect = ClientRectangle;
 				// Shrunk by one pixel because DrawRectangle with a one-pixel pen extends one pixel
 				// past the given width and height.
-				m_oR.Height = m_oR.Height - 1;
-				m_oR.Width = m_oR.Width-1;
-				i_oArgs.Graphics.DrawRectangle(m_oPen,m_oR);
+				oRect.Height = oRect.Height - 1;
+				oRect.Width = oRect.Width-1;
+				i_oArgs.Graphics.DrawRectangle(m_oPen,oRect);
 			}
 		}
 		#endregion
