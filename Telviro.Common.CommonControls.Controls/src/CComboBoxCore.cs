@@ -395,7 +395,7 @@ namespace Telviro.Common.CommonControls.Controls
 				/// Simple hides the button and DropDown shows it. Any other style asserts and
 				/// returns before layout or height is touched.
 				/// </summary>
-				protected virtual void OnDropDownStyleChanged(System.EventArgs i_eArgs)
+				protected virtual void OnDropDownStyleChanged(System.EventArgs i_oArgs)
 				{
 						bool bIsDropDownButtonVisible;
 
@@ -422,7 +422,7 @@ namespace Telviro.Common.CommonControls.Controls
 						this.Size = new Size(this.Width, def_nDefaultHeight);
 				}
 
-				protected virtual void OnDropDown(EventArgs i_eArgs)
+				protected virtual void OnDropDown(EventArgs i_oArgs)
 				{
 				}
 
@@ -527,8 +527,7 @@ namespace Telviro.Common.CommonControls.Controls
 						{
 								if (!CStringExt.IsNullOrEmpty(sDisplayValue))
 								{
-										decimal oTmp = decimal.Parse(sDisplayValue);
-										sDisplayValue = oTmp.ToString(m_sFormat);
+										sDisplayValue = decimal.Parse(sDisplayValue).ToString(m_sFormat);
 								}
 						}
 						catch (FormatException)
@@ -641,12 +640,12 @@ namespace Telviro.Common.CommonControls.Controls
 				/// </summary>
 				private void OnDataField_ReadOnlyChanged(object i_oSender, EventArgs i_oArgs)
 				{
-						TextBox txtTmp = (i_oSender as TextBox);
-						if (txtTmp != null)
+						TextBox txtSender = (i_oSender as TextBox);
+						if (txtSender != null)
 						{
-								BackColor = txtTmp.BackColor;
-								m_pnlCore.BackColor = txtTmp.BackColor;
-								if (!txtTmp.ReadOnly)
+								BackColor = txtSender.BackColor;
+								m_pnlCore.BackColor = txtSender.BackColor;
+								if (!txtSender.ReadOnly)
 								{
 										m_txtDataField.ForeColor = Color.Black;
 								}
