@@ -18,7 +18,7 @@ namespace Telviro.Common.CommonControls.Controls
         protected const int def_nDefaultHeight                          = 21;
         protected const int def_nDefaultWidth                           = 100;
 
-        public const string def_nInsertColumn =        "Wstaw";
+        public const string def_sInsertColumn =        "Wstaw";
         public delegate bool ExternalValidation(CComboBoxEx_Base i_txtField, ref string io_sErrorMessage);
 
         //-----------------------------------------------------------------------------------------------------

@@ -179,7 +179,7 @@ namespace Telviro.Common.CommonControls.Controls
                 {
                     // Every flag is cleared first, so rows checked in an earlier opening do not
                     // stay checked.
-                    drRow[def_nInsertColumn] = 0;
+                    drRow[def_sInsertColumn] = 0;
                 }
                 // Only the first character of the separator is used for splitting, so a separator
                 // longer than one character would not round-trip with string.Join below.
@@ -189,7 +189,7 @@ namespace Telviro.Common.CommonControls.Controls
                     int nDictItemIndex = GetDictionaryItemIndex(sValue, ((IDictionaryDataCore)p_oDictionaryData).p_bShowDescription);
                     if (nDictItemIndex > -1)
                     {
-                        m_dvDictionary[nDictItemIndex][def_nInsertColumn] = 1;
+                        m_dvDictionary[nDictItemIndex][def_sInsertColumn] = 1;
                     }
                     else
                     {
@@ -204,7 +204,7 @@ namespace Telviro.Common.CommonControls.Controls
                 {
                     for (int i = 0; i < m_dvDictionary.Count; i++)
                     {
-                        m_dvDictionary[i][def_nInsertColumn] = 0;
+                        m_dvDictionary[i][def_sInsertColumn] = 0;
                     }
                 }
                 // AcceptChanges makes the flag edits final, so they are not seen as pending
@@ -259,7 +259,7 @@ namespace Telviro.Common.CommonControls.Controls
                 ArrayList oSelectedItems = new ArrayList();
                 for (int i = 0; i < m_dvDictionary.Count; i++)
                 {
-                    if (m_dvDictionary[i] != null && m_dvDictionary[i][def_nInsertColumn].ToString() == "1")
+                    if (m_dvDictionary[i] != null && m_dvDictionary[i][def_sInsertColumn].ToString() == "1")
                     {
                         sItem = GetDictionaryItem_Code(i);
                         oSelectedItems.Add(sItem);
@@ -1573,12 +1573,12 @@ namespace Telviro.Common.CommonControls.Controls
 		/// </summary>
 		private void InsertInsertColumn()
         {
-            if (m_bMultiChoice && !m_oDictionaryData.p_dtDictionary.Columns.Contains(def_nInsertColumn))
+            if (m_bMultiChoice && !m_oDictionaryData.p_dtDictionary.Columns.Contains(def_sInsertColumn))
             {
                 // The flag column added for multi-choice marks each row as picked (1) or not (0);
                 // it is added once to the shared dictionary table, and no empty row is inserted in
                 // this mode.
-                DataColumn oInsertColumn = new DataColumn(def_nInsertColumn, typeof(System.Int16));
+                DataColumn oInsertColumn = new DataColumn(def_sInsertColumn, typeof(System.Int16));
                 oInsertColumn.DefaultValue = 0;
                 m_oDictionaryData.p_dtDictionary.Columns.Add(oInsertColumn);
             }
