@@ -484,7 +484,7 @@ namespace Telviro.Common.CommonControls.Controls {
 
         // The "Wstaw" column becomes an editable checkbox moved to index 0, but only in
         // multi-choice mode.
-        if (sColumn == "Wstaw" && m_bMultiChoice) {
+        if (sColumn == CComboBoxEx_Base.def_sInsertColumn && m_bMultiChoice) {
           CControlsResourceManager oRM = new CControlsResourceManager();
 
           sHeaderText = oRM.GetResourceString("IDS_CDataGrid_InsertColumn_HeaderText");
@@ -609,9 +609,9 @@ namespace Telviro.Common.CommonControls.Controls {
         // The row is taken through the view, so a sorted or filtered view toggles the row shown.
         // The column is read as short, so "Wstaw" is expected to hold 0 or 1.
         DataRow oRow = m_dvDict[m_nSelectedIndex].Row;
-        short   sCheck = (short)oRow["Wstaw"];
+        short   sCheck = (short)oRow[CComboBoxEx_Base.def_sInsertColumn];
 
-        oRow["Wstaw"] = (sCheck == 1 ? 0 : 1);
+        oRow[CComboBoxEx_Base.def_sInsertColumn] = (sCheck == 1 ? 0 : 1);
         m_dvDict.Table.AcceptChanges();
         ChangeSelectedValue();
         SelectRow(m_nSelectedIndex);
@@ -823,9 +823,9 @@ namespace Telviro.Common.CommonControls.Controls {
         object      i_oSender,
         EventArgs   i_oArgs) {
 
-      if (m_dvDict.Table.Columns.Contains("Wstaw") == true) {
+      if (m_dvDict.Table.Columns.Contains(CComboBoxEx_Base.def_sInsertColumn) == true) {
         foreach (DataRow oRow in m_dvDict.Table.Rows) {
-          oRow["Wstaw"] = 1;
+          oRow[CComboBoxEx_Base.def_sInsertColumn] = 1;
         }
         //restujemy tabele wstawiając wybrane zmiany
         m_dvDict.Table.AcceptChanges();
@@ -837,9 +837,9 @@ namespace Telviro.Common.CommonControls.Controls {
       object      i_oSender,
       EventArgs   i_oArgs) {
 
-      if (m_dvDict.Table.Columns.Contains("Wstaw") == true) {
+      if (m_dvDict.Table.Columns.Contains(CComboBoxEx_Base.def_sInsertColumn) == true) {
         foreach (DataRow oRow in m_dvDict.Table.Rows) {
-          oRow["Wstaw"] = 0;
+          oRow[CComboBoxEx_Base.def_sInsertColumn] = 0;
         }
         //restujemy tabele wstawiając wybrane zmiany
         m_dvDict.Table.AcceptChanges();
