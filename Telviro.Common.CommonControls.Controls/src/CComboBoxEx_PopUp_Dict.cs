@@ -609,9 +609,9 @@ namespace Telviro.Common.CommonControls.Controls {
         // The row is taken through the view, so a sorted or filtered view toggles the row shown.
         // The column is read as short, so "Wstaw" is expected to hold 0 or 1.
         DataRow oRow = m_dvDict[m_nSelectedIndex].Row;
-        short   sCheck = (short)oRow[CComboBoxEx_Base.def_sInsertColumn];
+        short   nCheck = (short)oRow[CComboBoxEx_Base.def_sInsertColumn];
 
-        oRow[CComboBoxEx_Base.def_sInsertColumn] = (sCheck == 1 ? 0 : 1);
+        oRow[CComboBoxEx_Base.def_sInsertColumn] = (nCheck == 1 ? 0 : 1);
         m_dvDict.Table.AcceptChanges();
         ChangeSelectedValue();
         SelectRow(m_nSelectedIndex);
@@ -677,11 +677,11 @@ namespace Telviro.Common.CommonControls.Controls {
           // Width is the widest measured text plus margins, never below sm_nPreferredColumnWidth.
           // Rows with index 0 to sm_nMaxRowsScannedForColumnWidth are measured, e.g. 11 rows for a
           // limit of 10.
-          float    fFloat = graphics.MeasureString(m_dvDict.Table.Rows[i][i_sMappingName].ToString(), m_dgrComboBoxPopUp.Font).Width;
-          int nInt = (int)fFloat;
+          float    fTextWidth = graphics.MeasureString(m_dvDict.Table.Rows[i][i_sMappingName].ToString(), m_dgrComboBoxPopUp.Font).Width;
+          int nTextWidth = (int)fTextWidth;
 
-          if (nWidth < nInt) {
-            nWidth = nInt + def_nHiddenColumnWidth + sm_nColumnWidthMargin;
+          if (nWidth < nTextWidth) {
+            nWidth = nTextWidth + def_nHiddenColumnWidth + sm_nColumnWidthMargin;
           }
 
           if (i >= sm_nMaxRowsScannedForColumnWidth)
