@@ -17,8 +17,8 @@ namespace Telviro.Common.CommonControls.Controls {
     private CurrencyManager m_cmPopUp;
     private int m_nSelectedIndex;
 
-    public static Color sm_nSelectionBackColor = SystemColors.Highlight;
-    public static Color sm_nSelectionForeColor = SystemColors.HighlightText;
+    public static Color sm_colSelectionBackColor = SystemColors.Highlight;
+    public static Color sm_colSelectionForeColor = SystemColors.HighlightText;
     public static DataGridLineStyle sm_eDataGridLineStyle = DataGridLineStyle.Solid;
 
     public static int sm_nMaxDisplayDataRows = 8;
@@ -338,8 +338,8 @@ namespace Telviro.Common.CommonControls.Controls {
           OnDgrComboBoxPopUp_p_delSortOrderChanged);
 
 
-      m_dgrComboBoxPopUp.SelectionBackColor = sm_nSelectionBackColor;
-      m_dgrComboBoxPopUp.SelectionForeColor = sm_nSelectionForeColor;
+      m_dgrComboBoxPopUp.SelectionBackColor = sm_colSelectionBackColor;
+      m_dgrComboBoxPopUp.SelectionForeColor = sm_colSelectionForeColor;
       m_dgrComboBoxPopUp.GridLineStyle = sm_eDataGridLineStyle;
 
       m_dgrComboBoxPopUp.EndInit();
