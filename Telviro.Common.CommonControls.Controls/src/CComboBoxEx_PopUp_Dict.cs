@@ -33,7 +33,7 @@ namespace Telviro.Common.CommonControls.Controls {
 
     private readonly int m_nOriginalIndex = -1;
 
-    private readonly int m_nShow;
+    private readonly int m_nFieldDisplayColumn;
     private readonly int m_nDisplayColumn;
     private CDataGridTableStyleEx m_oDataGridStyle;
 
@@ -45,7 +45,7 @@ namespace Telviro.Common.CommonControls.Controls {
       Control i_frmOwner,
       IMessageChannel i_oMessageChannel,
       DataView i_dvDict,
-      int i_nShow,
+      int i_nFieldDisplayColumn,
       int i_nDisplayColumn,
       int i_nIndex,
       bool i_bMultiChoice)
@@ -57,7 +57,7 @@ namespace Telviro.Common.CommonControls.Controls {
         return;
 
       m_dvDict = i_dvDict;
-      m_nShow = i_nShow;
+      m_nFieldDisplayColumn = i_nFieldDisplayColumn;
       m_nDisplayColumn = i_nDisplayColumn;
       m_bMultiChoice = i_bMultiChoice;
 
@@ -251,7 +251,7 @@ namespace Telviro.Common.CommonControls.Controls {
         return false;
 
       // Type-ahead always searches the first column style, which may be the hidden column when
-      // m_nShow is 1.
+      // m_nFieldDisplayColumn is 1.
       string sColumn = m_oDataGridStyle.GridColumnStyles[0].MappingName;
 
       CUfxAssert.StringNotEmpty(sColumn);
@@ -659,7 +659,7 @@ namespace Telviro.Common.CommonControls.Controls {
     }
 
     private bool IsColumnVisible(int i_nIndex, string i_sMappingName) {
-      if (i_nIndex == 0 && m_nShow == 1)
+      if (i_nIndex == 0 && m_nFieldDisplayColumn == 1)
         return false;
 
       return true;
