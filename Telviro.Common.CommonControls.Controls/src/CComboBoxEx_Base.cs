@@ -389,8 +389,7 @@ namespace Telviro.Common.CommonControls.Controls
         {
             get 
             {
-                bool bIsEmptyDict = m_sDictionaryId.IsNullOrEmpty();
-                return ! bIsEmptyDict;
+                return ! m_sDictionaryId.IsNullOrEmpty();
             }
         }
 
@@ -487,8 +486,6 @@ namespace Telviro.Common.CommonControls.Controls
         //-----------------------------------------------------------------------------------------------------
         private void OnPopUpForm_Closed(object i_oSender, EventArgs i_oArgs)
         {
-            CComboBoxEx_PopUp_Base frm = i_oSender as CComboBoxEx_PopUp_Base;
-            frm = null;
             // Clearing the flag here keeps p_bDroppedDown in step with the pop-up, whether it was
             // closed by the user or never shown.
             p_bDroppedDown = false;
@@ -763,8 +760,7 @@ namespace Telviro.Common.CommonControls.Controls
             }
             // The pop-up starts from the current short date text, which is empty when no date is
             // set.
-            CComboBoxEx_PopUp_Base oPopUp = new CComboBoxEx_PopUp_DateTime(this, m_oMessageChannel, Text);
-            return oPopUp;
+            return new CComboBoxEx_PopUp_DateTime(this, m_oMessageChannel, Text);
         }
         
        //-----------------------------------------------------------------------------------------------------
@@ -779,7 +775,7 @@ namespace Telviro.Common.CommonControls.Controls
                 case Keys.C | Keys.Control:
                     if (p_cPasswordChar == 0)
                     {
-                        Clipboard.SetDataObject((object)Text);
+                        Clipboard.SetDataObject(Text);
                         return true;
                     }
                     Clipboard.SetDataObject("");
