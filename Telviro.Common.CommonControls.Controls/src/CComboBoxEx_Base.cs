@@ -464,16 +464,16 @@ namespace Telviro.Common.CommonControls.Controls
             // screen test and the caller both convert it through the parent's PointToScreen.
             Point oPopUpPos       = new Point(Left, Bottom);
             Point oCbxInScreenPos = Parent.PointToScreen(oPopUpPos);
-            Rectangle arScreenBounds = Screen.PrimaryScreen.Bounds;
+            Rectangle oScreenBounds = Screen.PrimaryScreen.Bounds;
             
-            if ((arScreenBounds.Bottom) < (oCbxInScreenPos.Y + i_frmPopUp.Height))
+            if ((oScreenBounds.Bottom) < (oCbxInScreenPos.Y + i_frmPopUp.Height))
             {
                 // The pop-up would run past the bottom of the primary screen, so it is flipped
                 // above the control: up by its own height plus the control's height plus one
                 // pixel. With a 21-pixel control and a 150-pixel pop-up, Y moves up by 172.
                 oPopUpPos.Y = oPopUpPos.Y - i_frmPopUp.Height - Height - 1;
             }
-            if ((arScreenBounds.Right) < (oCbxInScreenPos.X + i_frmPopUp.Width))
+            if ((oScreenBounds.Right) < (oCbxInScreenPos.X + i_frmPopUp.Width))
             {
                 // The pop-up would run past the right edge of the screen, so its right edge is
                 // lined up with the control's right edge, two pixels in. With a width of 100 and a
