@@ -99,7 +99,7 @@ namespace Telviro.Common.CommonControls.Controls
                     this.ChangeText("");
                     return true;
 
-                case Keys.Space | Keys.Alt | Keys.Back:
+                case Keys.Alt | Keys.Down:
                     this.RaiseShowPopUp();
                     return true;
             }
@@ -285,7 +285,7 @@ namespace Telviro.Common.CommonControls.Controls
                     }
                     break;
 
-                case Keys.Alt | Keys.Space | Keys.Back:
+                case Keys.Alt | Keys.Down:
                     RaiseShowPopUp();
                     break;
             }

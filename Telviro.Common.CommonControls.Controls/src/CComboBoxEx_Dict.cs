@@ -500,12 +500,11 @@ namespace Telviro.Common.CommonControls.Controls
                         return true;
                     }
                     break;
-                // Combined key codes as handled by this control: the first opens the pop-up, the
-                // second is swallowed.
-                case Keys.Alt | Keys.Back | Keys.Space:
+                // Alt+Down opens the pop-up; Alt+Up is swallowed.
+                case Keys.Alt | Keys.Down:
                     RaiseShowPopUp();
                     return true;
-                case Keys.Alt | Keys.MButton | Keys.RButton | Keys.Space:
+                case Keys.Alt | Keys.Up:
                     return true;
             }
             return base.ProcessDialogKey(i_eKeyData);
@@ -566,7 +565,7 @@ namespace Telviro.Common.CommonControls.Controls
                     ChangeText("");
                     m_oIntelliSense.Reset();
                     return true;
-                case Keys.Alt | Keys.Back | Keys.Space:
+                case Keys.Alt | Keys.Down:
                     Focus();
                     RaiseShowPopUp();
                     return true;
