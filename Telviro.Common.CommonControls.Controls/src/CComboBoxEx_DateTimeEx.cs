@@ -173,9 +173,9 @@ namespace Telviro.Common.CommonControls.Controls
         {
             CDebugInfo.WriteLineEx("CComboBoxEx_DateTime", "frmPopUp_SelectedValueChanged");
 
-            CComboBoxEx_PopUp_DateTime ActivesPopUp = i_oSender as CComboBoxEx_PopUp_DateTime;
-            CUfxAssert.IsNotNull(ActivesPopUp);
-            if (ActivesPopUp == null)
+            CComboBoxEx_PopUp_DateTime frmPopUpDateTime = i_oSender as CComboBoxEx_PopUp_DateTime;
+            CUfxAssert.IsNotNull(frmPopUpDateTime);
+            if (frmPopUpDateTime == null)
             {
                 // i co teraz? spadaj
             }
@@ -190,7 +190,7 @@ namespace Telviro.Common.CommonControls.Controls
                 // Jednak zdarzenie SelectedDateChanged okna z kalendarzem dzieje siê gdy klikniemy
                 // na któr¹œ z dat w kalendarzu, zamykaj¹ce okno.
 
-                Object tmNewValue = ActivesPopUp.p_oSelectedValue;
+                Object oNewValue = frmPopUpDateTime.p_oSelectedValue;
 
                 // sprawdŸ czy ustawienie okna (po pewne) krzywdy nie zrobi ...
                 try
@@ -198,9 +198,9 @@ namespace Telviro.Common.CommonControls.Controls
                     // An empty selection such as Cancel or Esc leaves the field unchanged. The
                     // cast throws if the value is not a DateTime, and the empty catch then
                     // swallows it.
-                    if (tmNewValue != null && tmNewValue.ToString().Length > 0)
+                    if (oNewValue != null && oNewValue.ToString().Length > 0)
                     {
-                        DateTime tmNewDateValue = (DateTime)tmNewValue;
+                        DateTime tmNewDateValue = (DateTime)oNewValue;
                         // The pop-up yields only a date. The time of day saved by RememberHour
                         // when the pop-up was created is added back so that choosing a date keeps
                         // the hour.
