@@ -237,8 +237,7 @@ namespace Telviro.Common.CommonControls.Controls
             // This must run before the pop-up is built, while Text still holds the current value.
             // Text that cannot be parsed resets the remembered time to midnight.
             RememberHour(this.Text);
-            CComboBoxEx_PopUp_Base oPopUpForm = new CComboBoxEx_PopUp_DateTime(this, m_oMessageChannel, this.Text);
-            return oPopUpForm;
+            return new CComboBoxEx_PopUp_DateTime(this, m_oMessageChannel, this.Text);
         }
 
         protected override bool ProcessDialogKey(Keys i_eKeyData)
@@ -326,7 +325,7 @@ namespace Telviro.Common.CommonControls.Controls
                     if ((sValue.Length + 1) == m_sDateTimeMask.Length)
                     {
                         // tzn. ¿e brakuje jeszcze "zera wiod¹cego" dla dni jednocyfrowych
-                        var nPosition = sValue.IndexOf(value: " ");
+                        var nPosition = sValue.IndexOf(" ");
                         var csTempDate = sValue.Substring(0, nPosition + 1) + "0" + sValue.Substring(nPosition + 1);
                         tmDate = DateTime.Parse(csTempDate);
                         sValue = csTempDate;
@@ -387,8 +386,7 @@ namespace Telviro.Common.CommonControls.Controls
 
             // ToString() without a format gives the full current-culture date and time.
             // RememberHour and SetInnerValue can read this back with DateTime.Parse.
-            var sText = tmValue.ToString();
-            return sText;
+            return tmValue.ToString();
         }
 
         protected override void OnReadOnlyChanged(EventArgs i_oArgs)
