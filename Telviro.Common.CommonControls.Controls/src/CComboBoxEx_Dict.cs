@@ -144,18 +144,15 @@ namespace Telviro.Common.CommonControls.Controls
             }
 
             CUfxAssert.Assert(p_bIsDictionary, "CreatePopUpForm(): Niewlasciwa sciezka wykonania, kontrolka nie jest kontrolka slownikowa !");
-            int nSelectedIndex = m_nSelectedIndex;
 
-            CComboBoxEx_PopUp_Dict oPopUpForm = new CComboBoxEx_PopUp_Dict(
+            return new CComboBoxEx_PopUp_Dict(
                 this,
                 m_oMessageChannel,
                 m_dvDictionary,
                 m_nDisplayColumn,
                 m_nDropDownDisplayColumn,
-                nSelectedIndex,
+                m_nSelectedIndex,
                 m_bMultiChoice);
-
-            return oPopUpForm;
         }
 
         /// <summary>
