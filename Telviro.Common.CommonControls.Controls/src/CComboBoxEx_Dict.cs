@@ -1512,7 +1512,7 @@ namespace Telviro.Common.CommonControls.Controls
 		private string SetDisplayValueAfterDictionaryInitializationFailure()
         {
             CDebugInfo.WriteLineEx("CComboBoxEx_Dict", "SetDisplayValueAfterDictionaryInitializationFailure()");
-            m_nSelectedIndex = -1;
+            m_nSelectedIndex = def_nEmptyRowIndex;
             CUfxAssert.IsNotNull(m_oDisplayValue);
             if (m_bDictionaryObligatory)
             {
@@ -1531,7 +1531,7 @@ namespace Telviro.Common.CommonControls.Controls
         {
             CDebugInfo.WriteLineEx("CComboBoxEx_Dict", "HandleDecimalKey()");
 
-            char cComma = GetAsciiCharacter(0xBC, 0);
+            char cComma = GetAsciiCharacter((int)Keys.Oemcomma, 0);
             string sText = Text;
             int nCommaIndex = sText.IndexOf(cComma);
             if (nCommaIndex < 0)
