@@ -384,7 +384,7 @@ namespace Telviro.Common.CommonControls.Controls
                 case Keys.Control | Keys.C:
                     if (p_cPasswordChar == 0)
                     {
-                        //Cut the text to clipboard
+                        //Copy the text to clipboard
                         Clipboard.SetDataObject(Text);
                     }
                     else
