@@ -9,34 +9,34 @@ namespace Telviro.Common.CommonControls.Controls
         /// <summary>
         /// Textfeld
         /// </summary>
-        eText = (byte)0,
+        eText = 0,
 
         /// <summary>
         /// Datumsfeld
         /// </summary>
-        eDate = (byte)100,
+        eDate = 100,
 
         /// <summary>
         /// Datumsfeld
         /// </summary>
-        eDateEx = (byte)150,
+        eDateEx = 150,
 
         /// <summary>
         /// Checkfeld
         /// </summary>
-        eCheck = (byte)200,
+        eCheck = 200,
 
         /// <summary>
         /// Bildfeld
         /// </summary>
-        eImage = (byte)250, //nur dyn.ControlBinding
+        eImage = 250, //nur dyn.ControlBinding
 
-        eMulti = (byte)50,
+        eMulti = 50,
 
         /// <summary>
         /// Datumsfeld
         /// </summary>
-        eDateTime = (byte)120
+        eDateTime = 120
     }
 
     /// <summary>
