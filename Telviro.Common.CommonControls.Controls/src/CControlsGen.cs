@@ -122,7 +122,7 @@ namespace Telviro.Common.CommonControls.Controls
 		private static void InitBuffer_DataGridTextField() {
 			// The ten extra slots leave room for one full growth cycle of 10 above the capacity
 			// check.
-			sm_oDataGridTextField_Buffer = new CSignaledQueue(def_nDataGridTextField_BufferCapacity+10);
+			sm_oDataGridTextField_Buffer = new CSignaledQueue(def_nDataGridTextField_BufferCapacity+def_nDataGridTextField_BufferGrow);
 			for (int n =0; n < def_nDataGridTextField_BufferInitSize; n++) {
 				sm_oDataGridTextField_Buffer.PutObject(new CDataGridTextField());
 			}
