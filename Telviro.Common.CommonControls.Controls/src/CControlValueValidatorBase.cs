@@ -142,8 +142,7 @@ namespace Telviro.Common.CommonControls.Controls
 			// effect.
 			CValueValidatorCollection oElementValidators = GetElementValidatorCollection(i_sElement);
 			CUfxAssert.IsNotNull(oElementValidators);
-			bool bRetVal = oElementValidators.GetValue(i_eType, out o_oValue);
-			return bRetVal;
+			return oElementValidators.GetValue(i_eType, out o_oValue);
 		}
 
         /// <summary>
