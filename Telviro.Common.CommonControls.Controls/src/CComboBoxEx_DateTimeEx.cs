@@ -326,9 +326,9 @@ namespace Telviro.Common.CommonControls.Controls
                     {
                         // tzn. ¿e brakuje jeszcze "zera wiod¹cego" dla dni jednocyfrowych
                         var nPosition = sValue.IndexOf(" ");
-                        var csTempDate = sValue.Substring(0, nPosition + 1) + "0" + sValue.Substring(nPosition + 1);
-                        tmDate = DateTime.Parse(csTempDate);
-                        sValue = csTempDate;
+                        var sPaddedDate = sValue.Substring(0, nPosition + 1) + "0" + sValue.Substring(nPosition + 1);
+                        tmDate = DateTime.Parse(sPaddedDate);
+                        sValue = sPaddedDate;
                     }
                 }
                 else
