@@ -148,7 +148,7 @@ namespace Telviro.Common.CommonControls.Controls {
       return true;
     }
 
-    protected virtual void Handle_MouseUp(MouseEventArgs i_eMouseArgs) {
+    protected virtual void Handle_MouseUp(MouseEventArgs i_oArgs) {
     }
 
     protected virtual void ChangeSelectedValue(
