@@ -18,7 +18,7 @@ namespace Telviro.Common.CommonControls.Controls
         protected const int def_nDefaultHeight                          = 21;
         protected const int def_nDefaultWidth                           = 100;
 
-        public const string def_nInsertColumn =        "Wstaw";
+        public const string def_sInsertColumn =        "Wstaw";
         public delegate bool ExternalValidation(CComboBoxEx_Base i_txtField, ref string io_sErrorMessage);
 
         //-----------------------------------------------------------------------------------------------------
@@ -389,8 +389,7 @@ namespace Telviro.Common.CommonControls.Controls
         {
             get 
             {
-                bool bIsEmptyDict = m_sDictionaryId.IsNullOrEmpty();
-                return ! bIsEmptyDict;
+                return ! m_sDictionaryId.IsNullOrEmpty();
             }
         }
 
@@ -465,16 +464,16 @@ namespace Telviro.Common.CommonControls.Controls
             // screen test and the caller both convert it through the parent's PointToScreen.
             Point oPopUpPos       = new Point(Left, Bottom);
             Point oCbxInScreenPos = Parent.PointToScreen(oPopUpPos);
-            Rectangle arScreenBounds = Screen.PrimaryScreen.Bounds;
+            Rectangle oScreenBounds = Screen.PrimaryScreen.Bounds;
             
-            if ((arScreenBounds.Bottom) < (oCbxInScreenPos.Y + i_frmPopUp.Height))
+            if ((oScreenBounds.Bottom) < (oCbxInScreenPos.Y + i_frmPopUp.Height))
             {
                 // The pop-up would run past the bottom of the primary screen, so it is flipped
                 // above the control: up by its own height plus the control's height plus one
                 // pixel. With a 21-pixel control and a 150-pixel pop-up, Y moves up by 172.
                 oPopUpPos.Y = oPopUpPos.Y - i_frmPopUp.Height - Height - 1;
             }
-            if ((arScreenBounds.Right) < (oCbxInScreenPos.X + i_frmPopUp.Width))
+            if ((oScreenBounds.Right) < (oCbxInScreenPos.X + i_frmPopUp.Width))
             {
                 // The pop-up would run past the right edge of the screen, so its right edge is
                 // lined up with the control's right edge, two pixels in. With a width of 100 and a
@@ -487,8 +486,6 @@ namespace Telviro.Common.CommonControls.Controls
         //-----------------------------------------------------------------------------------------------------
         private void OnPopUpForm_Closed(object i_oSender, EventArgs i_oArgs)
         {
-            CComboBoxEx_PopUp_Base frm = i_oSender as CComboBoxEx_PopUp_Base;
-            frm = null;
             // Clearing the flag here keeps p_bDroppedDown in step with the pop-up, whether it was
             // closed by the user or never shown.
             p_bDroppedDown = false;
@@ -763,8 +760,7 @@ namespace Telviro.Common.CommonControls.Controls
             }
             // The pop-up starts from the current short date text, which is empty when no date is
             // set.
-            CComboBoxEx_PopUp_Base oPopUp = new CComboBoxEx_PopUp_DateTime(this, m_oMessageChannel, Text);
-            return oPopUp;
+            return new CComboBoxEx_PopUp_DateTime(this, m_oMessageChannel, Text);
         }
         
        //-----------------------------------------------------------------------------------------------------
@@ -779,7 +775,7 @@ namespace Telviro.Common.CommonControls.Controls
                 case Keys.C | Keys.Control:
                     if (p_cPasswordChar == 0)
                     {
-                        Clipboard.SetDataObject((object)Text);
+                        Clipboard.SetDataObject(Text);
                         return true;
                     }
                     Clipboard.SetDataObject("");

@@ -99,7 +99,7 @@ namespace Telviro.Common.CommonControls.Controls
                     this.ChangeText("");
                     return true;
 
-                case Keys.Space | Keys.Alt | Keys.Back:
+                case Keys.Alt | Keys.Down:
                     this.RaiseShowPopUp();
                     return true;
             }
@@ -173,9 +173,9 @@ namespace Telviro.Common.CommonControls.Controls
         {
             CDebugInfo.WriteLineEx("CComboBoxEx_DateTime", "frmPopUp_SelectedValueChanged");
 
-            CComboBoxEx_PopUp_DateTime ActivesPopUp = i_oSender as CComboBoxEx_PopUp_DateTime;
-            CUfxAssert.IsNotNull(ActivesPopUp);
-            if (ActivesPopUp == null)
+            CComboBoxEx_PopUp_DateTime frmPopUpDateTime = i_oSender as CComboBoxEx_PopUp_DateTime;
+            CUfxAssert.IsNotNull(frmPopUpDateTime);
+            if (frmPopUpDateTime == null)
             {
                 // i co teraz? spadaj
             }
@@ -190,7 +190,7 @@ namespace Telviro.Common.CommonControls.Controls
                 // Jednak zdarzenie SelectedDateChanged okna z kalendarzem dzieje siê gdy klikniemy
                 // na któr¹œ z dat w kalendarzu, zamykaj¹ce okno.
 
-                Object tmNewValue = ActivesPopUp.p_oSelectedValue;
+                Object oNewValue = frmPopUpDateTime.p_oSelectedValue;
 
                 // sprawdŸ czy ustawienie okna (po pewne) krzywdy nie zrobi ...
                 try
@@ -198,9 +198,9 @@ namespace Telviro.Common.CommonControls.Controls
                     // An empty selection such as Cancel or Esc leaves the field unchanged. The
                     // cast throws if the value is not a DateTime, and the empty catch then
                     // swallows it.
-                    if (tmNewValue != null && tmNewValue.ToString().Length > 0)
+                    if (oNewValue != null && oNewValue.ToString().Length > 0)
                     {
-                        DateTime tmNewDateValue = (DateTime)tmNewValue;
+                        DateTime tmNewDateValue = (DateTime)oNewValue;
                         // The pop-up yields only a date. The time of day saved by RememberHour
                         // when the pop-up was created is added back so that choosing a date keeps
                         // the hour.
@@ -237,8 +237,7 @@ namespace Telviro.Common.CommonControls.Controls
             // This must run before the pop-up is built, while Text still holds the current value.
             // Text that cannot be parsed resets the remembered time to midnight.
             RememberHour(this.Text);
-            CComboBoxEx_PopUp_Base oPopUpForm = new CComboBoxEx_PopUp_DateTime(this, m_oMessageChannel, this.Text);
-            return oPopUpForm;
+            return new CComboBoxEx_PopUp_DateTime(this, m_oMessageChannel, this.Text);
         }
 
         protected override bool ProcessDialogKey(Keys i_eKeyData)
@@ -285,7 +284,7 @@ namespace Telviro.Common.CommonControls.Controls
                     }
                     break;
 
-                case Keys.Alt | Keys.Space | Keys.Back:
+                case Keys.Alt | Keys.Down:
                     RaiseShowPopUp();
                     break;
             }
@@ -326,10 +325,10 @@ namespace Telviro.Common.CommonControls.Controls
                     if ((sValue.Length + 1) == m_sDateTimeMask.Length)
                     {
                         // tzn. ¿e brakuje jeszcze "zera wiod¹cego" dla dni jednocyfrowych
-                        var nPosition = sValue.IndexOf(value: " ");
-                        var csTempDate = sValue.Substring(0, nPosition + 1) + "0" + sValue.Substring(nPosition + 1);
-                        tmDate = DateTime.Parse(csTempDate);
-                        sValue = csTempDate;
+                        var nPosition = sValue.IndexOf(" ");
+                        var sPaddedDate = sValue.Substring(0, nPosition + 1) + "0" + sValue.Substring(nPosition + 1);
+                        tmDate = DateTime.Parse(sPaddedDate);
+                        sValue = sPaddedDate;
                     }
                 }
                 else
@@ -387,8 +386,7 @@ namespace Telviro.Common.CommonControls.Controls
 
             // ToString() without a format gives the full current-culture date and time.
             // RememberHour and SetInnerValue can read this back with DateTime.Parse.
-            var sText = tmValue.ToString();
-            return sText;
+            return tmValue.ToString();
         }
 
         protected override void OnReadOnlyChanged(EventArgs i_oArgs)

@@ -144,18 +144,15 @@ namespace Telviro.Common.CommonControls.Controls
             }
 
             CUfxAssert.Assert(p_bIsDictionary, "CreatePopUpForm(): Niewlasciwa sciezka wykonania, kontrolka nie jest kontrolka slownikowa !");
-            int nSelectedIndex = m_nSelectedIndex;
 
-            CComboBoxEx_PopUp_Dict oPopUpForm = new CComboBoxEx_PopUp_Dict(
+            return new CComboBoxEx_PopUp_Dict(
                 this,
                 m_oMessageChannel,
                 m_dvDictionary,
                 m_nDisplayColumn,
                 m_nDropDownDisplayColumn,
-                nSelectedIndex,
+                m_nSelectedIndex,
                 m_bMultiChoice);
-
-            return oPopUpForm;
         }
 
         /// <summary>
@@ -179,7 +176,7 @@ namespace Telviro.Common.CommonControls.Controls
                 {
                     // Every flag is cleared first, so rows checked in an earlier opening do not
                     // stay checked.
-                    drRow[def_nInsertColumn] = 0;
+                    drRow[def_sInsertColumn] = 0;
                 }
                 // Only the first character of the separator is used for splitting, so a separator
                 // longer than one character would not round-trip with string.Join below.
@@ -189,7 +186,7 @@ namespace Telviro.Common.CommonControls.Controls
                     int nDictItemIndex = GetDictionaryItemIndex(sValue, ((IDictionaryDataCore)p_oDictionaryData).p_bShowDescription);
                     if (nDictItemIndex > -1)
                     {
-                        m_dvDictionary[nDictItemIndex][def_nInsertColumn] = 1;
+                        m_dvDictionary[nDictItemIndex][def_sInsertColumn] = 1;
                     }
                     else
                     {
@@ -204,7 +201,7 @@ namespace Telviro.Common.CommonControls.Controls
                 {
                     for (int i = 0; i < m_dvDictionary.Count; i++)
                     {
-                        m_dvDictionary[i][def_nInsertColumn] = 0;
+                        m_dvDictionary[i][def_sInsertColumn] = 0;
                     }
                 }
                 // AcceptChanges makes the flag edits final, so they are not seen as pending
@@ -259,7 +256,7 @@ namespace Telviro.Common.CommonControls.Controls
                 ArrayList oSelectedItems = new ArrayList();
                 for (int i = 0; i < m_dvDictionary.Count; i++)
                 {
-                    if (m_dvDictionary[i] != null && m_dvDictionary[i][def_nInsertColumn].ToString() == "1")
+                    if (m_dvDictionary[i] != null && m_dvDictionary[i][def_sInsertColumn].ToString() == "1")
                     {
                         sItem = GetDictionaryItem_Code(i);
                         oSelectedItems.Add(sItem);
@@ -387,7 +384,7 @@ namespace Telviro.Common.CommonControls.Controls
                 case Keys.Control | Keys.C:
                     if (p_cPasswordChar == 0)
                     {
-                        //Cut the text to clipboard
+                        //Copy the text to clipboard
                         Clipboard.SetDataObject(Text);
                     }
                     else
@@ -500,12 +497,11 @@ namespace Telviro.Common.CommonControls.Controls
                         return true;
                     }
                     break;
-                // Combined key codes as handled by this control: the first opens the pop-up, the
-                // second is swallowed.
-                case Keys.Alt | Keys.Back | Keys.Space:
+                // Alt+Down opens the pop-up; Alt+Up is swallowed.
+                case Keys.Alt | Keys.Down:
                     RaiseShowPopUp();
                     return true;
-                case Keys.Alt | Keys.MButton | Keys.RButton | Keys.Space:
+                case Keys.Alt | Keys.Up:
                     return true;
             }
             return base.ProcessDialogKey(i_eKeyData);
@@ -566,7 +562,7 @@ namespace Telviro.Common.CommonControls.Controls
                     ChangeText("");
                     m_oIntelliSense.Reset();
                     return true;
-                case Keys.Alt | Keys.Back | Keys.Space:
+                case Keys.Alt | Keys.Down:
                     Focus();
                     RaiseShowPopUp();
                     return true;
@@ -1516,7 +1512,7 @@ namespace Telviro.Common.CommonControls.Controls
 		private string SetDisplayValueAfterDictionaryInitializationFailure()
         {
             CDebugInfo.WriteLineEx("CComboBoxEx_Dict", "SetDisplayValueAfterDictionaryInitializationFailure()");
-            m_nSelectedIndex = -1;
+            m_nSelectedIndex = def_nEmptyRowIndex;
             CUfxAssert.IsNotNull(m_oDisplayValue);
             if (m_bDictionaryObligatory)
             {
@@ -1535,7 +1531,7 @@ namespace Telviro.Common.CommonControls.Controls
         {
             CDebugInfo.WriteLineEx("CComboBoxEx_Dict", "HandleDecimalKey()");
 
-            char cComma = GetAsciiCharacter(0xBC, 0);
+            char cComma = GetAsciiCharacter((int)Keys.Oemcomma, 0);
             string sText = Text;
             int nCommaIndex = sText.IndexOf(cComma);
             if (nCommaIndex < 0)
@@ -1573,12 +1569,12 @@ namespace Telviro.Common.CommonControls.Controls
 		/// </summary>
 		private void InsertInsertColumn()
         {
-            if (m_bMultiChoice && !m_oDictionaryData.p_dtDictionary.Columns.Contains(def_nInsertColumn))
+            if (m_bMultiChoice && !m_oDictionaryData.p_dtDictionary.Columns.Contains(def_sInsertColumn))
             {
                 // The flag column added for multi-choice marks each row as picked (1) or not (0);
                 // it is added once to the shared dictionary table, and no empty row is inserted in
                 // this mode.
-                DataColumn oInsertColumn = new DataColumn(def_nInsertColumn, typeof(System.Int16));
+                DataColumn oInsertColumn = new DataColumn(def_sInsertColumn, typeof(System.Int16));
                 oInsertColumn.DefaultValue = 0;
                 m_oDictionaryData.p_dtDictionary.Columns.Add(oInsertColumn);
             }

@@ -17,8 +17,8 @@ namespace Telviro.Common.CommonControls.Controls {
     private CurrencyManager m_cmPopUp;
     private int m_nSelectedIndex;
 
-    public static Color sm_nSelectionBackColor = SystemColors.Highlight;
-    public static Color sm_nSelectionForeColor = SystemColors.HighlightText;
+    public static Color sm_colSelectionBackColor = SystemColors.Highlight;
+    public static Color sm_colSelectionForeColor = SystemColors.HighlightText;
     public static DataGridLineStyle sm_eDataGridLineStyle = DataGridLineStyle.Solid;
 
     public static int sm_nMaxDisplayDataRows = 8;
@@ -33,7 +33,7 @@ namespace Telviro.Common.CommonControls.Controls {
 
     private readonly int m_nOriginalIndex = -1;
 
-    private readonly int m_nShow;
+    private readonly int m_nFieldDisplayColumn;
     private readonly int m_nDisplayColumn;
     private CDataGridTableStyleEx m_oDataGridStyle;
 
@@ -45,7 +45,7 @@ namespace Telviro.Common.CommonControls.Controls {
       Control i_frmOwner,
       IMessageChannel i_oMessageChannel,
       DataView i_dvDict,
-      int i_nShow,
+      int i_nFieldDisplayColumn,
       int i_nDisplayColumn,
       int i_nIndex,
       bool i_bMultiChoice)
@@ -57,7 +57,7 @@ namespace Telviro.Common.CommonControls.Controls {
         return;
 
       m_dvDict = i_dvDict;
-      m_nShow = i_nShow;
+      m_nFieldDisplayColumn = i_nFieldDisplayColumn;
       m_nDisplayColumn = i_nDisplayColumn;
       m_bMultiChoice = i_bMultiChoice;
 
@@ -251,7 +251,7 @@ namespace Telviro.Common.CommonControls.Controls {
         return false;
 
       // Type-ahead always searches the first column style, which may be the hidden column when
-      // m_nShow is 1.
+      // m_nFieldDisplayColumn is 1.
       string sColumn = m_oDataGridStyle.GridColumnStyles[0].MappingName;
 
       CUfxAssert.StringNotEmpty(sColumn);
@@ -338,8 +338,8 @@ namespace Telviro.Common.CommonControls.Controls {
           OnDgrComboBoxPopUp_p_delSortOrderChanged);
 
 
-      m_dgrComboBoxPopUp.SelectionBackColor = sm_nSelectionBackColor;
-      m_dgrComboBoxPopUp.SelectionForeColor = sm_nSelectionForeColor;
+      m_dgrComboBoxPopUp.SelectionBackColor = sm_colSelectionBackColor;
+      m_dgrComboBoxPopUp.SelectionForeColor = sm_colSelectionForeColor;
       m_dgrComboBoxPopUp.GridLineStyle = sm_eDataGridLineStyle;
 
       m_dgrComboBoxPopUp.EndInit();
@@ -484,7 +484,7 @@ namespace Telviro.Common.CommonControls.Controls {
 
         // The "Wstaw" column becomes an editable checkbox moved to index 0, but only in
         // multi-choice mode.
-        if (sColumn == "Wstaw" && m_bMultiChoice) {
+        if (sColumn == CComboBoxEx_Base.def_sInsertColumn && m_bMultiChoice) {
           CControlsResourceManager oRM = new CControlsResourceManager();
 
           sHeaderText = oRM.GetResourceString("IDS_CDataGrid_InsertColumn_HeaderText");
@@ -609,9 +609,9 @@ namespace Telviro.Common.CommonControls.Controls {
         // The row is taken through the view, so a sorted or filtered view toggles the row shown.
         // The column is read as short, so "Wstaw" is expected to hold 0 or 1.
         DataRow oRow = m_dvDict[m_nSelectedIndex].Row;
-        short   sCheck = (short)oRow["Wstaw"];
+        short   nCheck = (short)oRow[CComboBoxEx_Base.def_sInsertColumn];
 
-        oRow["Wstaw"] = (sCheck == 1 ? 0 : 1);
+        oRow[CComboBoxEx_Base.def_sInsertColumn] = (nCheck == 1 ? 0 : 1);
         m_dvDict.Table.AcceptChanges();
         ChangeSelectedValue();
         SelectRow(m_nSelectedIndex);
@@ -659,7 +659,7 @@ namespace Telviro.Common.CommonControls.Controls {
     }
 
     private bool IsColumnVisible(int i_nIndex, string i_sMappingName) {
-      if (i_nIndex == 0 && m_nShow == 1)
+      if (i_nIndex == 0 && m_nFieldDisplayColumn == 1)
         return false;
 
       return true;
@@ -677,11 +677,11 @@ namespace Telviro.Common.CommonControls.Controls {
           // Width is the widest measured text plus margins, never below sm_nPreferredColumnWidth.
           // Rows with index 0 to sm_nMaxRowsScannedForColumnWidth are measured, e.g. 11 rows for a
           // limit of 10.
-          float    fFloat = graphics.MeasureString(m_dvDict.Table.Rows[i][i_sMappingName].ToString(), m_dgrComboBoxPopUp.Font).Width;
-          int nInt = (int)fFloat;
+          float    fTextWidth = graphics.MeasureString(m_dvDict.Table.Rows[i][i_sMappingName].ToString(), m_dgrComboBoxPopUp.Font).Width;
+          int nTextWidth = (int)fTextWidth;
 
-          if (nWidth < nInt) {
-            nWidth = nInt + def_nHiddenColumnWidth + sm_nColumnWidthMargin;
+          if (nWidth < nTextWidth) {
+            nWidth = nTextWidth + def_nHiddenColumnWidth + sm_nColumnWidthMargin;
           }
 
           if (i >= sm_nMaxRowsScannedForColumnWidth)
@@ -823,9 +823,9 @@ namespace Telviro.Common.CommonControls.Controls {
         object      i_oSender,
         EventArgs   i_oArgs) {
 
-      if (m_dvDict.Table.Columns.Contains("Wstaw") == true) {
+      if (m_dvDict.Table.Columns.Contains(CComboBoxEx_Base.def_sInsertColumn) == true) {
         foreach (DataRow oRow in m_dvDict.Table.Rows) {
-          oRow["Wstaw"] = 1;
+          oRow[CComboBoxEx_Base.def_sInsertColumn] = 1;
         }
         //restujemy tabele wstawiając wybrane zmiany
         m_dvDict.Table.AcceptChanges();
@@ -837,9 +837,9 @@ namespace Telviro.Common.CommonControls.Controls {
       object      i_oSender,
       EventArgs   i_oArgs) {
 
-      if (m_dvDict.Table.Columns.Contains("Wstaw") == true) {
+      if (m_dvDict.Table.Columns.Contains(CComboBoxEx_Base.def_sInsertColumn) == true) {
         foreach (DataRow oRow in m_dvDict.Table.Rows) {
-          oRow["Wstaw"] = 0;
+          oRow[CComboBoxEx_Base.def_sInsertColumn] = 0;
         }
         //restujemy tabele wstawiając wybrane zmiany
         m_dvDict.Table.AcceptChanges();
