@@ -78,16 +78,16 @@ namespace Telviro.Common.CommonControls.Controls
         // .....................................................................
 
 
-        // override do obs³ugi szybkiej za specjalne klawisze (tzn. maj¹ce wp³yw na stan kontrolki)
+        // override do obsługi szybkiej za specjalne klawisze (tzn. mające wpływ na stan kontrolki)
         public override bool BeginEdit_DialogKey(Keys i_eKey)
         {
             {
                 // Gdy kasa jest zalogowana to skok do okna edycji oraz wpisanie 
-                // pierwszego znaku sprawia, ¿e kursor znajduje siê na pocz¹tku
-                // okna edycji, a to sprawia, ¿e znaki wpisane s¹ w odwrotnej
-                // kolejnoœci, co oczywiœcie jest b³êdem. Aby zapobiec temu, nale¿y
-                // w momencie wciœniêcia szybkiego klawisza ustawiæ focus w tym oknie
-                // edycji i dopiero wtedy wysy³aæ szybki klawisz, oraz znaki.
+                // pierwszego znaku sprawia, że kursor znajduje się na początku
+                // okna edycji, a to sprawia, że znaki wpisane są w odwrotnej
+                // kolejności, co oczywiście jest błędem. Aby zapobiec temu, należy
+                // w momencie wciśnięcia szybkiego klawisza ustawić focus w tym oknie
+                // edycji i dopiero wtedy wysyłać szybki klawisz, oraz znaki.
                 this.Focus();
             }
 
@@ -148,7 +148,7 @@ namespace Telviro.Common.CommonControls.Controls
             }
         }
 
-        // implementacja metod wewnêtrznej klasy obs³uguj¹cej pole tekstowe ....
+        // implementacja metod wewnętrznej klasy obsługującej pole tekstowe ....
 
         protected override void OnGotFocus(EventArgs i_oArgs)
         {
@@ -156,7 +156,7 @@ namespace Telviro.Common.CommonControls.Controls
 
             base.OnGotFocus(i_oArgs);
 
-            // ustaw t³o aby zaznaczenie by³o widoczne
+            // ustaw tło aby zaznaczenie było widoczne
 
             p_nSelectionStart = 0;
             // The selection covers only the entered characters and not the empty mask positions.
@@ -165,10 +165,10 @@ namespace Telviro.Common.CommonControls.Controls
             m_txtMaskedTextBox.SelectAll();
         }
 
-        // implementacja metod okna wewnêtrznej klasy ........................
+        // implementacja metod okna wewnętrznej klasy ........................
 
-        // obs³uga zdarzenia zmiany wybranej wartoœci w okna 
-        // ze zdefiniowanymi wartoœciami w s³owniku
+        // obsługa zdarzenia zmiany wybranej wartości w okna 
+        // ze zdefiniowanymi wartościami w słowniku
         protected override void frmPopUp_SelectedValueChanged(object i_oSender, EventArgs i_oArgs)
         {
             CDebugInfo.WriteLineEx("CComboBoxEx_DateTime", "frmPopUp_SelectedValueChanged");
@@ -181,14 +181,14 @@ namespace Telviro.Common.CommonControls.Controls
             }
             else
             {
-                // W przypadku trybu "zwyk³ego" mamy niez³y problem.
-                // Po pierwsze, jeœli nie wybierzemy ¿adnej wartoœci (czyli klikniemy na przycisk
-                // cancel albo klawisz Esc to okno z kalendarzem bêdzie siê zamyka³o. Do tego akcja
-                // cancel jest wykonywana w celu ustawienia stanu kontrolki na wybranej wartoœci.
-                // To samo dzieje siê, gdy klikniemy w przycisk today, ¿eby ustawiæ wartoœæ na
-                // dzisiejsz¹ datê.
-                // Jednak zdarzenie SelectedDateChanged okna z kalendarzem dzieje siê gdy klikniemy
-                // na któr¹œ z dat w kalendarzu, zamykaj¹ce okno.
+                // W przypadku trybu "zwykłego" mamy niezły problem.
+                // Po pierwsze, jeśli nie wybierzemy żadnej wartości (czyli klikniemy na przycisk
+                // cancel albo klawisz Esc to okno z kalendarzem będzie się zamykało. Do tego akcja
+                // cancel jest wykonywana w celu ustawienia stanu kontrolki na wybranej wartości.
+                // To samo dzieje się, gdy klikniemy w przycisk today, żeby ustawić wartość na
+                // dzisiejszą datę.
+                // Jednak zdarzenie SelectedDateChanged okna z kalendarzem dzieje się gdy klikniemy
+                // na którąś z dat w kalendarzu, zamykające okno.
 
                 Object oNewValue = frmPopUpDateTime.p_oSelectedValue;
 
@@ -214,7 +214,7 @@ namespace Telviro.Common.CommonControls.Controls
             }
         }
 
-        // W³asna implementacja metod okna wewnêtrznej klasy .................
+        // Własna implementacja metod okna wewnętrznej klasy .................
 
         protected override void ChangeText(String i_sValue)
         {
@@ -324,7 +324,7 @@ namespace Telviro.Common.CommonControls.Controls
                     // lands at the front.
                     if ((sValue.Length + 1) == m_sDateTimeMask.Length)
                     {
-                        // tzn. ¿e brakuje jeszcze "zera wiod¹cego" dla dni jednocyfrowych
+                        // tzn. że brakuje jeszcze "zera wiodącego" dla dni jednocyfrowych
                         var nPosition = sValue.IndexOf(" ");
                         var sPaddedDate = sValue.Substring(0, nPosition + 1) + "0" + sValue.Substring(nPosition + 1);
                         tmDate = DateTime.Parse(sPaddedDate);
@@ -361,7 +361,7 @@ namespace Telviro.Common.CommonControls.Controls
 
         protected override void FormatValueOnLeave()
         {
-            // Odbieranie focusa nie powinno zmieniaæ wartoœci pola, zatem nie ma potrzeby, aby cokolwiek robiæ.
+            // Odbieranie focusa nie powinno zmieniać wartości pola, zatem nie ma potrzeby, aby cokolwiek robić.
         }
 
         protected override String GetText()
@@ -381,7 +381,7 @@ namespace Telviro.Common.CommonControls.Controls
             {
                 // Invalid text is returned as typed rather than blanked, so callers can see what
                 // the user entered.
-                return sDisplayValue;           // zwracam wartoœæ pomimo b³êdu
+                return sDisplayValue;           // zwracam wartość pomimo błędu
             }
 
             // ToString() without a format gives the full current-culture date and time.
@@ -403,7 +403,7 @@ namespace Telviro.Common.CommonControls.Controls
             String sFormatInfo = this.p_sFormat;
             switch (sFormatInfo)
             {
-                // Wykluczam formaty (D) oraz (m), gdy¿ w tych formatach maska mo¿e byæ inna rozmiarowo od sformatowanej treœci.
+                // Wykluczam formaty (D) oraz (m), gdyż w tych formatach maska może być inna rozmiarowo od sformatowanej treści.
                 case "D":
                 case "m":
                     CUfxAssert.Impossible("Brak wsparcia dla formatu 'D'!");
@@ -475,15 +475,15 @@ namespace Telviro.Common.CommonControls.Controls
                 }
                 catch (FormatException)
                 {
-                    // nieudana konwersja sprawia, ¿e wartoœæ wy¿ej zostanie zignorowana !!! tymczasowo !!!
+                    // nieudana konwersja sprawia, że wartość wyżej zostanie zignorowana !!! tymczasowo !!!
                 }
                 catch (OverflowException)
                 {
-                    // nieudana konwersja sprawia, ¿e wartoœæ wy¿ej zostanie zignorowana !!! tymczasowo !!!
+                    // nieudana konwersja sprawia, że wartość wyżej zostanie zignorowana !!! tymczasowo !!!
                 }
                 catch (ArgumentNullException)
                 {
-                    // nieudana konwersja sprawia, ¿e wartoœæ wy¿ej zostanie zignorowana !!! tymczasowo !!!
+                    // nieudana konwersja sprawia, że wartość wyżej zostanie zignorowana !!! tymczasowo !!!
                 }
             }
         }
@@ -506,8 +506,8 @@ namespace Telviro.Common.CommonControls.Controls
             }
 
             String sValue = "";
-            // Dodanie tylko pocz¹tkowej kontroli czy znak i_sValue[nChar] jest char.IsDigit
-            // spowodowa³o, ¿e p_sDisplayValue ma obcinan¹ treœæ przy wartoœci dnia mniejszej ni¿ 10
+            // Dodanie tylko początkowej kontroli czy znak i_sValue[nChar] jest char.IsDigit
+            // spowodowało, że p_sDisplayValue ma obcinaną treść przy wartości dnia mniejszej niż 10
             // (wpisanie do pola edycyjnego daty: 2007-05-09 nad en-US spowoduje wpisanie daty: 2007-05-__ !!!)
             for (int nChar = 0; nChar < i_sValue.Length; nChar++)
             {
@@ -523,8 +523,8 @@ namespace Telviro.Common.CommonControls.Controls
 
         private bool IsDateTimeValid(String i_sDisplayValue, string i_sInputValue, ref DateTime io_tmValue)
         {
-            // Je¿li focus jest u³o¿ony na polu, i dane nie s¹ 
-            // wprowadzane, to np. puste miejsca powoduj¹ formatowanie pola.
+            // Jeżli focus jest ułożony na polu, i dane nie są 
+            // wprowadzane, to np. puste miejsca powodują formatowanie pola.
             //
             if (CStringExt.IsNullOrEmpty(i_sInputValue))
             {
@@ -555,7 +555,7 @@ namespace Telviro.Common.CommonControls.Controls
                     // successful parse clears the cache.
                     if (i_sDisplayValue == m_sLastInvalidDateTimeValue)
                     {
-                        // Wykonywanie "Parse" dla b³êdnych danych jest bardzo kosztowne (w³¹czenie s³u¿y do optymalizacji).
+                        // Wykonywanie "Parse" dla błędnych danych jest bardzo kosztowne (włączenie służy do optymalizacji).
                         return false;
                     }
                 }
