@@ -845,7 +845,7 @@ namespace Telviro.Common.CommonControls.Controls {
 
 		[Browsable(false)]
 		[DefaultValue(25)]
-		public int p_bRowHeaderWidth {
+		public int p_nRowHeaderWidth {
 			get {
 				return m_dgrGrid.RowHeaderWidth;
 			} set {

@@ -79,7 +79,7 @@ namespace Telviro.Common.CommonControls.Controls
             // Runs every validator except uniqueness, which needs the whole data source and is run
             // by the typed overload.
             CUfxAssert.IsNotNull(m_htValidators);
-            StringBuilder oSBder = new StringBuilder(256);
+            StringBuilder oStringBuilder = new StringBuilder(256);
 
                 CElementValidatorBase oValidator;
             // The order follows the Hashtable, so when several validators fail the order of their
@@ -105,14 +105,14 @@ namespace Telviro.Common.CommonControls.Controls
                     m_bIsValid = false;
 
                     // Example: two failures give "\nA\nB"; when none fail the message is empty.
-                    oSBder.Append("\n");
-                    oSBder.Append(oValidator.p_sErrorMessage);
+                    oStringBuilder.Append("\n");
+                    oStringBuilder.Append(oValidator.p_sErrorMessage);
                 }
             }
 
             // The message is overwritten even when all validators pass, so an old error never
             // remains.
-            m_sErrorMessage = oSBder.ToString();
+            m_sErrorMessage = oStringBuilder.ToString();
         }
 
         /// <summary>
